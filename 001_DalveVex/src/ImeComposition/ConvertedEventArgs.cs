@@ -1,0 +1,34 @@
+using System;
+using System.Windows.Forms;
+
+namespace ImeComposition
+{
+    /// <summary>
+    /// Carries an input-method conversion result. The length is stored exactly as given and is not
+    /// derived from the string.
+    /// </summary>
+    public class ConvertedEventArgs : EventArgs
+    {
+        private string _yomi;
+        private bool _isHankaku;
+        private int _yomiLength;
+        public ConvertedEventArgs(string f, bool singleFlag, int friLen)
+        {
+            _yomi = f;
+            _isHankaku = singleFlag;
+            _yomiLength = friLen;
+        }
+        public string YomiString
+        {
+            get { return _yomi; }
+        }
+        public int YomiLen
+        {
+            get { return _yomiLength; }
+        }
+        public bool IsHankakuChar
+        {
+            get { return _isHankaku; }
+        }
+    }
+}

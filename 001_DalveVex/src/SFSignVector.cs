@@ -1070,4 +1070,40 @@ namespace DalveVex
             }
         }
     }
+
+    /// <summary>
+    /// ISWA symbol categories, numbered as ISWA.CAT_*.
+    /// </summary>
+    internal enum SymbolCats
+    {
+        Movements = ISWA.CAT_MOVEMENT,
+        Dynamics = ISWA.CAT_DYNAMICS
+    }
+
+    /// <summary>
+    /// ISWA groups of the movement category.
+    /// </summary>
+    internal enum MovementGroups
+    {
+        Contact = 1,
+        FingerMovement = 2,
+        StraightUpDownMovement = 3,
+        StraightDiagonalMovement = 4,
+        StraightForwardBackwardMovement = 5,
+        CurvedUpDownMovement = 6,
+        CurvedForwardBackwardMovement = 7,
+        CurvedAngularMovement = 8,
+        CurvedWavyMovement = 9,
+        CircularMovement = 10
+    }
+
+    /// <summary>
+    /// Fill bits of a movement symbol: which hand it belongs to.
+    /// </summary>
+    [Flags]
+    internal enum FillValues
+    {
+        PrimaryHand = 1,
+        SecondaryHand = 2
+    }
 }

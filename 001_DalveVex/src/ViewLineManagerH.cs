@@ -407,7 +407,7 @@ namespace DalveVex
                     foreach (ISWA s in ss[j].Symbols)
                     {
                         bool dirty = false;
-                        if (s.Category == ISWA.SwaCategory.CATPunct)
+                        if (s.Category == ISWA.CAT_PUNC)
                             /* category == punct */
                         {
                             if (s.Rotation == 1 || s.Rotation == 5)

@@ -959,9 +959,7 @@ namespace DalveVex
             row["InflectionType"] = dbsign.InflectionType;
             row["ModificationType"] = dbsign.ModificationType;
             row["Comment"] = dbsign.Comment;
-            // The cached Signs table holds forHandshape, and the readers here use that name, not
-            // IsForHandshape.
-            row["IsForHandshape"] = dbsign.IsForHandshape ? 1 : 0;
+            row["forHandshape"] = dbsign.IsForHandshape ? 1 : 0;
             row["CreationTime"] = dbsign.CreationTime;
             row["ModificationTime"] = dbsign.ModificationTime;
             row["IsCompound"] = dbsign.IsCompound ? 1 : 0;
@@ -1301,7 +1299,7 @@ namespace DalveVex
                 row["InflectionType"] = dbsign.InflectionType;
                 row["ModificationType"] = dbsign.ModificationType;
                 row["Comment"] = dbsign.Comment;
-                row["IsForHandshape"] = dbsign.IsForHandshape ? 1 : 0;
+                row["forHandshape"] = dbsign.IsForHandshape ? 1 : 0;
                 row["IsCompound"] = 1;
                 row["CreationTime"] = dbsign.CreationTime;
                 row["ModificationTime"] = dbsign.ModificationTime;

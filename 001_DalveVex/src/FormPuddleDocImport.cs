@@ -332,7 +332,7 @@ namespace DalveVex
             string signGroupCode = "";
             // The symbol database is opened once per symbol key. Opening a document therefore
             // opens one connection for every symbol in every word.
-            string dbPath = Properties.Settings.Default.BaseDir + @"\" + "iswa2010data.db";
+            string dbPath = Path.Combine(Properties.Settings.Default.BaseDir, "iswa2010data.db");
 
             if (!File.Exists(dbPath))
             {

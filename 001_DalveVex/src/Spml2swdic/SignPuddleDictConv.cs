@@ -41,8 +41,7 @@ namespace DalveVex.Spml2swdic
         private string IswaDataPath()
         {
             string location = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            location = location.Substring(0, location.LastIndexOf("\\"));
-            return location + "\\iswa2010data.db";
+            return System.IO.Path.Combine(System.IO.Path.GetDirectoryName(location), "iswa2010data.db");
         }
 
         private void Form1_DragEnter(object sender, DragEventArgs e)
@@ -110,7 +109,7 @@ namespace DalveVex.Spml2swdic
             // SQLite Database clear
             string dirName = System.IO.Path.GetDirectoryName(spmlFile);
             string baseName = System.IO.Path.GetFileNameWithoutExtension(spmlFile);
-            string dbFile = dirName + "\\" + baseName + ".db";
+            string dbFile = System.IO.Path.Combine(dirName, baseName + ".db");
             string iswadb = this.IswaDataPath();
             if (!System.IO.File.Exists(iswadb))
             {
@@ -154,7 +153,7 @@ namespace DalveVex.Spml2swdic
                                                 " ModificationType INTEGER DEFAULT 0," +
                                                 " NMS TEXT," +
                                                 " forHandshape INTEGER DEFAULT 0," +
-                                                " dHandshpae TEXT," +
+                                                " dHandshape TEXT," +
                                                 " dPosition TEXT," +
                                                 " dStart TEXT," +
                                                 " dEnd TEXT," +

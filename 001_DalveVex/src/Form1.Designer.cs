@@ -516,6 +516,7 @@ namespace DalveVex
             this.textBoxGloss.Size = new System.Drawing.Size(300, 19);
             this.textBoxGloss.TabIndex = 1;
             this.textBoxGloss.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TextBoxGloss_KeyDown);
+            this.textBoxGloss.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TextBoxGloss_MouseDown);
             // 
             // pictureBoxPalette
             // 

@@ -28,6 +28,9 @@ namespace DalveVex
 
         PrintManager _printMgr;
 
+        // 見出し語の欄をクリックしてから Enter までは、キーをその欄に渡す
+        bool _glossTyping;
+
         // 開いている SignPuddle 文書の取り込みダイアログ
         internal FormPuddleDocImport _puddleImport;
 
@@ -81,7 +84,7 @@ namespace DalveVex
             int height = _vlm.Logic2view();
             pictureBoxCanvas.Size = new Size(_vlm.CanvasWidth, Math.Max(height, panelCanvas.ClientSize.Height));
             Text = _docMgr.DocumentName + " - " + Application.ProductName;
-            if (!textBoxGloss.Focused)
+            if (!_glossTyping)
                 textBoxGloss.Text = _vlm.GetCurrentSign().JJS.ToString(TagStyle.Default);
             pictureBoxCanvas.Invalidate();
             pictureBoxPalette.Invalidate();
@@ -195,6 +198,7 @@ namespace DalveVex
 
         private void PictureBoxCanvas_MouseDown(object sender, MouseEventArgs e)
         {
+            _glossTyping = false;
             ClickCanvas(e.X, e.Y, (ModifierKeys & Keys.Shift) != 0);
         }
 
@@ -244,7 +248,7 @@ namespace DalveVex
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (!textBoxGloss.Focused && HandleKey(keyData))
+            if (!_glossTyping && HandleKey(keyData))
                 return true;
             return base.ProcessCmdKey(ref msg, keyData);
         }
@@ -357,13 +361,18 @@ namespace DalveVex
 
         #region Gloss and dictionary
 
+        private void TextBoxGloss_MouseDown(object sender, MouseEventArgs e)
+        {
+            _glossTyping = true;
+        }
+
         private void TextBoxGloss_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter)
             {
                 e.SuppressKeyPress = true;
+                _glossTyping = false;
                 LookupGloss(textBoxGloss.Text);
-                pictureBoxCanvas.Focus();
                 UpdateView();
             }
         }

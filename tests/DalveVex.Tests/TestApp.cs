@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace DalveVex.Tests
+{
+    /// <summary>
+    /// Starts the main window as Program.Main does, on a fresh copy of the sample dictionary, and
+    /// answers the message boxes and dialogs that a command opens.
+    /// </summary>
+    static class TestApp
+    {
+        public static string BinDir => Path.GetDirectoryName(typeof(Form1).Assembly.Location);
+
+        public static string TempFile(string extension)
+        {
+            return Path.Combine(Path.GetTempPath(), "dv-" + Guid.NewGuid().ToString("N") + extension);
+        }
+
+        public static string CopyOfDictionary()
+        {
+            string dict = TempFile(".db");
+            File.Copy(Path.Combine(BinDir, "swdic.db"), dict);
+            return dict;
+        }
+
+        public static Form1 Start()
+        {
+            Properties.Settings.Default.Reset();
+            Properties.Settings.Default.DefaultDictPath = CopyOfDictionary();
+            SpellingTable.SetValue(null, null);
+            Form1 form = new Form1();
+            form.Show();
+            WaitForTables();
+            return form;
+        }
+
+        static readonly FieldInfo SpellingTable = typeof(Db).GetField("_spellingTable", BindingFlags.NonPublic | BindingFlags.Static);
+
+        // Db reads the spelling table in the background.
+        public static void WaitForTables()
+        {
+            for (int i = 0; i < 200 && SpellingTable.GetValue(null) == null; i++)
+                Thread.Sleep(50);
+        }
+
+        /// <summary>
+        /// Runs the action; every window it opens besides the main one is handed to answer, or
+        /// closed. Returns the texts of the message boxes shown.
+        /// </summary>
+        public static List<string> Run(Action action, Action<Form> answer = null)
+        {
+            List<string> messages = new List<string>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in new List<Form>(All(Application.OpenForms)))
+                {
+                    if (f is Form1 || !f.Visible)
+                        continue;
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (text != null)
+                    {
+                        messages.Add((string)text.GetValue(f));
+                        f.Close();
+                    }
+                    else if (answer != null)
+                        answer(f);
+                    else
+                        f.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            return messages;
+        }
+
+        static IEnumerable<Form> All(FormCollection forms)
+        {
+            foreach (Form f in forms)
+                yield return f;
+        }
+
+        public static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);
+        }
+    }
+}

@@ -183,7 +183,6 @@ namespace DalveVex
                     g.DrawImage(symbol.Img, symbol.Left - sign.LeftMost, symbol.Top - sign.TopMost);
                 System.Windows.Forms.Clipboard.SetImage(signImage);
                 g.Dispose();
-                signImage.Dispose();
 
                 if (!remove)
                     break;

@@ -416,7 +416,6 @@ namespace DalveVex
 
             Clipboard.SetImage(newimg);
             gr.Dispose();
-            newimg.Dispose();
         }
         public void Paste()
         {

@@ -431,6 +431,9 @@ namespace DalveVex
         {
             Sign sign = CurrentSign;
             sign.JJS.SplitSignText(textBoxGloss.Text);
+            // Db writes the meanings again with the sign: those of the sign it came from, if any.
+            if (sign.JJS.Meanings == null)
+                sign.JJS.Meanings = (sign.JJS.SignId > 0) ? Db.GetMeanings(sign.JJS.SignId) : new List<string>();
             bool saved = sign.IsCompound ? ((Compound)sign).SaveCompoundToDB(overwritable)
                                          : sign.SaveSignToDB(sign.JJS, overwritable);
             UpdateView();

@@ -399,8 +399,7 @@ namespace DalveVex
                 if (!sign.LoadSignFromDB(dbsign))
                     return false;
             }
-            _vlm.ReplaceCurrentSign(sign);
-            _vlm.AlignSign(sign);
+            PutSign(sign);
             if (sign.JJS.IsAmbiguous)
                 ShowCandidates();
             UpdateView();
@@ -415,12 +414,17 @@ namespace DalveVex
             using (SignSelectionDialog dlg = new SignSelectionDialog { CandidateSignIDs = candidates })
             {
                 if (dlg.ShowDialog(this) == DialogResult.OK && dlg.SelectedSign != null)
-                {
-                    _vlm.ReplaceCurrentSign(dlg.SelectedSign);
-                    _vlm.AlignSign(dlg.SelectedSign);
-                }
+                    PutSign(dlg.SelectedSign);
             }
             UpdateView();
+        }
+
+        // 現在のサインを置き換える。行の最後には空のサインを残す
+        void PutSign(Sign sign)
+        {
+            _vlm.ReplaceCurrentSign(sign);
+            _docMgr.BufferManager.AppendEmptySignsAtEndOfLines();
+            _vlm.AlignSign(sign);
         }
 
         /// <summary>

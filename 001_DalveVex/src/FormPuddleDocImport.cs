@@ -320,7 +320,7 @@ namespace DalveVex
             posation += 1;
 
             int viewPoint;
-            int.TryParse(symbolKey.Substring(5, 1), out viewPoint);
+            int.TryParse(symbolKey.Substring(5, 1), System.Globalization.NumberStyles.HexNumber, null, out viewPoint);
             viewPoint += 1;
 
             int.TryParse(symbolKey.Substring(6, 3), out x);

@@ -17,6 +17,15 @@ namespace SWGen
         private static string line = "";
         private static int pos = 0;
 
+        /// <summary>
+        /// A new tokenizer starts a new input, so no text left by an earlier stream is read.
+        /// </summary>
+        public Token()
+        {
+            line = "";
+            pos = 0;
+        }
+
         private static Dictionary<string, string> aliasMap = new Dictionary<string, string>();
         private static string ALIAS_FILE_NAME = "alias.txt";
         private const char ALIAS_DELIMITER = '.';

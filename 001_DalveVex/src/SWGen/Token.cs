@@ -99,6 +99,15 @@ namespace DalveVex.SWGen
 		private static int pos = 0;
 
 		/// <summary>
+		/// A new tokenizer starts a new input, so no text left by an earlier stream is read.
+		/// </summary>
+		public Token()
+		{
+			line = "";
+			pos = 0;
+		}
+
+		/// <summary>
 		/// Reads and sets up the alias table from the file "alias.txt" in the
 		/// application start folder. The actual format of this file is in Shift-JIS. 
 		/// Each line is either

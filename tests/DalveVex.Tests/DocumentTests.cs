@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DalveVex.Tests
+{
+    public class DocumentTests
+    {
+        static string Transcription(string text)
+        {
+            string path = TestApp.TempFile(".txt");
+            File.WriteAllText(path, text, Encoding.GetEncoding("Shift_JIS"));
+            return path;
+        }
+
+        static List<string> Glosses(Form1 form, int line)
+        {
+            List<string> glosses = new List<string>();
+            foreach (Sign s in form._vlm.GetSignString(line).SignList)
+                if (!s.IsEmpty)
+                    glosses.Add(s.JJS.Gloss);
+            return glosses;
+        }
+
+        // Job 7: a two-line document saved and opened again shows the same signs.
+        [Fact]
+        public void SavedDocumentOpensWithTheSameSigns()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("父");
+                form.CurrentSign.Comment = "注";
+                form.CurrentSign.Lane = 1;
+                form.HandleKey(Keys.Right);
+                form.HandleKey(Keys.Enter);
+                form.LookupGloss("両親");
+                string path = TestApp.TempFile(".swml");
+                form.SaveDocument(path);
+                Assert.Equal(path, form._docMgr.DocumentName);
+
+                form.NewDocument();
+                form.OpenDocument(path);
+                Assert.Equal(2, form._vlm.LineCount);
+                Sign father = form._vlm.GetSignString(0)[0];
+                Assert.Equal(new[] { "父", "注", "1" }, new[] { father.JJS.Gloss, father.Comment, father.Lane.ToString() });
+                Assert.Equal(3, father.Symbols.Count);
+                Sign compound = form._vlm.GetSignString(1)[0];
+                Assert.True(compound.IsCompound);
+                Assert.Equal(2, compound.Constituents.Count);
+            }
+        }
+
+        // A transcription goes through SWGen into SWML; saving it later writes a .swml beside it.
+        [Fact]
+        public void TranscriptionOpensThroughSWGen()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                string path = Transcription("父 母\r\n");
+                form.OpenDocument(path);
+                Assert.Equal(new[] { "父", "母" }, Glosses(form, 0));
+                Assert.Equal(3, form._vlm.GetSignString(0)[1].Symbols.Count);
+                Assert.Equal(Path.ChangeExtension(path, ".swml"), form._docMgr.DocumentName);
+            }
+        }
+
+        [Fact]
+        public void TranscriptionSyntaxErrorShowsTheGeneratorsMessage()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("父");
+                List<string> messages = TestApp.Run(() => form.OpenDocument(Transcription("父 ) 母\r\n")));
+                Assert.Equal(new[] { "入力手話文は手話表記法の構文に合っていません" }, messages);
+                Assert.Equal("父", form.CurrentSign.JJS.Gloss);
+            }
+        }
+
+        // Insert file at cursor reads a transcription in semantic mode, so its signs get the
+        // dictionary's candidates by meaning; Export writes one SWML file per sign.
+        [Fact]
+        public void InsertedTranscriptionAndExportedSigns()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("見る_目");
+                form.HandleKey(Keys.Right);
+                form.InsertFile(Transcription("父 母\r\n"));
+                Assert.Equal(new[] { "見る", "父", "母" }, Glosses(form, 0));
+                Assert.NotNull(form._vlm.GetSignString(0)[1].JJS.Candidates);
+
+                string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(folder);
+                form.ExportSigns(folder);
+                Assert.Equal(3, Directory.GetFiles(folder, "*.swml").Length);
+                Sign exported = Sign.SignFromSwmlString(File.ReadAllText(Path.Combine(folder, "2.swml")));
+                Assert.Equal("父", exported.JJS.Gloss);
+                Assert.Equal(3, exported.Symbols.Count);
+            }
+        }
+
+        // Job 8: an entry of a SignPuddle document becomes a new document: its term, then its text.
+        [Fact]
+        public void SignPuddleEntryIsImported()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                string spml = TestApp.TempFile(".spml");
+                File.WriteAllText(spml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<spml>\n" +
+                    "<entry id=\"7\"><term><![CDATA[M518x518S14c20482x483]]></term>" +
+                    "<text><![CDATA[M518x518S14c20482x483S20500490x500 R518x518S2ff00482x483]]></text></entry>\n</spml>\n");
+                form._puddleImport = new FormPuddleDocImport { SpmlPath = spml, Caller = form };
+                form._puddleImport.Show();
+                ((ListBox)form._puddleImport.Controls.Find("listBox1", true)[0]).SelectedIndex = 0;
+                TestApp.Call(form._puddleImport, "ButtonOpen_Click", null, null);
+
+                Assert.Equal(3, form._vlm.LineCount);
+                Assert.Equal("01-05-001-01-03-01", form._vlm.GetSignString(0)[0].Symbols[0].ToString());
+                SignString text = form._vlm.GetSignString(1);
+                Assert.Equal(2, text[0].Symbols.Count);
+                Assert.Equal(1, text[1].Lane);
+                Assert.Equal("04-01-001-01-01-01", text[1].Symbols[0].ToString());
+                form._puddleImport.Close();
+            }
+        }
+
+        // Job 9: a long document is laid out over several pages, and each is printed.
+        [Fact]
+        public void LongDocumentPrintsOnSeveralPages()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                for (int i = 0; i < 12; i++)
+                {
+                    form.LookupGloss("父");
+                    form.HandleKey(Keys.Right);
+                    form.HandleKey(Keys.Enter);
+                }
+                var document = (System.Drawing.Printing.PrintDocument)typeof(Form1)
+                    .GetField("printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                document.PrintController = new System.Drawing.Printing.PreviewPrintController();
+                int printed = 0;
+                document.PrintPage += (s, e) => printed++;
+                document.Print();
+                var manager = (PrintManager)typeof(Form1).GetField("_printMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Assert.True(manager.PageCount > 1);
+                Assert.Equal(manager.PageCount, printed);
+            }
+        }
+    }
+}

@@ -700,7 +700,10 @@ namespace DalveVex
             _vlm.SetPreferences();
             SetDbPath();
             if (Db.DbPath != oldDbPath)
+            {
                 Db.ReadTablesInBackground();
+                SignFinder.DictSigns = null;
+            }
             _docMgr.ResetHandColor();
             UpdateView();
         }

@@ -121,7 +121,7 @@ namespace DalveVex
         private void JslJaDicDialog_Load(object sender, EventArgs e)
         {
             // 単語検索結果の画像あり/なし
-            bool visibleSignPics = Properties.Settings.Default.ShowSignPics;
+            bool visibleSignPics = Properties.Settings.Default.ShowSignPics && Properties.Settings.Default.HasSignPics;
             _signPicPath = Properties.Settings.Default.SignPicPath;
 
             // DB検索

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -29,21 +31,25 @@ namespace DalveVex.Tests
 
         public static Form1 Start()
         {
-            Properties.Settings.Default.Reset();
+            // Every setting back to its default (a dialog's OK may have saved others before).
+            Properties.Settings settings = Properties.Settings.Default;
+            foreach (SettingsProperty p in settings.Properties)
+                settings[p.Name] = TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString((string)p.DefaultValue);
             Properties.Settings.Default.DefaultDictPath = CopyOfDictionary();
-            SpellingTable.SetValue(null, null);
             Form1 form = new Form1();
-            form.Show();
-            WaitForTables();
+            ReadingTables(form.Show);
             return form;
         }
 
         static readonly FieldInfo SpellingTable = typeof(Db).GetField("_spellingTable", BindingFlags.NonPublic | BindingFlags.Static);
 
-        // Db reads the spelling table in the background.
-        public static void WaitForTables()
+        // Runs an action that makes Db read its tables again, and waits for the spelling table,
+        // which Db reads in the background.
+        public static void ReadingTables(Action action)
         {
-            for (int i = 0; i < 200 && SpellingTable.GetValue(null) == null; i++)
+            object before = SpellingTable.GetValue(null);
+            action();
+            for (int i = 0; i < 200 && (SpellingTable.GetValue(null) == null || SpellingTable.GetValue(null) == before); i++)
                 Thread.Sleep(50);
         }
 
@@ -54,21 +60,37 @@ namespace DalveVex.Tests
         public static List<string> Run(Action action, Action<Form> answer = null)
         {
             List<string> messages = new List<string>();
+            // Each window is answered once; one whose answer has returned is closed.
+            HashSet<Form> answered = new HashSet<Form>();
+            HashSet<Form> answering = new HashSet<Form>();
+            Exception failure = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in new List<Form>(All(Application.OpenForms)))
                 {
-                    if (f is Form1 || !f.Visible)
+                    if (f is Form1 || !f.Visible || answering.Contains(f))
                         continue;
                     FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     if (text != null)
-                    {
                         messages.Add((string)text.GetValue(f));
-                        f.Close();
+                    if (text == null && answer != null && answered.Add(f))
+                    {
+                        // Posted, so that the timer goes on answering the windows the answer opens.
+                        answering.Add(f);
+                        f.BeginInvoke(new Action(() =>
+                        {
+                            try
+                            {
+                                answer(f);
+                            }
+                            catch (Exception ex)
+                            {
+                                failure = failure ?? ex;
+                            }
+                            answering.Remove(f);
+                        }));
                     }
-                    else if (answer != null)
-                        answer(f);
                     else
                         f.Close();
                 }
@@ -83,6 +105,8 @@ namespace DalveVex.Tests
                 timer.Stop();
                 timer.Dispose();
             }
+            if (failure != null)
+                throw new TargetInvocationException(failure);
             return messages;
         }
 

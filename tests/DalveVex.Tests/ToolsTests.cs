@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DalveVex.Tests
+{
+    public class ToolsTests
+    {
+        static void Sql(string dbPath, string sql)
+        {
+            using (var conn = new SQLiteConnection("Data Source=" + dbPath + "; Version=3;"))
+            {
+                conn.Open();
+                using (var cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = sql;
+                    cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+        }
+
+        static Control Find(Form f, string name)
+        {
+            return f.Controls.Find(name, true)[0];
+        }
+
+        // Job 10: Preferences' OK re-lays the view out and points Db at the chosen dictionary.
+        [Fact]
+        public void PreferencesChangeTheViewAndTheDictionary()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                string alt = TestApp.CopyOfDictionary();
+                Sql(alt, "UPDATE Signs SET Gloss='祖父' WHERE SignID=1");
+                TestApp.ReadingTables(() => TestApp.Run(() => TestApp.Call(form, "PrefMenuItem_Click", null, null), dlg =>
+                {
+                    Find(dlg, "textBoxSignBoxWidth").Text = "200";
+                    Find(dlg, "textBoxDB2Path").Text = alt;
+                    ((RadioButton)Find(dlg, "secondaryDicRadioButton")).Checked = true;
+                    TestApp.Call(dlg, "ButtonOK_Click", null, null);
+                }));
+                Assert.Equal(200, form._vlm.GetCurrentSignBoxRectangle(true).Width);
+                Assert.Equal(alt, Db.DbPath);
+                Assert.True(form.LookupGloss("祖父"));
+            }
+        }
+
+        // Job 11: the dictionary's own sign ranks first among the similar signs.
+        [Fact]
+        public void SimilarSignsRankTheSameSignFirst()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("母");
+                List<SFResult> results = null;
+                List<string> messages = TestApp.Run(() => TestApp.Call(form, "FindSimilarMenuItem_Click", null, null), dlg =>
+                {
+                    results = Field<List<SFResult>>(dlg, "dictResults");
+                    dlg.Close();
+                });
+                Assert.Empty(messages);
+                Assert.Equal(2, results[0].SignID);
+                Assert.Equal("母", results[0].Gloss);
+            }
+        }
+
+        // Job 12: each sign of the region gets the gloss of its closest dictionary sign.
+        [Fact]
+        public void TranslateGlossesTheMarkedSigns()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("見る_目");
+                form.HandleKey(Keys.Right);
+                form.LookupGloss("父");
+                form.HandleKey(Keys.Home);
+                form.HandleKey(Keys.Shift | Keys.Right);
+                List<SFResult> results = null;
+                TestApp.Run(() => TestApp.Call(form, "TranslateMenuItem_Click", null, null), dlg =>
+                {
+                    results = Field<List<SFResult>>(dlg, "_dictResults");
+                    dlg.Close();
+                });
+                Assert.Equal(new[] { 4, 1 }, results.ConvertAll(r => r.SignID));
+                Assert.StartsWith("お父さん", results[1].Meaning);
+            }
+        }
+
+        // Job 13: the signs of another dictionary are merged in, and can be looked up afterwards.
+        [Fact]
+        public void MergedDictionarySignsCanBeLookedUp()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                string src = TestApp.CopyOfDictionary();
+                Sql(src, "UPDATE Signs SET Gloss='聞く', Tag='' WHERE SignID=4");
+                bool started = false;
+                List<string> messages = null;
+                TestApp.ReadingTables(() => messages = TestApp.Run(() => TestApp.Call(form, "MergeDicMenuItem_Click", null, null), dlg =>
+                {
+                    if (dlg is DialogMerging merging)
+                        TestApp.Call(merging, Field<bool>(merging, "duplicated_") ? "ButtonSkip_Click" : "ButtonAdd_Click", null, null);
+                    else if (!started)
+                    {
+                        started = true;
+                        Find(dlg, "textBoxOSrcDictionary").Text = src;
+                        TestApp.Call(dlg, "ButtonMerge_Click", null, null);
+                        dlg.Close();
+                    }
+                }));
+                Assert.Contains(Properties.Resources.MergingCompleted, messages);
+                Assert.True(form.LookupGloss("聞く"));
+                Assert.Equal(3, form.CurrentSign.Symbols.Count);
+            }
+        }
+
+        // Job 14: the sign finder test runs on sample files that Export wrote; Browse lists the
+        // dictionary's signs.
+        [Fact]
+        public void SignFinderTestRunsOnExportedSamples()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("父");
+                string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(folder);
+                form.ExportSigns(folder);
+
+                string result = null;
+                int picked = 0;
+                TestApp.Run(() => TestApp.Call(form, "SignFinderTestMenuItem_Click", null, null), dlg =>
+                {
+                    if (dlg is FormSignList list)
+                    {
+                        ListView view = (ListView)Find(list, "listViewSigns");
+                        Assert.Equal(6, view.Items.Count);
+                        view.Items[0].Selected = true;
+                        TestApp.Call(list, "ButtonOK_Click", null, null);
+                        picked = list.SelectedSignID;
+                    }
+                    else if (result == null)
+                    {
+                        result = "";
+                        ((RadioButton)Find(dlg, "radioButtonSingleSign")).Checked = true;
+                        TestApp.Call(dlg, "SignBrowseButton_Click", null, null);
+                        Find(dlg, "sampleSignFolderTextBox").Text = folder;
+                        TestApp.Call(dlg, "OkButton_ClickAsync", null, null);
+                        // The test runs in the background; the dialog writes the result when done.
+                        for (int i = 0; i < 200 && Find(dlg, "resultTextBox").Text == ""; i++)
+                        {
+                            Application.DoEvents();
+                            System.Threading.Thread.Sleep(50);
+                        }
+                        result = Find(dlg, "resultTextBox").Text;
+                        dlg.Close();
+                    }
+                });
+                Assert.Equal(1, picked);
+                Assert.Contains("1.swml", result);
+            }
+        }
+
+        // Job 15: a SignPuddle dictionary becomes a dictionary database beside it, which
+        // Preferences can select.
+        [Fact]
+        public void SpmlDictionaryIsConverted()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                string spml = TestApp.TempFile(".spml");
+                File.WriteAllText(spml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<spml>\n" +
+                    "<entry id=\"1\"><term><![CDATA[M518x518S14c20482x483S2ff00482x450]]></term><term><![CDATA[犬]]></term><text><![CDATA[動物]]></text></entry>\n" +
+                    "<entry id=\"2\"><term><![CDATA[M518x518S10000482x483]]></term><term><![CDATA[猫]]></term></entry>\n</spml>\n");
+                List<string> messages = TestApp.Run(() => TestApp.Call(form, "ConvertSpmlMenuItem_Click", null, null), dlg =>
+                {
+                    Find(dlg, "textBoxPath").Text = spml;
+                    TestApp.Call(dlg, "ButtonConvert_Click", null, null);
+                    dlg.Close();
+                });
+                string db = Path.ChangeExtension(spml, ".db");
+                Assert.True(File.Exists(db), string.Join("; ", messages));
+
+                Properties.Settings.Default.DefaultDictPath = db;
+                TestApp.ReadingTables(form.ApplyPreferences);
+                Assert.True(form.LookupGloss("犬"));
+                Assert.Equal(2, form.CurrentSign.Symbols.Count);
+                Assert.Equal("01-05-001-01-03-01", form.CurrentSign.Symbols[0].ToString());
+            }
+        }
+    }
+}

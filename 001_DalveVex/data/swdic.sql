@@ -1,7 +1,7 @@
 -- swdic.sql: the small sample dictionary that ships beside DalveVex.exe as swdic.db (sample data).
--- tools/MakeData runs this text, then adds the SymbolSize rows for the symbols the spellings use
--- (every variation, fill and rotation of their base symbols, at the placeholder box size) and sets
--- each spelled sign's Width and Height to the extent of its symbols.
+-- tools/MakeData runs this text, then adds the SymbolSize rows of every symbol code (every
+-- variation, fill and rotation, at the placeholder box size) and sets each spelled sign's Width and
+-- Height to the extent of its symbols.
 --
 -- Signs:  1 父      plain, with meanings in Translation
 --         2 母      plain, with meanings in Translation

@@ -140,11 +140,18 @@ namespace DalveVex
         {
             if (sign.IsCompound)
             {
+                // 縦書きでは構成語を縦に、横書きでは横に並べる
+                bool vertical = Properties.Settings.Default.VerticalWriting;
                 for (int c = 0; c < sign.Constituents.Count; c++)
                 {
                     Sign cs = sign.Constituents[c];
                     foreach (ISWA s in cs.Symbols)
-                        g.DrawImage(s.Img, x + sign.Offsets[c].X + s.Left - cs.LeftMost, y + s.Top);
+                    {
+                        if (vertical)
+                            g.DrawImage(s.Img, x + s.Left, y + sign.Offsets[c].Y + s.Top - cs.TopMost);
+                        else
+                            g.DrawImage(s.Img, x + sign.Offsets[c].X + s.Left - cs.LeftMost, y + s.Top);
+                    }
                 }
                 return;
             }
@@ -248,7 +255,13 @@ namespace DalveVex
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (!_glossTyping && HandleKey(keyData))
+            if (_glossTyping)
+            {
+                // 見出し語の欄では、切り取り・コピー・貼り付けはその欄の文字に働く
+                if (keyData == (Keys.Control | Keys.X) || keyData == (Keys.Control | Keys.C) || keyData == (Keys.Control | Keys.V))
+                    return false;
+            }
+            else if (HandleKey(keyData))
                 return true;
             return base.ProcessCmdKey(ref msg, keyData);
         }
@@ -392,6 +405,7 @@ namespace DalveVex
                 sign = new Compound();
                 sign.LoadSignFromDB(found[0].SignId);
                 sign.JJS = Db.GetDbSign(found[0].SignId);
+                sign.UnselectAll();
             }
             else
             {
@@ -602,6 +616,7 @@ namespace DalveVex
             if (_puddleImport.Sentences != null)
                 _vlm.InsertLine(_puddleImport.Sentences);
             _vlm.SetCursor(0, 0);
+            _vlm.UnselectAll();
             UpdateView();
         }
 
@@ -667,15 +682,19 @@ namespace DalveVex
             e.HasMorePages = _printMgr.Print(e.Graphics);
         }
 
+        // Mono keeps the controller of the last run on the document, so each run sets its own.
         private void PrintPreviewMenuItem_Click(object sender, EventArgs e)
         {
+            printDocument1.PrintController = new System.Drawing.Printing.PreviewPrintController();
             printPreviewDialog1.ShowDialog(this);
         }
 
         private void PrintMenuItem_Click(object sender, EventArgs e)
         {
-            if (printDialog1.ShowDialog(this) == DialogResult.OK)
-                printDocument1.Print();
+            if (printDialog1.ShowDialog(this) != DialogResult.OK)
+                return;
+            printDocument1.PrintController = new System.Drawing.Printing.StandardPrintController();
+            printDocument1.Print();
         }
 
         private void ExitMenuItem_Click(object sender, EventArgs e) { Close(); }

@@ -53,7 +53,7 @@ namespace DalveVex
                     {
                         break;
                     }
-                    top = _canvasWidth - (width + hsp );
+                    left = _canvasWidth - (width + hsp );
                     break;
                 }
                 left += width + hsp;

@@ -150,5 +150,25 @@ namespace DalveVex.Tests
                 Assert.DoesNotContain(first, form._vlm.GetSignString(0).SignList);
             }
         }
+
+        // The current sign's widened box is pulled back inside the canvas, on its own line.
+        [Fact]
+        public void WidenedSignBoxStaysOnItsLineInsideTheCanvas()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form._vlm.CanvasWidth = 380;
+                for (int i = 0; i < 3; i++)
+                {
+                    form.LookupGloss("父");
+                    form.HandleKey(Keys.Right);
+                }
+                form.HandleKey(Keys.Up);
+                form.HandleKey(Keys.End);
+                Rectangle box = form._vlm.GetCurrentSignBoxRectangle(true);
+                Assert.Equal(form._vlm.GetTop(0), box.Top);
+                Assert.True(box.Right <= 380);
+            }
+        }
     }
 }

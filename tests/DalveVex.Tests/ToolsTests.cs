@@ -193,6 +193,12 @@ namespace DalveVex.Tests
                 Assert.True(form.LookupGloss("犬"));
                 Assert.Equal(2, form.CurrentSign.Symbols.Count);
                 Assert.Equal("01-05-001-01-03-01", form.CurrentSign.Symbols[0].ToString());
+
+                // SWGen finds the sizes of its symbols there too.
+                string transcription = TestApp.TempFile(".txt");
+                File.WriteAllText(transcription, "犬 猫\r\n", System.Text.Encoding.GetEncoding("Shift_JIS"));
+                form.OpenDocument(transcription);
+                Assert.Equal(2, form._vlm.GetSignString(0)[0].Symbols.Count);
             }
         }
     }

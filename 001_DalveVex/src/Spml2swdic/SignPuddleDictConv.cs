@@ -182,6 +182,10 @@ namespace DalveVex.Spml2swdic
                     _command.CommandText = "CREATE INDEX IF NOT EXISTS symbolIndex on Spelling(SignID, SubID)";
                     _command.ExecuteNonQuery();
 
+                    // The symbol sizes that SWGen and the sign finder read from a dictionary.
+                    _command.CommandText = "CREATE TABLE IF NOT EXISTS SymbolSize(SSS TEXT PRIMARY KEY, Width INTEGER, Height INTEGER)";
+                    _command.ExecuteNonQuery();
+
                     _command.CommandText = "CREATE TABLE IF NOT EXISTS" +
                                            " Translation(" +
                                                     "SignID INTEGER," +
@@ -214,6 +218,9 @@ namespace DalveVex.Spml2swdic
                     _command.ExecuteNonQuery();
 
                     _command.CommandText = "DELETE FROM Compounds";
+                    _command.ExecuteNonQuery();
+
+                    _command.CommandText = "DELETE FROM SymbolSize";
                     _command.ExecuteNonQuery();
 
                     int currentEntProcessed = 0;
@@ -320,6 +327,16 @@ namespace DalveVex.Spml2swdic
                                             _command.Parameters[3].Value = sym.Pos_x;
                                             _command.Parameters[4].Value = sym.Pos_y;
                                             _command.Parameters[5].Value = sym.Hand;
+                                            _command.ExecuteNonQuery();
+
+                                            _command.CommandText = "INSERT OR IGNORE INTO SymbolSize (SSS, Width, Height) VALUES (?, ?, ?)";
+                                            _command.Parameters.Clear();
+                                            _command.Parameters.Add("SSS", DbType.String);
+                                            _command.Parameters.Add("Width", DbType.Int32);
+                                            _command.Parameters.Add("Height", DbType.Int32);
+                                            _command.Parameters[0].Value = sym.SSS;
+                                            _command.Parameters[1].Value = sym.W;
+                                            _command.Parameters[2].Value = sym.H;
                                             _command.ExecuteNonQuery();
                                         }
 

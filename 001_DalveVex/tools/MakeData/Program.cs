@@ -1,7 +1,7 @@
 // MakeData: writes the data that ships beside DalveVex.exe, all of it placeholder art and sample data.
 //   iswa.dat         the symbol image archive that ISWA.LoadSymbols reads: one plain outlined box per code
 //   iswa2010data.db  the ISWA code tables: symbolgroup, basesymbol and symbol (the sizes of the boxes)
-//   swdic.db         a small sample dictionary: data/swdic.sql plus the SymbolSize rows its spellings need
+//   swdic.db         a small sample dictionary: data/swdic.sql plus the SymbolSize of every code
 // Every symbol code comes from the tables in src/SSS.cs, read through reflection; none is typed here.
 // Usage: mono MakeData.exe <output folder> [other swdic.sql]
 using System;
@@ -233,8 +233,8 @@ namespace DalveVex.MakeData
         }
 
         /// <summary>
-        /// Runs swdic.sql, then adds a SymbolSize row for every variation, fill and shown rotation of
-        /// each base symbol the spellings use, and sets each spelled sign's Width and Height to the
+        /// Runs swdic.sql, then adds a SymbolSize row for every symbol code the program can show (a
+        /// saved sign may use any of them), and sets each spelled sign's Width and Height to the
         /// extent of its symbols.
         /// </summary>
         static void WriteDictionary(string path, string sql, List<BaseSymbol> bases)
@@ -245,17 +245,7 @@ namespace DalveVex.MakeData
             {
                 Execute(cmd, sql);
 
-                // "01-02-003-01-01-01" -> "01-02-003": category, group and base symbol.
-                var used = new HashSet<string>();
-                cmd.CommandText = "SELECT DISTINCT SSS FROM Spelling";
-                using (SQLiteDataReader reader = cmd.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        used.Add(reader.GetString(0).Substring(0, 9));
-                    }
-                }
-                foreach (BaseSymbol b in bases.Where(b => used.Contains(SSS.ToString(Code(b, 1, 1)).Substring(0, 9))))
+                foreach (BaseSymbol b in bases)
                 {
                     for (int fill = 1; fill <= 6; fill++)
                     {

@@ -85,7 +85,7 @@ namespace DalveVex
             pictureBoxCanvas.Size = new Size(_vlm.CanvasWidth, Math.Max(height, panelCanvas.ClientSize.Height));
             Text = _docMgr.DocumentName + " - " + Application.ProductName;
             if (!_glossTyping)
-                textBoxGloss.Text = _vlm.GetCurrentSign().JJS.ToString(TagStyle.Default);
+                textBoxGloss.Text = CurrentSign.JJS.ToString(TagStyle.Default);
             pictureBoxCanvas.Invalidate();
             pictureBoxPalette.Invalidate();
         }

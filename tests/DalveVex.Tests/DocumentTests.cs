@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,13 +8,6 @@ namespace DalveVex.Tests
 {
     public class DocumentTests
     {
-        static string Transcription(string text)
-        {
-            string path = TestApp.TempFile(".txt");
-            File.WriteAllText(path, text, Encoding.GetEncoding("Shift_JIS"));
-            return path;
-        }
-
         static List<string> Glosses(Form1 form, int line)
         {
             List<string> glosses = new List<string>();
@@ -59,7 +51,7 @@ namespace DalveVex.Tests
         {
             using (Form1 form = TestApp.Start())
             {
-                string path = Transcription("父 母\r\n");
+                string path = TestApp.Transcription("父 母\r\n");
                 form.OpenDocument(path);
                 Assert.Equal(new[] { "父", "母" }, Glosses(form, 0));
                 Assert.Equal(3, form._vlm.GetSignString(0)[1].Symbols.Count);
@@ -73,7 +65,7 @@ namespace DalveVex.Tests
             using (Form1 form = TestApp.Start())
             {
                 form.LookupGloss("父");
-                List<string> messages = TestApp.Run(() => form.OpenDocument(Transcription("父 ) 母\r\n")));
+                List<string> messages = TestApp.Run(() => form.OpenDocument(TestApp.Transcription("父 ) 母\r\n")));
                 Assert.Equal(new[] { "入力手話文は手話表記法の構文に合っていません" }, messages);
                 Assert.Equal("父", form.CurrentSign.JJS.Gloss);
             }
@@ -88,7 +80,7 @@ namespace DalveVex.Tests
             {
                 form.LookupGloss("見る_目");
                 form.HandleKey(Keys.Right);
-                form.InsertFile(Transcription("父 母\r\n"));
+                form.InsertFile(TestApp.Transcription("父 母\r\n"));
                 Assert.Equal(new[] { "見る", "父", "母" }, Glosses(form, 0));
                 Assert.NotNull(form._vlm.GetSignString(0)[1].JJS.Candidates);
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using Xunit;
 
 namespace DalveVex.Tests
@@ -10,8 +9,7 @@ namespace DalveVex.Tests
         static int Convert(string transcription, out string swml)
         {
             Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath());
-            string input = TestApp.TempFile(".txt");
-            File.WriteAllText(input, transcription, Encoding.GetEncoding("Shift_JIS"));
+            string input = TestApp.Transcription(transcription);
             string output = TestApp.TempFile(".swml");
             int rc = global::SWGen.SWGen.jjs2swml(input, output, Path.Combine(TestApp.BinDir, "swdic.db"));
             swml = File.Exists(output) ? File.ReadAllText(output) : null;

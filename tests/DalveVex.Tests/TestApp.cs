@@ -22,6 +22,14 @@ namespace DalveVex.Tests
             return Path.Combine(Path.GetTempPath(), "dv-" + Guid.NewGuid().ToString("N") + extension);
         }
 
+        // A transcription as the program reads it: Shift_JIS text.
+        public static string Transcription(string text)
+        {
+            string path = TempFile(".txt");
+            File.WriteAllText(path, text, System.Text.Encoding.GetEncoding("Shift_JIS"));
+            return path;
+        }
+
         public static string CopyOfDictionary()
         {
             string dict = TempFile(".db");

@@ -195,9 +195,7 @@ namespace DalveVex.Tests
                 Assert.Equal("01-05-001-01-03-01", form.CurrentSign.Symbols[0].ToString());
 
                 // SWGen finds the sizes of its symbols there too.
-                string transcription = TestApp.TempFile(".txt");
-                File.WriteAllText(transcription, "犬 猫\r\n", System.Text.Encoding.GetEncoding("Shift_JIS"));
-                form.OpenDocument(transcription);
+                form.OpenDocument(TestApp.Transcription("犬 猫\r\n"));
                 Assert.Equal(2, form._vlm.GetSignString(0)[0].Symbols.Count);
             }
         }

@@ -102,7 +102,7 @@ namespace DalveVex
             if (_vlm == null) return;
             Graphics g = e.Graphics;
             Properties.Settings settings = Properties.Settings.Default;
-            Brush glossBrush = new SolidBrush(Color.FromName(settings.GlossColorStr));
+            Brush glossBrush = new SolidBrush((Color)new ColorConverter().ConvertFromString(settings.GlossColorStr));
 
             for (int v = 0; v < _vlm.LineCount; v++)
             {
@@ -136,7 +136,7 @@ namespace DalveVex
             glossBrush.Dispose();
         }
 
-        static void DrawSign(Graphics g, Sign sign, int x, int y)
+        internal static void DrawSign(Graphics g, Sign sign, int x, int y)
         {
             if (sign.IsCompound)
             {
@@ -148,7 +148,7 @@ namespace DalveVex
                     foreach (ISWA s in cs.Symbols)
                     {
                         if (vertical)
-                            g.DrawImage(s.Img, x + s.Left, y + sign.Offsets[c].Y + s.Top - cs.TopMost);
+                            g.DrawImage(s.Img, x + s.Left - cs.LeftMost, y + sign.Offsets[c].Y + s.Top - cs.TopMost);
                         else
                             g.DrawImage(s.Img, x + sign.Offsets[c].X + s.Left - cs.LeftMost, y + s.Top);
                     }

@@ -45,6 +45,9 @@ namespace DalveVex
             _glossColorStr = Properties.Settings.Default.GlossColorStr;
             this.buttonGlossColor.ForeColor =
                 (Color)colorConv.ConvertFromString(_glossColorStr);
+            _prtGlossColorStr = Properties.Settings.Default.PrtGlossColorStr;
+            this.buttonPrtGlossColor.ForeColor =
+                (Color)colorConv.ConvertFromString(_prtGlossColorStr);
             
             // The combo boxes get free text, so a stored value that is not among the listed items
             // still shows.
@@ -133,6 +136,7 @@ namespace DalveVex
             ISWA.showHandColor = Properties.Settings.Default.ShowHandColor;
             
             Properties.Settings.Default.GlossColorStr = _glossColorStr;
+            Properties.Settings.Default.PrtGlossColorStr = _prtGlossColorStr;
             Properties.Settings.Default.ShowGloss = this.checkBoxShowGloss.Checked;
             
             Properties.Settings.Default.ShowSignFrame = this.checkBoxShowSignFrame.Checked;
@@ -331,8 +335,8 @@ namespace DalveVex
         {
             ColorDialog colorDialog = new ColorDialog();
             ColorConverter colorConv = new ColorConverter();
-            // The dialog opens on the stored PrtGlossColorStr. Any pick is kept only in
-            // _prtGlossColorStr and on the button colour.
+            // The dialog opens on the stored PrtGlossColorStr. The pick is kept in
+            // _prtGlossColorStr and saved when OK is pressed.
             colorDialog.Color = (Color)colorConv.ConvertFromString(
                 Properties.Settings.Default.PrtGlossColorStr);
             if (colorDialog.ShowDialog() == DialogResult.OK)

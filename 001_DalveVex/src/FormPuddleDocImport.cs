@@ -168,11 +168,8 @@ namespace DalveVex
                 sentences = GetSignSentences(selectedId, out term);
                 Sentences = sentences;
                 TermSign = term;
+                Caller.ShowDocument();
             }
-
-            // Called even when nothing is selected. In that case Sentences and TermSign keep
-            // whatever values they had before.
-            Caller.ShowDocument();
         }
 
 
@@ -396,6 +393,7 @@ namespace DalveVex
 
         private static void ShowErrorMessage(int id, string spelling)
         {
+            MessageBox.Show(string.Format("entry {0}: 読み取れない記号表記があります\n{1}", id, spelling));
         }
 
 

@@ -37,6 +37,7 @@ namespace DalveVex
         protected static Font _glossFont = new Font("MS UI Gothic", 9.0f);
         protected static Font _commentFont;
         protected static Brush _commentBrush;
+        protected static Brush _glossBrush;
         protected static StringFormat _commentStrFormat = new StringFormat(StringFormatFlags.DirectionVertical);
         protected static FontConverter fc = new FontConverter();
         protected static ColorConverter cc = new ColorConverter();
@@ -107,6 +108,7 @@ namespace DalveVex
 
             _commentFont = (Font)fc.ConvertFromString(Properties.Settings.Default.CommentFontStr);
             _commentBrush = new SolidBrush((Color)cc.ConvertFromString (Properties.Settings.Default.CommentColorStr));
+            _glossBrush = new SolidBrush((Color)cc.ConvertFromString(Properties.Settings.Default.PrtGlossColorStr));
 
             if (Properties.Settings.Default.VerticalComment)
             {
@@ -209,9 +211,9 @@ namespace DalveVex
                     // プロパティの印刷
                     if (_prtGlosses && sign.JJS.Gloss != "NEWLINE")
                         if (_prtComments && !_verticalComment)
-                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, Brushes.Gray, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, x - _lineSpace / 2 + 2);
+                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, x - _lineSpace / 2 + 2);
                         else
-                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, Brushes.Gray, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, x + h + _lineSpace / 2 - 16);
+                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, x + h + _lineSpace / 2 - 16);
                     // 区切り線の印刷
                     if (_prtBorders && j > 0 && j < line.SignCount)
                         gr.DrawLine(Pens.LightGray, ex - SignSpace / 2, x - _lineSpace / 2, ex - SignSpace / 2, x + h + _lineSpace / 2 - 2);
@@ -244,6 +246,12 @@ namespace DalveVex
 
         public override void PrintSign(Graphics gr, Sign sign, int x, int y)
         {
+            // 複合語は構成語ごとに、画面と同じ並びで印刷する
+            if (sign.IsCompound)
+            {
+                Form1.DrawSign(gr, sign, x, y);
+                return;
+            }
             foreach (ISWA sym in sign.Symbols)
             {
                 gr.DrawImage(sym.Img, x + sym.Left, y + sym.Top);
@@ -414,9 +422,9 @@ namespace DalveVex
                     // プロパティの印刷
                     if (_prtGlosses && sign.JJS.Gloss != "NEWLINE")
                         if (_prtComments && !_verticalComment )
-                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, Brushes.Gray, y - _lineSpace / 2 + 2, ey - SignSpace / 2 + 2);
+                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, y - _lineSpace / 2 + 2, ey - SignSpace / 2 + 2);
                         else
-                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, Brushes.Gray, y - _lineSpace / 2 + 2, ey + h + SignSpace / 2 - 16);
+                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, y - _lineSpace / 2 + 2, ey + h + SignSpace / 2 - 16);
                     // 区切り線の印刷
                     if (_prtBorders && j > 0 && j < line.SignCount)
                         gr.DrawLine(Pens.LightGray, y - _lineSpace / 2, ey - SignSpace / 2, y + w + _lineSpace / 2 - 2, ey - SignSpace / 2);
@@ -444,6 +452,12 @@ namespace DalveVex
 
         public override void PrintSign(Graphics gr, Sign sign, int x, int y)
         {
+            // 複合語は構成語ごとに、画面と同じ並びで印刷する
+            if (sign.IsCompound)
+            {
+                Form1.DrawSign(gr, sign, x, y);
+                return;
+            }
             foreach (ISWA sym in sign.Symbols)
             {
                 gr.DrawImage(sym.Img, x + sym.Left, y + sym.Top);

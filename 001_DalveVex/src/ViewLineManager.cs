@@ -374,6 +374,7 @@ namespace DalveVex
         {
             _bufferMgr.RemoveOrCopySign(GetCurrentSign() , true);
             UnselectRegion();
+            _bufferMgr.AppendEmptySignsAtEndOfLines();
             return Logic2view();
         }
         /// <summary>

@@ -238,9 +238,7 @@ namespace SWGen
             }
             finally
             {
-                // Throws if reader was never assigned, for example when the first ExecuteReader
-                // fails.
-                reader.Close();
+                if (reader != null) reader.Close();
             }
             return signs;
         }

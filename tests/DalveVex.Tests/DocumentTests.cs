@@ -103,10 +103,23 @@ namespace DalveVex.Tests
                 string spml = TestApp.TempFile(".spml");
                 File.WriteAllText(spml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<spml>\n" +
                     "<entry id=\"7\"><term><![CDATA[M518x518S14c20482x483]]></term>" +
-                    "<text><![CDATA[M518x518S14c20482x483S20500490x500 R518x518S2ff00482x483]]></text></entry>\n</spml>\n");
+                    "<text><![CDATA[M518x518S14c20482x483S20500490x500 R518x518S2ff00482x483]]></text></entry>\n" +
+                    "<entry id=\"8\"><term><![CDATA[M518x518S14c20482x483S2050]]></term><text><![CDATA[M518x518S14c20482x483]]></text></entry>\n</spml>\n");
+                form.LookupGloss("父");
                 form._puddleImport = new FormPuddleDocImport { SpmlPath = spml, Caller = form };
                 form._puddleImport.Show();
-                ((ListBox)form._puddleImport.Controls.Find("listBox1", true)[0]).SelectedIndex = 0;
+                ListBox entries = (ListBox)form._puddleImport.Controls.Find("listBox1", true)[0];
+                // Open with no entry selected leaves the document as it was.
+                Assert.Equal(new[] { "No line selected" }, TestApp.Run(() => TestApp.Call(form._puddleImport, "ButtonOpen_Click", null, null)));
+                Assert.Equal("父", form.CurrentSign.JJS.Gloss);
+
+                // A malformed symbol key is reported; the entry's good symbols are still read.
+                entries.SelectedIndex = 1;
+                List<string> messages = TestApp.Run(() => TestApp.Call(form._puddleImport, "ButtonOpen_Click", null, null));
+                Assert.Single(messages, m => m.Contains("entry 8") && m.Contains("S2050"));
+                Assert.Single(form._vlm.GetSignString(0)[0].Symbols);
+
+                entries.SelectedIndex = 0;
                 TestApp.Call(form._puddleImport, "ButtonOpen_Click", null, null);
 
                 Assert.Equal(3, form._vlm.LineCount);

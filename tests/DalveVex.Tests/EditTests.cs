@@ -151,6 +151,29 @@ namespace DalveVex.Tests
             }
         }
 
+        // Delete with no symbol selected takes the sign; every line keeps its empty end slot.
+        [Fact]
+        public void DeleteKeepsTheEmptySlotOfEachLine()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.HandleKey(Keys.Delete);
+                Assert.Equal(1, form._vlm.GetSignCount(0));
+
+                form.LookupGloss("父");
+                form.HandleKey(Keys.Right);
+                form.HandleKey(Keys.Enter);
+                form.HandleKey(Keys.Delete);
+                Assert.Equal(new[] { 2, 1 }, new[] { form._vlm.GetSignCount(0), form._vlm.GetSignCount(1) });
+
+                form.HandleKey(Keys.Control | Keys.Home);
+                form.HandleKey(Keys.Home);
+                form.HandleKey(Keys.Delete);
+                Assert.True(form.CurrentSign.IsEmpty);
+                Assert.Equal(1, form._vlm.GetSignCount(0));
+            }
+        }
+
         // The current sign's widened box is pulled back inside the canvas, on its own line.
         [Fact]
         public void WidenedSignBoxStaysOnItsLineInsideTheCanvas()

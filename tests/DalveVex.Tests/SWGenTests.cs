@@ -6,12 +6,12 @@ namespace DalveVex.Tests
 {
     public class SWGenTests
     {
-        static int Convert(string transcription, out string swml)
+        static int Convert(string transcription, out string swml, string dictionary = null)
         {
             Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath());
             string input = TestApp.Transcription(transcription);
             string output = TestApp.TempFile(".swml");
-            int rc = global::SWGen.SWGen.jjs2swml(input, output, Path.Combine(TestApp.BinDir, "swdic.db"));
+            int rc = global::SWGen.SWGen.jjs2swml(input, output, dictionary ?? Path.Combine(TestApp.BinDir, "swdic.db"));
             swml = File.Exists(output) ? File.ReadAllText(output) : null;
             return rc;
         }
@@ -34,6 +34,8 @@ namespace DalveVex.Tests
             Assert.Equal(0, Convert("母\r\n", out string swml));
             Assert.Single(swml.Split(new[] { "<sign " }, StringSplitOptions.None), part => part.Contains("</sign>"));
             Assert.Equal(1, global::SWGen.SWGen.jjs2swml(TestApp.TempFile(".txt"), TestApp.TempFile(".swml"), null));
+            // A dictionary file that does not exist gives a code, not an exception.
+            Convert("父 母\r\n", out swml, TestApp.TempFile(".db"));
         }
     }
 }

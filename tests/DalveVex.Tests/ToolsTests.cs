@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -42,6 +43,16 @@ namespace DalveVex.Tests
                 Sql(alt, "UPDATE Signs SET Gloss='祖父' WHERE SignID=1");
                 TestApp.ReadingTables(() => TestApp.Run(() => TestApp.Call(form, "PrefMenuItem_Click", null, null), dlg =>
                 {
+                    if (!(dlg is FormPref))
+                    {
+                        // The colour dialog of the print gloss colour button: pick a colour, OK.
+                        Field<ColorDialog>(dlg, "owner").Color = Color.FromArgb(255, 128, 128);
+                        foreach (Control c in dlg.Controls)
+                            if (c is Button && c.Text == "OK")
+                                ((Button)c).PerformClick();
+                        return;
+                    }
+                    TestApp.Call(dlg, "ButtonPrtGlossColor_Click", null, null);
                     Find(dlg, "textBoxSignBoxWidth").Text = "200";
                     Find(dlg, "textBoxDB2Path").Text = alt;
                     ((RadioButton)Find(dlg, "secondaryDicRadioButton")).Checked = true;
@@ -50,6 +61,11 @@ namespace DalveVex.Tests
                 Assert.Equal(200, form._vlm.GetCurrentSignBoxRectangle(true).Width);
                 Assert.Equal(alt, Db.DbPath);
                 Assert.True(form.LookupGloss("祖父"));
+                Assert.Equal("255, 128, 128", Properties.Settings.Default.PrtGlossColorStr);
+
+                // The dialog opens on the saved colour, and OK keeps it.
+                TestApp.Run(() => TestApp.Call(form, "PrefMenuItem_Click", null, null), dlg => TestApp.Call(dlg, "ButtonOK_Click", null, null));
+                Assert.Equal("255, 128, 128", Properties.Settings.Default.PrtGlossColorStr);
             }
         }
 
@@ -178,7 +194,7 @@ namespace DalveVex.Tests
                 string spml = TestApp.TempFile(".spml");
                 File.WriteAllText(spml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<spml>\n" +
                     "<entry id=\"1\"><term><![CDATA[M518x518S14c20482x483S2ff00482x450]]></term><term><![CDATA[犬]]></term><text><![CDATA[動物]]></text></entry>\n" +
-                    "<entry id=\"2\"><term><![CDATA[M518x518S10000482x483]]></term><term><![CDATA[猫]]></term></entry>\n</spml>\n");
+                    "<entry id=\"2\"><term><![CDATA[M518x518S10000482x483S100]]></term><term><![CDATA[猫]]></term></entry>\n</spml>\n");
                 List<string> messages = TestApp.Run(() => TestApp.Call(form, "ConvertSpmlMenuItem_Click", null, null), dlg =>
                 {
                     Find(dlg, "textBoxPath").Text = spml;
@@ -187,6 +203,8 @@ namespace DalveVex.Tests
                 });
                 string db = Path.ChangeExtension(spml, ".db");
                 Assert.True(File.Exists(db), string.Join("; ", messages));
+                // The malformed key is reported once; the rest of its entry is converted.
+                Assert.Single(messages, m => m.Contains("entry 2") && m.Contains("S100"));
 
                 Properties.Settings.Default.DefaultDictPath = db;
                 TestApp.ReadingTables(form.ApplyPreferences);
@@ -197,6 +215,7 @@ namespace DalveVex.Tests
                 // SWGen finds the sizes of its symbols there too.
                 form.OpenDocument(TestApp.Transcription("犬 猫\r\n"));
                 Assert.Equal(2, form._vlm.GetSignString(0)[0].Symbols.Count);
+                Assert.Single(form._vlm.GetSignString(0)[1].Symbols);
             }
         }
     }

@@ -269,7 +269,7 @@ namespace DalveVex.SWGen
 				}
 			}
 			catch (System.Exception) {  }
-			finally { reader.Close(); }
+			finally { if (reader != null) reader.Close(); }
 
 			// If anything throws partway through, the entries collected so far are returned.
 			return signEntries;

@@ -185,6 +185,7 @@ namespace DalveVex.Spml2swdic
 
         private static void ShowErrorMessage(int id, string spelling)
         {
+            System.Windows.Forms.MessageBox.Show(string.Format("entry {0}: 読み取れない記号表記があります\n{1}", id, spelling));
         }
     }
 }

@@ -246,16 +246,8 @@ namespace DalveVex
 
         public override void PrintSign(Graphics gr, Sign sign, int x, int y)
         {
-            // 複合語は構成語ごとに、画面と同じ並びで印刷する
-            if (sign.IsCompound)
-            {
-                Form1.DrawSign(gr, sign, x, y);
-                return;
-            }
-            foreach (ISWA sym in sign.Symbols)
-            {
-                gr.DrawImage(sym.Img, x + sym.Left, y + sym.Top);
-            }
+            // 画面と同じ描き方で印刷する (複合語は構成語ごとに)
+            Form1.DrawSign(gr, sign, x, y);
         }
 
         public override void LogicalLines2printPages()
@@ -452,16 +444,8 @@ namespace DalveVex
 
         public override void PrintSign(Graphics gr, Sign sign, int x, int y)
         {
-            // 複合語は構成語ごとに、画面と同じ並びで印刷する
-            if (sign.IsCompound)
-            {
-                Form1.DrawSign(gr, sign, x, y);
-                return;
-            }
-            foreach (ISWA sym in sign.Symbols)
-            {
-                gr.DrawImage(sym.Img, x + sym.Left, y + sym.Top);
-            }
+            // 画面と同じ描き方で印刷する (複合語は構成語ごとに)
+            Form1.DrawSign(gr, sign, x, y);
         }
 
         public override void LogicalLines2printPages()

@@ -183,7 +183,7 @@ namespace DalveVex
                 // ex is the running horizontal position. Starting half a spacing before the margin
                 // and adding a full spacing before each sign leaves half a spacing in front of the
                 // first sign; the half positions are where separators are drawn.
-                int ex = _marginTop - SignSpace / 2;
+                int ex = _marginLeft - SignSpace / 2;
 
                 if (_drawRules)
                 {
@@ -280,10 +280,10 @@ namespace DalveVex
                     // end of the line.
                     int y = _marginLeft + _marginRight + _minimumSignSpace;
                     int height = _signBoxWidth;
-                    // The offset == 0 clause always admits the first sign of a chunk even if it is
-                    // wider than the paper, so a chunk never comes out empty and the outer loop
+                    // The offset == processed clause always admits the first sign of a chunk even if
+                    // it is wider than the paper, so a chunk never comes out empty and the outer loop
                     // cannot spin forever. Empty signs never stop the chunk and add no width.
-                    while (offset < sc && (curr[offset].IsEmpty || y + curr[offset].Width + _minimumSignSpace < _paperWidth || offset == 0))
+                    while (offset < sc && (curr[offset].IsEmpty || y + curr[offset].Width + _minimumSignSpace < _paperWidth || offset == processed))
                     {
                         if (!curr[offset].IsEmpty)
                         {
@@ -475,10 +475,9 @@ namespace DalveVex
 
                     int x = _marginTop + _marginBottom + _minimumSignSpace;
                     int width = _signBoxWidth;
-                    // Unlike the horizontal layout there is no offset == 0 escape here, so a
-                    // non-empty sign taller than the paper never fits, no chunk is made, and the
-                    // outer while loop does not advance.
-                    while (offset < sc && (curr[offset].IsEmpty || x + curr[offset].Height + _minimumSignSpace < _paperHeight))
+                    // As in the horizontal layout, the first sign of a chunk is always admitted, so a
+                    // sign taller than the paper still gets a chunk of its own.
+                    while (offset < sc && (curr[offset].IsEmpty || x + curr[offset].Height + _minimumSignSpace < _paperHeight || offset == processed))
                     {
                         if (!curr[offset].IsEmpty)
                         {

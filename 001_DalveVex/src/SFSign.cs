@@ -157,8 +157,8 @@ namespace DalveVex
             MaxSim = 0;
             SearchMaxSim(0, sign1.SymbolCount, sign2.SymbolCount);
             // Average best pair score per symbol of the shorter sign. It stays 0 when no complete
-            // pairing with all nonzero entries exists.
-            double dblSim = (double)MaxSim / sign1.SymbolCount;
+            // pairing with all nonzero entries exists, or when the shorter sign has no counted symbols.
+            double dblSim = (sign1.SymbolCount == 0) ? 0 : (double)MaxSim / sign1.SymbolCount;
 
             // The smaller penalty rate applies from 3 symbols in the sign that was passed as the
             // argument. Example: a difference of 1 with 2 symbols costs 110, and with 5 symbols it
@@ -650,9 +650,10 @@ namespace DalveVex
                     }
                     else
                     {
-                        // Unlike the other cases, no check on the contact position is made when
-                        // the first hand is lower.
-                        result = (sameAbsRealNumber) ? handIndex : matchHandIndex;
+                        if (matchHandSym.Value.Y < contactSym.Value.Y && contactSym.Value.Y < handSym.Value.Y)
+                        {
+                            result = (sameAbsRealNumber) ? handIndex : matchHandIndex;
+                        }
                     }
                     break;
                 case 3:   // Tip of Thumb to Base of Index

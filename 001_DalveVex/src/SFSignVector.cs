@@ -610,9 +610,8 @@ namespace DalveVex
                     {
                         var offset = Arrows * hi;
                         vector[MultiDir + offset] = sym.Variation;
-                        // Unlike the up/down case, Bend here also adds the variation. Symbol 7
-                        // with variation 1 gives 2.
-                        vector[Bend + offset] = sym.Symbol - 6 + sym.Variation;
+                        // As in the up/down case, symbols 7 to 12 store Bend as Symbol - 6.
+                        vector[Bend + offset] = sym.Symbol - 6;
                     }
                     // Curve is the index 11, so symbols 11 and 12 also record a single
                     // forward/backward arrow.
@@ -685,11 +684,8 @@ namespace DalveVex
                         }
                         else
                         {
-                            // This branch clears all four X and Z slots, not only the pair checked
-                            // above.
+                            // As for NU, only the pair checked above is cleared.
                             vector[0 + offset] = 0;
-                            vector[1 + offset] = 0;
-                            vector[4 + offset] = 0;
                             vector[5 + offset] = 0;
                             vector[9 + offset] = sym.Variation;     //MultiDir
                         }

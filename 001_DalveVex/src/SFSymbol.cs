@@ -401,7 +401,7 @@ namespace DalveVex
                 if (Category != 2 /* CatMovement */ && !IgnoreSymbolLocation)
                 {
                     var penalty = DistancePenalty(DistanceTo(sym));
-                    if (Similarity >= penalty)
+                    if (Similarity - penalty >= SimTiny)
                     {
                         Similarity -= penalty;
                     }

@@ -153,6 +153,22 @@ namespace DalveVex.Tests
                 var manager = (PrintManager)typeof(Form1).GetField("_printMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                 Assert.True(manager.PageCount > 1);
                 Assert.Equal(manager.PageCount, printed);
+
+                // On a paper too small for a sign and its spacing, each sign still gets a column or
+                // row of its own, also the second sign of a line.
+                form.LookupGloss("母");
+                form.HandleKey(Keys.Right);
+                form.LookupGloss("母");
+                document.DefaultPageSettings.PaperSize = new System.Drawing.Printing.PaperSize("Label", 300, 300);
+                foreach (bool vertical in new[] { true, false })
+                {
+                    Properties.Settings.Default.VerticalWriting = vertical;
+                    printed = 0;
+                    document.Print();
+                    manager = (PrintManager)typeof(Form1).GetField("_printMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    Assert.Equal(14, manager.PageCount);
+                    Assert.Equal(14, printed);
+                }
             }
         }
     }

@@ -38,10 +38,15 @@ namespace DalveVex.Tests
             return bmp;
         }
 
+        static PrintDocument Document(Form1 form)
+        {
+            return (PrintDocument)typeof(Form1).GetField("printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
         // Prints the document through Form1's print document; returns the first page.
         static Bitmap PrintedPage(Form1 form)
         {
-            var document = (PrintDocument)typeof(Form1).GetField("printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            var document = Document(form);
             var preview = new PreviewPrintController();
             document.PrintController = preview;
             document.Print();
@@ -115,6 +120,27 @@ namespace DalveVex.Tests
                 form.OpenDocument(path);
                 using (Bitmap page = PrintedPage(form))
                     Assert.Equal(2, Groups(page, false));
+            }
+        }
+
+        // Job 9: a horizontal row starts at the left margin, whatever the top margin is.
+        [Fact]
+        public void HorizontalRowsStartAtTheLeftMargin()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                Properties.Settings.Default.VerticalWriting = false;
+                form.ApplyPreferences();
+                form.LookupGloss("父");
+                Document(form).DefaultPageSettings.Margins = new Margins(50, 50, 400, 50);
+                using (Bitmap page = PrintedPage(form))
+                {
+                    int left = 0;
+                    while (Count(page, new Rectangle(left, 0, 1, page.Height), IsSymbol) == 0)
+                        left++;
+                    // The first sign starts half the minimum sign spacing (40) right of the margin.
+                    Assert.Equal(70, left);
+                }
             }
         }
     }

@@ -88,6 +88,28 @@ namespace DalveVex.Tests
             }
         }
 
+        // A sign of a movement symbol alone, saved to the dictionary, is found first again.
+        [Fact]
+        public void SimilarSignsOfMovementsAlone()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form._armedSymbol = SymbolMenu.subMenus[12][0];
+                Rectangle box = form._vlm.GetCurrentSignBoxRectangle(true);
+                form.ClickCanvas(box.Left + 60, box.Top + 90, false);
+                ((TextBox)Find(form, "textBoxGloss")).Text = "動き";
+                Assert.True(form.SaveSignToDictionary(false));
+                List<SFResult> results = null;
+                TestApp.Run(() => TestApp.Call(form, "FindSimilarMenuItem_Click", null, null), dlg =>
+                {
+                    results = Field<List<SFResult>>(dlg, "dictResults");
+                    dlg.Close();
+                });
+                Assert.Equal(Db.GetMaxSignID(), results[0].SignID);
+                Assert.InRange(results[0].Similarity, 0.01, 1);
+            }
+        }
+
         // Job 12: each sign of the region gets the gloss of its closest dictionary sign.
         [Fact]
         public void TranslateGlossesTheMarkedSigns()

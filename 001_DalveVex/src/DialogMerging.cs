@@ -75,6 +75,7 @@ namespace DalveVex
 			// destSign_ がヌルなら手話単語を描画しない。
 			if (destSign_ != null)
 				destSign_.Draw(graphics);
+			graphics.Dispose();
 
 			// ピクチャボックスにビットマップを設定して表示する。
 			pictureBoxDest.Image = destSignImage_;
@@ -83,6 +84,7 @@ namespace DalveVex
 			graphics = Graphics.FromImage(srcSignImage_);
 			graphics.FillRectangle(Brushes.White, 0, 0, 150, 150);
 			srcSign_.Draw(graphics);
+			graphics.Dispose();
 			pictureBoxSrc.Image = srcSignImage_;
 
 			// デスティネーションの手話単語の説明を表示する。

@@ -78,14 +78,19 @@ namespace DalveVex
             string logPath = Path.GetTempFileName();
             logPathLabel.Text = logPath;
             logPathLabel.Refresh();
-            using (StreamWriter logwriter = new StreamWriter(logPath))
+            try
             {
-                Merge(destDicConnection, srcDicConnection, logwriter);
+                using (StreamWriter logwriter = new StreamWriter(logPath))
+                {
+                    Merge(destDicConnection, srcDicConnection, logwriter);
+                }
             }
-
-            Db.Close(destDicConnection);
-            Db.Close(srcDicConnection);
-            File.Delete(srcDictionaryPath_);
+            finally
+            {
+                Db.Close(destDicConnection);
+                Db.Close(srcDicConnection);
+                File.Delete(srcDictionaryPath_);
+            }
         }
 
         private void Merge(
@@ -105,6 +110,7 @@ namespace DalveVex
             progressBar1.Maximum = Math.Max(recordCount - 1, 0);
 
             var addAll = false;
+            var aborted = false;
 
             for (int i = 0;i < recordCount;++ i)
             {
@@ -206,6 +212,7 @@ namespace DalveVex
                             StartPosition = FormStartPosition.CenterScreen
                         };
                         DialogResult dialogResult = dialog.ShowDialog();
+                        dialog.Dispose();
 
                         if (dialog.Response == DialogMerging.Responses.Add ||
                             dialog.Response == DialogMerging.Responses.AddAll)
@@ -224,6 +231,7 @@ namespace DalveVex
                         }
                         else if (dialog.Response == DialogMerging.Responses.Abort)
                         {
+                            aborted = true;
                             break;
                         }
                     }
@@ -240,6 +248,7 @@ namespace DalveVex
                         StartPosition = FormStartPosition.CenterScreen
                     };
                     DialogResult dialogResult = dialog.ShowDialog();
+                    dialog.Dispose();
 
                     if (dialog.Response == DialogMerging.Responses.Replace)
                     {
@@ -274,14 +283,13 @@ namespace DalveVex
                     }
                     else if (dialog.Response == DialogMerging.Responses.Abort)
                     {
+                        aborted = true;
                         break;
                     }
                 }
             }
 
-            // Completion is read from the progress bar, not from a flag. Value stays below Maximum
-            // only when a break left the loop before the last sign.
-            if (progressBar1.Value < progressBar1.Maximum)
+            if (aborted)
             {
                 MessageBox.Show(
                     DalveVex.Properties.Resources.MergingAborted,

@@ -39,8 +39,8 @@ namespace DalveVex
 						if (pos >= 0){ line = line.Substring(0, pos).Trim(); }
 						string[] items = line.Split(' ');
 						List<int> correctIDs = new List<int>();
-						// A line needs a third item, but if none of the items from the third
-						// onward parse as int, correctIDs is empty and correctIDs[0] throws.
+						// A line needs a third item, and is skipped when none of the items from
+						// the third onward parse as int.
 						if (items.Length >= 3)
 						{
 							//----------------------------------------------------
@@ -57,7 +57,7 @@ namespace DalveVex
 							// appended is tried.
 							if (!Directory.Exists(sampleFolder))
 								sampleFolder += "_" + items[1];
-							if (Directory.Exists(sampleFolder))
+							if (correctIDs.Count > 0 && Directory.Exists(sampleFolder))
 							{
 								string[] sampleFiles = Directory.GetFiles(sampleFolder, "*.swml");
 								SignFinderTestResult[] results = Test(sampleFiles, correctIDs[0], lowestOrder, integrateArrows);

@@ -57,19 +57,18 @@ namespace DalveVex
         {
             int lowestOrder;
             string resultText = "";
+            // Controls are read here, on the UI thread; the test itself runs on a worker thread.
+            bool integrateArrows = integratingArrowCheckBox.Checked;
 
             // An empty box means no rank limit, so 999999 stands in for "report every rank". A
-            // value of zero or below falls back to 100.
+            // value that is not a number, or is zero or below, falls back to 100.
             if (String.IsNullOrEmpty(lowestOrderComboBox.Text.Trim()))
             {
                 lowestOrder = 999999;
             }
-            else if (Int32.TryParse(lowestOrderComboBox.Text, out lowestOrder))
+            else if (!Int32.TryParse(lowestOrderComboBox.Text, out lowestOrder) || lowestOrder <= 0)
             {
-                if (lowestOrder <= 0)
-                {
-                    lowestOrder = 100;
-                }
+                lowestOrder = 100;
             }
 
             if (_useSampleListFile)
@@ -84,15 +83,19 @@ namespace DalveVex
                 okButton.Enabled = false;
                 closeButton.Enabled = false;
                 progressBar1.Visible = true;
-                // The lambda reads the TextBox and CheckBox properties from the worker thread, so
-                // it depends on those reads being allowed off the UI thread.
-                await Task.Run(() => 
+                string sampleListFile = sampleListFileTextBox.Text;
+                try
                 {
-                    resultText = SignFinderTest.TestWithSampleList(
-                        sampleListFileTextBox.Text, lowestOrder, integratingArrowCheckBox.Checked);
-                });
-                // Controls are re-enabled only after a normal return; if TestWithSampleList
-                // throws, the buttons stay disabled and the wait cursor stays on.
+                    await Task.Run(() => 
+                    {
+                        resultText = SignFinderTest.TestWithSampleList(
+                            sampleListFile, lowestOrder, integrateArrows);
+                    });
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
                 okButton.Enabled = true;
                 closeButton.Enabled = true;
                 Cursor = Cursors.Default;
@@ -139,11 +142,18 @@ namespace DalveVex
                 closeButton.Enabled = false;
 
                 SignFinderTestResult[] results = null;
-                await Task.Run(() =>
+                try
                 {
-                    results = SignFinderTest.Test(sampleFiles, correctSignID, lowestOrder, 
-                        integratingArrowCheckBox.Checked);
-                });
+                    await Task.Run(() =>
+                    {
+                        results = SignFinderTest.Test(sampleFiles, correctSignID, lowestOrder, 
+                            integrateArrows);
+                    });
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
                 // A null result means the text box is cleared rather than left with the previous
                 // output. Each line reads "rank, similarity to three decimals, file (last write
                 // time)", e.g. "3, 0.875, a.swml (…)".

@@ -152,7 +152,8 @@ namespace DalveVex.Tests
 
                 string result = null;
                 int picked = 0;
-                TestApp.Run(() => TestApp.Call(form, "SignFinderTestMenuItem_Click", null, null), dlg =>
+                bool okEnabled = false;
+                List<string> messages = TestApp.Run(() => TestApp.Call(form, "SignFinderTestMenuItem_Click", null, null), dlg =>
                 {
                     if (dlg is FormSignList list)
                     {
@@ -168,6 +169,8 @@ namespace DalveVex.Tests
                         ((RadioButton)Find(dlg, "radioButtonSingleSign")).Checked = true;
                         TestApp.Call(dlg, "SignBrowseButton_Click", null, null);
                         Find(dlg, "sampleSignFolderTextBox").Text = folder;
+                        // A rank limit that is not a number falls back to 100.
+                        Find(dlg, "lowestOrderComboBox").Text = "abc";
                         TestApp.Call(dlg, "OkButton_ClickAsync", null, null);
                         // The test runs in the background; the dialog writes the result when done.
                         for (int i = 0; i < 200 && Find(dlg, "resultTextBox").Text == ""; i++)
@@ -176,11 +179,23 @@ namespace DalveVex.Tests
                             System.Threading.Thread.Sleep(50);
                         }
                         result = Find(dlg, "resultTextBox").Text;
+                        // A sample that holds no sign fails the run: reported, and OK works again.
+                        File.WriteAllText(Path.Combine(folder, "empty.swml"), "<swml />");
+                        TestApp.Call(dlg, "OkButton_ClickAsync", null, null);
+                        for (int i = 0; i < 200 && !Find(dlg, "okButton").Enabled; i++)
+                        {
+                            Application.DoEvents();
+                            System.Threading.Thread.Sleep(50);
+                        }
+                        okEnabled = Find(dlg, "okButton").Enabled;
                         dlg.Close();
                     }
                 });
                 Assert.Equal(1, picked);
+                Assert.StartsWith("1, ", result);
                 Assert.Contains("1.swml", result);
+                Assert.True(okEnabled);
+                Assert.Single(messages);
             }
         }
 
@@ -199,6 +214,13 @@ namespace DalveVex.Tests
                 {
                     Find(dlg, "textBoxPath").Text = spml;
                     TestApp.Call(dlg, "ButtonConvert_Click", null, null);
+                    // Two entries with one id fail their conversion; Convert and Close work again.
+                    string twice = TestApp.TempFile(".spml");
+                    string entry = "<entry id=\"1\"><term>M518x518S14c20482x483</term><term>犬</term></entry>";
+                    File.WriteAllText(twice, "<spml>" + entry + entry + "</spml>");
+                    Find(dlg, "textBoxPath").Text = twice;
+                    TestApp.Call(dlg, "ButtonConvert_Click", null, null);
+                    Assert.True(Find(dlg, "buttonClose").Enabled);
                     dlg.Close();
                 });
                 string db = Path.ChangeExtension(spml, ".db");

@@ -414,7 +414,18 @@ namespace DalveVex.Spml2swdic
                                 MessageBoxIcon.Stop);
                 return;
             }
-            this.Convert(path, signboxWidth, signboxHeight);
+            try
+            {
+                this.Convert(path, signboxWidth, signboxHeight);
+            }
+            catch (Exception ex)
+            {
+                // A failed conversion commits nothing; the buttons that Convert disabled come back.
+                MessageBox.Show(ex.Message, this.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.progressBar1.Visible = false;
+                this.buttonConvert.Enabled = true;
+                this.buttonClose.Enabled = true;
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -147,8 +147,13 @@ namespace DalveVex.Spml2swdic
                         {
                             while (str.Length >= 13 && str[0] == 'S')
                             {
-                                // Unlike the TryParse calls below, a bad hex digit here throws.
-                                int bsCode = Convert.ToInt32(str.Substring(1, 3), 16);
+                                int bsCode;
+                                if (!int.TryParse(str.Substring(1, 3), System.Globalization.NumberStyles.HexNumber, null, out bsCode))
+                                {
+                                    ShowErrorMessage(id, str);
+                                    str = string.Empty;
+                                    break;
+                                }
                                 int fill;
                                 int.TryParse(str.Substring(4, 1), out fill);
                                 fill++;

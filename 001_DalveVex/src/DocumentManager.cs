@@ -108,9 +108,9 @@ namespace DalveVex
                             else if (xmlr.Name == "gloss")
                             {
                                 string yomi = xmlr.GetAttribute("yomi");
-                                // ReadElementString moves the reader past the gloss end tag, so
-                                // Read() never reports that end tag as an EndElement.
-                                gloss = xmlr.ReadElementString("gloss");
+                                // ReadString leaves the reader on the gloss end tag, which the next
+                                // Read() passes, so that end tag is never reported as an EndElement.
+                                gloss = xmlr.ReadString();
                                 //gloss の中にタグが入っている可能性が存在．
                                 if(InNormalSign)
                                 {
@@ -141,7 +141,7 @@ namespace DalveVex
                                 int y = int.Parse(xmlr.GetAttribute("y"));
                                 // The hand value is always 0 on load. InsertSWMLSigns is the
                                 // method that reads the hand attribute.
-                                ISWA sss = new ISWA(SSS.SssStr2Val(xmlr.ReadElementString("symbol")), 0);
+                                ISWA sss = new ISWA(SSS.SssStr2Val(xmlr.ReadString()), 0);
                                 sss.Left = x;
                                 sss.Top = y;
                                 ssign.Add(sss);
@@ -150,9 +150,9 @@ namespace DalveVex
                             else if (xmlr.IsStartElement("comment"))
                             {
                                 if (InCompoundSign)
-                                    scom.Comment = xmlr.ReadElementString("comment");
+                                    scom.Comment = xmlr.ReadString();
                                 else
-                                    ssign.Comment = xmlr.ReadElementString("comment");
+                                    ssign.Comment = xmlr.ReadString();
                             }
                             #endregion
                             break;
@@ -306,18 +306,18 @@ namespace DalveVex
                             else if (xmlr.Name == "gloss")
                             {
                                 string yomi = xmlr.GetAttribute("yomi");
-                                string gloss = xmlr.ReadElementString("gloss");
+                                string gloss = xmlr.ReadString();
                                 if (InNormalSign)
                                 {
                                     // The NEWLINE sign itself stays in the current line at its
-                                    // position. Following signs go into a new line inserted before
-                                    // logicalLine + 1, so any signs that came after the insert
-                                    // point remain on the original line.
+                                    // position. Following signs go into a new line inserted after
+                                    // it, so any signs that came after the insert point remain on
+                                    // the original line.
                                     if (gloss == "NEWLINE")
                                     {
                                         ss = new SignString();
                                         logicalLine++;
-                                        _bufferManager.InsertSignString(logicalLine, ss);
+                                        _bufferManager.InsertSignStringAfter(logicalLine - 1, ss);
                                         offset = 0;
                                     }
                                     else
@@ -359,7 +359,7 @@ namespace DalveVex
                                 catch
                                 {
                                 }
-                                ISWA sss = new ISWA(SSS.SssStr2Val(xmlr.ReadElementString("symbol")), hand);
+                                ISWA sss = new ISWA(SSS.SssStr2Val(xmlr.ReadString()), hand);
                                 sss.Left = x;
                                 sss.Top = y;
                                 sss.Hand = hand;
@@ -369,9 +369,9 @@ namespace DalveVex
                             else if (xmlr.IsStartElement("comment"))
                             {
                                 if (InCompoundSign)
-                                    scom.Comment = xmlr.ReadElementString("comment");
+                                    scom.Comment = xmlr.ReadString();
                                 else
-                                    ssign.Comment = xmlr.ReadElementString("comment");
+                                    ssign.Comment = xmlr.ReadString();
 
                             }
                             #endregion

@@ -30,7 +30,7 @@ namespace DalveVex
 
             if (editBuffer.Count > 0)
             {
-                ss = GetSignString(lineNumber);
+                ss = lineNumber < 0 ? editBuffer.Last.Value : GetSignString(lineNumber);
                 
                 if (ss.SignCount > 1 && ss[ss.SignCount - 1].IsEmpty)
                 {
@@ -293,12 +293,12 @@ namespace DalveVex
                 if (remove)
                     prevSS.RemoveSignRange(startCol, prevSS.SignCount - startCol);
 
-                // Middle lines are visited from last to first. In the kill buffer, the start
-                // line's tail is followed by the middle lines in reverse, and then the end line's
-                // head.
-                for (int i = endLine - 1; i > startLine; i--)
+                // In the kill buffer, the start line's tail is followed by the middle lines in
+                // order, and then the end line's head. Removing a middle line brings the next
+                // one up to startLine + 1.
+                for (int i = startLine + 1; i < endLine; i++)
                 {
-                    prevSS = GetSignString(i);
+                    prevSS = GetSignString(remove ? startLine + 1 : i);
                     killBuffer.AddSignString(prevSS);
                     if (remove)
                     {
@@ -317,8 +317,7 @@ namespace DalveVex
         }
 
         /// <summary>
-        /// Returns the same range that RemoveOrCopySigns selects, without changing anything. The
-        /// middle lines again come in reverse order.
+        /// Returns the same range that RemoveOrCopySigns selects, without changing anything.
         /// </summary>
         public List<Sign> GetSignsInRegion(Sign startSign, Sign endSign)
         {
@@ -367,7 +366,7 @@ namespace DalveVex
             {
                 prevSS = GetSignString(startLine);
                 retVal = prevSS.Text.GetRange(startCol, prevSS.SignCount - startCol);
-                for (int i = endLine - 1; i > startLine; i--)
+                for (int i = startLine + 1; i < endLine; i++)
                 {
                     prevSS = GetSignString(i);
                     retVal.AddRange(prevSS.Text);

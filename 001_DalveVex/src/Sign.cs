@@ -173,6 +173,7 @@ namespace DalveVex
                 foreach (ISWA iswa in _symbols)
                     iswa.Top += -TopMost;
 
+                BottomMost += -TopMost;
                 TopMost = 0;
             }
             if (LeftMost < 0)
@@ -180,6 +181,7 @@ namespace DalveVex
                 foreach (ISWA iswa in _symbols)
                     iswa.Left += -LeftMost;
 
+                RightMost += -LeftMost;
                 LeftMost = 0;
             }
         }
@@ -604,12 +606,14 @@ namespace DalveVex
             {
                 for (int i = 0; i < _symbols.Count; i++)
                     _symbols[i].Left += -LeftMost;
+                RightMost += -LeftMost;
                 LeftMost = 0;
             }
             if (TopMost < 0)
             {
                 for (int i = 0; i < _symbols.Count; i++)
                     _symbols[i].Top += -TopMost;
+                BottomMost += -TopMost;
                 TopMost = 0;
             }
         }
@@ -1099,7 +1103,10 @@ namespace DalveVex
                         isThere = true;
                 }
                 if (!isThere)
+                {
                     MessageBox.Show("Sign.saveSignToDB: Sign to be updated was not found");
+                    return false;
+                }
             }
 
             dbsign.SignId = signId;
@@ -1198,10 +1205,9 @@ namespace DalveVex
                                     else if (xmlReader.Name == "gloss")
                                     {
                                         var yomi = xmlReader.GetAttribute("yomi");
-                                        // ReadElementString moves the reader past the element. The
-                                        // next Read() can then skip a sibling that follows
-                                        // immediately.
-                                        var gloss = xmlReader.ReadElementString("gloss");
+                                        // ReadString leaves the reader on the end tag, so the next
+                                        // Read() reaches a sibling that follows immediately.
+                                        var gloss = xmlReader.ReadString();
 
                                         ret.JJS.SplitSignText(gloss);
                                     }
@@ -1210,7 +1216,7 @@ namespace DalveVex
                                         int x = int.Parse(xmlReader.GetAttribute("x"));
                                         int y = int.Parse(xmlReader.GetAttribute("y"));
 
-                                        uint u = SSS.SssStr2Val(xmlReader.ReadElementString("symbol"));
+                                        uint u = SSS.SssStr2Val(xmlReader.ReadString());
                                         ISWA iswa = new ISWA(u, 0);
                                         iswa.Left = x;
                                         iswa.Top = y;
@@ -1219,7 +1225,7 @@ namespace DalveVex
                                     }
                                     else if (xmlReader.IsStartElement("comment"))
                                     {
-                                        ret.Comment = xmlReader.ReadElementString("comment");
+                                        ret.Comment = xmlReader.ReadString();
                                     }
                                 }
                                 break;

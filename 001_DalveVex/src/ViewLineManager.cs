@@ -468,8 +468,7 @@ namespace DalveVex
         }
 
         /// <summary>
-        /// Joins the glosses from the selection start through the end of the document, one space
-        /// apart. The selection end is not used.
+        /// Joins the glosses from the selection start through the selection end, one space apart.
         /// </summary>
         public string GetGlossesInSelectedSigns()
         {
@@ -482,10 +481,12 @@ namespace DalveVex
             {
                 int startLine; int startIndex;
                 GetCursorFromIndex(_selectStart , out startLine , out startIndex);
-                for (int i = startLine; i < LineCount; i++)
+                int endLine; int endIndex;
+                GetCursorFromIndex(_selectEnd , out endLine , out endIndex);
+                for (int i = startLine; i <= endLine; i++)
                 {
                     SignString ss = GetSignString(i);
-                    for (int j = startIndex; j < ss.SignCount; j++)
+                    for (int j = startIndex; j < ss.SignCount && (i < endLine || j <= endIndex); j++)
                     {
                         glosses += ss[j].JJS.Gloss;
                         glosses += " ";

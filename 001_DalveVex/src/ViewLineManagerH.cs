@@ -267,7 +267,7 @@ namespace DalveVex
                         left = right - (width + _minimumSignSpace + _bottomMargin);
                     }
                     else right += width + spaceWidth;
-                    if (left <= y && y <= right)
+                    if (left <= x && x <= right)
                     {
                         xoff = k;
                     }

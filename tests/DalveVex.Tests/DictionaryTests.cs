@@ -123,6 +123,16 @@ namespace DalveVex.Tests
                 form.LookupGloss("母");
                 Assert.Equal(2, form.CurrentSign.JJS.SignId);
                 Assert.Equal(2, form.CurrentSign.Symbols.Count);
+
+                // A drawn sign under the gloss of another sign is not written over anything.
+                form.NewDocument();
+                form._armedSymbol = SymbolMenu.subMenus[0][0];
+                Rectangle box = form._vlm.GetCurrentSignBoxRectangle(true);
+                form.ClickCanvas(box.Left + 30, box.Top + 30, false);
+                SetGloss(form, "父");
+                bool saved = true;
+                TestApp.Run(() => saved = form.SaveSignToDictionary(true));
+                Assert.False(saved);
             }
         }
     }

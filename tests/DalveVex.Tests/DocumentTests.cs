@@ -45,6 +45,30 @@ namespace DalveVex.Tests
             }
         }
 
+        // SWML with no whitespace between its elements opens, inserts and exports every symbol;
+        // its second line is inserted after the first.
+        [Fact]
+        public void CompactSwmlKeepsEverySymbol()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                string sign = "<sign lane=\"0\"><gloss>父</gloss><symbol x=\"20\" y=\"20\">01-01-001-01-01-01</symbol>" +
+                    "<symbol x=\"60\" y=\"60\">02-03-001-01-01-01</symbol><comment>注</comment></sign>";
+                string path = TestApp.TempFile(".swml");
+                File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><swml>" + sign + sign +
+                    "<sign lane=\"0\"><gloss>NEWLINE</gloss></sign>" + sign.Replace("父", "母") + "</swml>");
+                form.OpenDocument(path);
+                Assert.Equal(new[] { 2, 2, 0 }, form._vlm.GetSignString(0).SignList.ConvertAll(s => s.Symbols.Count));
+                Assert.Equal("注", form._vlm.GetSignString(0)[1].Comment);
+
+                form.NewDocument();
+                form.InsertFile(path);
+                Assert.Equal(new[] { 2, 2, 0, 0 }, form._vlm.GetSignString(0).SignList.ConvertAll(s => s.Symbols.Count));
+                Assert.Equal(new[] { "母" }, Glosses(form, 1));
+                Assert.Equal(2, Sign.SignFromSwmlString(File.ReadAllText(path)).Symbols.Count);
+            }
+        }
+
         // A transcription goes through SWGen into SWML; saving it later writes a .swml beside it.
         [Fact]
         public void TranscriptionOpensThroughSWGen()

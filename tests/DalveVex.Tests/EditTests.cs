@@ -151,6 +151,84 @@ namespace DalveVex.Tests
             }
         }
 
+        // A region over four lines keeps their order: in its glosses, its signs, and cut and pasted.
+        [Fact]
+        public void MarkedRegionKeepsTheOrderOfItsLines()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                foreach (string gloss in new[] { "父", "母", "見る_目", "両親" })
+                {
+                    form.LookupGloss(gloss);
+                    form.HandleKey(Keys.Right);
+                    form.HandleKey(Keys.Enter);
+                }
+                form.HandleKey(Keys.Control | Keys.Home);
+                form.HandleKey(Keys.Shift | Keys.Down);
+                form.HandleKey(Keys.Shift | Keys.Down);
+                Assert.EndsWith("見る", form._vlm.GetGlossesInSelectedSigns());
+
+                form.HandleKey(Keys.Shift | Keys.Down);
+                string[] order = { "父", "母", "見る", "両親" };
+                Assert.Equal(order, form._vlm.GetSignsInRegion().FindAll(s => !s.IsEmpty).ConvertAll(s => s.JJS.Gloss));
+                TestApp.Call(form, "CutMenuItem_Click", null, null);
+                form.HandleKey(Keys.Control | Keys.End);
+                TestApp.Call(form, "PasteMenuItem_Click", null, null);
+                Assert.Equal(order, form._docMgr.BufferManager.GetSignString(2).SignList.FindAll(s => !s.IsEmpty).ConvertAll(s => s.JJS.Gloss));
+            }
+        }
+
+        // A dummy sign for line -1 goes to the last line, and line 0 is still found afterwards.
+        [Fact]
+        public void DummySignForTheLastLineLeavesTheFirstLineInPlace()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("父");
+                form.HandleKey(Keys.Right);
+                form.HandleKey(Keys.Enter);
+                form.LookupGloss("母");
+                EditEngine engine = form._docMgr.BufferManager;
+                engine.AppendDummySign(-1);
+                Assert.Equal("父", engine.GetSignString(0)[0].JJS.Gloss);
+            }
+        }
+
+        // In edit mode a click on a lower line picks the sign under it.
+        [Fact]
+        public void EditModeClickPicksTheSignUnderIt()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.HandleKey(Keys.Enter);
+                form.LookupGloss("父");
+                form.HandleKey(Keys.Right);
+                form.LookupGloss("母");
+                Rectangle box = form._vlm.GetSignBoxRectangle(1, 0, true);
+                form._vlm.MoveCursorXY(box.Left + 10, box.Top + box.Height / 2, true);
+                Assert.Equal(new[] { 1, 0 }, new[] { form._vlm.CursorLine, form._vlm.CursorOffset });
+            }
+        }
+
+        // A symbol left of the sign box moves the others right; the sign keeps its width when
+        // that symbol is edited.
+        [Fact]
+        public void SymbolLeftOfTheBoxKeepsTheSignWidth()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                string path = TestApp.TempFile(".swml");
+                System.IO.File.WriteAllText(path, "<swml><sign lane=\"0\"><gloss>父</gloss>\n<symbol x=\"50\" y=\"0\">01-01-001-01-01-01</symbol>\n" +
+                    "<symbol x=\"-30\" y=\"0\">01-01-001-01-01-01</symbol>\n</sign></swml>");
+                form.OpenDocument(path);
+                Sign sign = form.CurrentSign;
+                int width = sign.Width;
+                ClickSymbol(form, sign.Symbols[1], false);
+                TestApp.Call(form, "RotateMenuItem_Click", null, null);
+                Assert.Equal(width, sign.Width);
+            }
+        }
+
         // Delete with no symbol selected takes the sign; every line keeps its empty end slot.
         [Fact]
         public void DeleteKeepsTheEmptySlotOfEachLine()

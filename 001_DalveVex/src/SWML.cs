@@ -42,13 +42,12 @@ namespace DalveVex
             int ret = 0;
             try
             {
-                // If the call throws, ret stays 0, so after the exception message the path is
-                // still returned as if the conversion worked.
                 ret = SWGen.SWGen.Jjs2swml(jjsFile, tmpSwml, dBPath);
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+                return null;
             }
 
 

@@ -188,8 +188,8 @@ namespace SWGen
                     string name, tag;
                     SplitGlossIntoNameAndTag(gloss, out name, out tag);
                     Command.CommandText = "SELECT SignID FROM Translation WHERE Japanese=@1 ORDER BY SignID";
-                    // Parameters added to the shared Command persist into later queries on it; a
-                    // second pass here adds another "@1" while Parameters[0] still gets the value.
+                    // The shared Command keeps its parameters, so those of an earlier pass go first.
+                    Command.Parameters.Clear();
                     Command.Parameters.Add("@1", System.Data.DbType.String);
                     Command.Parameters[0].Value = name;
                     reader = Command.ExecuteReader();

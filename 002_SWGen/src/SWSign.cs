@@ -383,17 +383,16 @@ namespace SWGen
                 }
 
                 int bestValue;
+                // The score pass starts from the simplest sign found above, else from entries[0].
+                int first = (selectedEntry != null) ? entries.IndexOf(selectedEntry) : 0;
 
-                bestValue = score[0];
-                // Starting from entries[0] here throws away any "simplest sign" chosen by the
-                // loops above. The score pass always makes the final choice when there is more
-                // than one entry.
-                selectedEntry = entries[0];
-                dicParam_ = (DicParams)dicParam[0];
+                bestValue = score[first];
+                selectedEntry = entries[first];
+                dicParam_ = (DicParams)dicParam[first];
 
                 // Only a strictly greater score replaces the current best, so on a tie the
-                // earliest entry wins. Example: scores [1,2,2] pick index 1.
-                for (int i = 1; i < entries.Count; i++)
+                // starting entry, then the earliest one, wins. Example: scores [1,2,2] pick index 1.
+                for (int i = 0; i < entries.Count; i++)
                 {
                     if (score[i] > bestValue)
                     {
@@ -2295,7 +2294,9 @@ namespace SWGen
             }
             if (handAfterMove_.Complement != null && handAfterMove_.Complement.Fill > 3)
             {
-                if (arrow.Complement.OriginalRotation == 1 || arrow.Complement.OriginalRotation == 5)
+                // With one arrow, the other hand follows that arrow too.
+                Symbol arrow2 = arrow.Complement ?? arrow;
+                if (arrow2.OriginalRotation == 1 || arrow2.OriginalRotation == 5)
                 {
                     if ((src_ == "1" || src_ == "") && dest_ == "R" || (src_ == "R" && (dest_ == "1" || dest_ == "") || (src_ == "2" && dest_ == "L")))
                     {
@@ -2306,7 +2307,7 @@ namespace SWGen
                         handAfterMove_.Complement.rotateCCW();
                     }
                 }
-                else if (arrow.Complement.OriginalRotation == 3 || arrow.Complement.OriginalRotation == 7)
+                else if (arrow2.OriginalRotation == 3 || arrow2.OriginalRotation == 7)
                 {
                     if ((src_ == "1" || src_ == "") && dest_ == "R" || (src_ == "R" && (dest_ == "1" || dest_ == "") || (src_ == "2" && dest_ == "L")))
                     {
@@ -2453,7 +2454,7 @@ namespace SWGen
                 }
                 else if (orginal_fill == 2)
                 {
-                    if ((src_ == "L" && (dest_ == "1" || dest_ == "")) || ((src_ == "1" || src_ == "") && dest_ == "L") || (src_ == "2" && (dest_ == "1" || dest_ == "")) || (src_ == "2" && dest_ == "L"))
+                    if ((src_ == "L" && (dest_ == "1" || dest_ == "")) || ((src_ == "1" || src_ == "") && dest_ == "L") || (src_ == "2" && (dest_ == "1" || dest_ == "")) || (src_ == "2" && dest_ == "R"))
                     {
                         return true;
                     }
@@ -2614,10 +2615,9 @@ namespace SWGen
                 Symbol arrowClone1 = normalArrows[i].Clone();
                 Symbol arrowClone2 = normalArrows[i].Clone();
                 bool flag = false;
-                // Math.Sin takes radians, so this is sin(45 rad), about 0.851, not sin 45 degrees.
-                // Example: height 30 gives X about 25 and Y about 4.
-                double X = (double)(normalArrows[i].Height * Math.Sin(45));
-                double Y = (double)(normalArrows[i].Height - Math.Sin(45) * normalArrows[i].Height);
+                // Example: height 30 gives X about 21 and Y about 9.
+                double X = (double)(normalArrows[i].Height * Math.Sin(Math.PI / 4));
+                double Y = (double)(normalArrows[i].Height - Math.Sin(Math.PI / 4) * normalArrows[i].Height);
 
                 // Only up (1) or down (5) arrows get the two diagonal copies. Arrows in other
                 // directions are left as a single arrow.
@@ -2660,8 +2660,8 @@ namespace SWGen
             {
                 Symbol arrowClone1 = normalArrows[i].Clone();
                 Symbol arrowClone2 = normalArrows[i].Clone();
-                double X = (double)(normalArrows[i].Height * Math.Sin(45));
-                double Y = (double)(normalArrows[i].Height - Math.Sin(45) * normalArrows[i].Height);
+                double X = (double)(normalArrows[i].Height * Math.Sin(Math.PI / 4));
+                double Y = (double)(normalArrows[i].Height - Math.Sin(Math.PI / 4) * normalArrows[i].Height);
 
                 if (normalArrows[i].Rotation == 5)
                 {
@@ -2720,9 +2720,9 @@ namespace SWGen
                             }
 
                             // The offset along the diagonal is a quarter of the gap between the
-                            // two hands. Cos and Sin take radians here as well.
-                            double disX = 0.25 * (handBeforeMove_.X - handBeforeMove_.Complement.X) * Math.Cos(45);
-                            double disY = 0.25 * (handBeforeMove_.X - handBeforeMove_.Complement.X) * Math.Sin(45);
+                            // two hands.
+                            double disX = 0.25 * (handBeforeMove_.X - handBeforeMove_.Complement.X) * Math.Cos(Math.PI / 4);
+                            double disY = 0.25 * (handBeforeMove_.X - handBeforeMove_.Complement.X) * Math.Sin(Math.PI / 4);
                             handClone1.X = arrowClone1.X - handClone1.Width + (int)disX;
                             handClone2.X = arrowClone2.X + handClone2.Width + (int)disX;
                             handClone3.X = arrowClone1.X - handClone1.Width - (int)disX;

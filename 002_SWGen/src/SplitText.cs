@@ -219,9 +219,15 @@ namespace SWGen
                         sign.isSimultaneous = true;
                     }
                     // After "|" the current sign is passed in as the complement of the next one,
-                    // so the pair is added together.
+                    // so the pair is added together; in a chain "a|b|c" the incoming complement is
+                    // added first.
                     if (token.getId() == TokenType.VERTBAR)
                     {
+                        if (complement.gloss != "")
+                        {
+                            complement.isComplement = true;
+                            _jjsSignList.Add(complement);
+                        }
                         token.getToken(reader);
                         signOrBlock(reader, nms, token, sign);
                     }
@@ -263,7 +269,8 @@ namespace SWGen
                     break;
                 }
             }
-            return rtn;
+            // Input that simply ends is a normal end.
+            return token.endOfStream(reader) ? 0 : rtn;
         }
 
     }

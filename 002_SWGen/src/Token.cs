@@ -170,8 +170,8 @@ namespace SWGen
                 if (aliasMap.ContainsKey(_str))
                 {
                     string after = aliasMap[_str];
-                    if (line.Length > _str.Length)
-                        line = after + line.Substring(_str.Length);
+                    if (line.Length > p)
+                        line = after + line.Substring(p);
                     else
                         line = after;
                     
@@ -198,19 +198,20 @@ namespace SWGen
 
         /// <summary>
         /// Returns true only at end of input, setting the type to NONE. A new line is read only
-        /// once the previous one is used up.
+        /// once the previous one is used up; blanks alone hold no token, so they count as used up.
         /// </summary>
         public bool getToken(StreamReader reader)
         {
             string strLine;
             bool eos = false;
 
-            if (line.Length == 0)
+            while (!eos && line.Trim(' ', '　', '\t', '\n').Length == 0)
             {
                 strLine = reader.ReadLine();
                 if (strLine == null)
                 {
                     eos = true;
+                    line = "";
                 }
                 else
                 {

@@ -129,7 +129,7 @@ namespace SWGen
             }
             catch
             {
-                // The database connection stays open on this path.
+                Database.disconnectDB();
                 return 5;
             }
             Database.WriteSWMLStext(writer, swSigns);

@@ -56,6 +56,17 @@ namespace DalveVex.Tests
                 Assert.Equal(new[] { "父", "母" }, Glosses(form, 0));
                 Assert.Equal(3, form._vlm.GetSignString(0)[1].Symbols.Count);
                 Assert.Equal(Path.ChangeExtension(path, ".swml"), form._docMgr.DocumentName);
+
+                // Blank lines and trailing blanks give no sign; a chain a|b|c keeps all three.
+                form.OpenDocument(TestApp.Transcription("父 母 \r\n\r\n父|母|父\r\n"));
+                Assert.Equal(new[] { "父", "母", "父 | 母 | 父" }, Glosses(form, 0));
+                // A gloss with several entries takes its plain form; arrows turn toward the
+                // destination, and the hands after them follow.
+                SWGenTests.AddSigns(Db.DbPath);
+                Assert.Empty(TestApp.Run(() => form.OpenDocument(TestApp.Transcription("会う 渡す(2→R) 回す(1→R)\r\n"))));
+                Assert.Equal(new[] { "会う", "渡す", "回す" }, Glosses(form, 0));
+                SignString signs = form._vlm.GetSignString(0);
+                Assert.Equal(new[] { "01-02-001-01-01-01", "01-03-001-01-01-01" }, new[] { signs[0].Symbols[0].ToString(), signs[1].Symbols[0].ToString() });
             }
         }
 

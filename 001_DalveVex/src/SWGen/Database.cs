@@ -223,6 +223,7 @@ namespace DalveVex.SWGen
 					// is dropped.
 					SplitGlossIntoNameAndTag(gloss, out string name, out string _);
 					Command.CommandText = "SELECT SignID FROM Translation WHERE Japanese=@1 ORDER BY SignID";
+					Command.Parameters.Clear();
 					Command.Parameters.Add("@1", System.Data.DbType.String);
 					Command.Parameters[0].Value = name;
 					reader = Command.ExecuteReader();

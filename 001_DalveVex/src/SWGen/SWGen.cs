@@ -126,6 +126,7 @@ namespace DalveVex.SWGen
             try {
                 writer = new StreamWriter (swmlFile);
             } catch {
+                Database.DisconnectDB ();
                 return 5;   // 出力ファイルのオープン失敗
             }
 

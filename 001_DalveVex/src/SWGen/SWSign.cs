@@ -199,8 +199,8 @@ namespace DalveVex.SWGen
 					char[] delimiterChars = {'→', '-'};
 					string[] spaceArray = jjsSign.space.Split(delimiterChars, 2);
 					char[] trimTarget = {' ', '　'};
-					spaceArray[0].Trim(trimTarget);
-					spaceArray[1].Trim(trimTarget);
+					spaceArray[0] = spaceArray[0].Trim(trimTarget);
+					spaceArray[1] = spaceArray[1].Trim(trimTarget);
 					// Lower-case side letters become upper case so they compare against dictionary
 					// values.
 					for (int c = 0; c < 2; c++)
@@ -400,14 +400,15 @@ namespace DalveVex.SWGen
 						conformity[i]++;
 					}
 				}
-				// The comparison below is strictly greater-than, so on a tie the earliest entry in
-				// dbSigns wins, and entry 0 is kept when nothing matches at all. This also
-				// overrides any basic form found by the two searches above.
-				int hightConform = conformity[0];
-				dbSign = dbSigns[0];
-				dicParam_ = (DicParams)conformityFlag[0];
+				// The comparison below is strictly greater-than, so on a tie the basic form found
+				// by the two searches above wins, else the earliest entry in dbSigns; the basic
+				// form (else entry 0) is kept when nothing matches at all.
+				int first = (dbSign != null) ? dbSigns.IndexOf(dbSign) : 0;
+				int hightConform = conformity[first];
+				dbSign = dbSigns[first];
+				dicParam_ = (DicParams)conformityFlag[first];
 
-				for (i = 1; i < dbSigns.Count; i++)
+				for (i = 0; i < dbSigns.Count; i++)
 				{
 					if (conformity[i] > hightConform)
 					{
@@ -2244,7 +2245,9 @@ namespace DalveVex.SWGen
 			}
 			if (handAfterMove_.Complement != null && handAfterMove_.Complement.Fill > 3)
 			{
-				if (arrow.Complement.OriginalRotation == 1 || arrow.Complement.OriginalRotation == 5 )
+				// With one arrow, the other hand follows that arrow too.
+				Symbol arrow2 = arrow.Complement ?? arrow;
+				if (arrow2.OriginalRotation == 1 || arrow2.OriginalRotation == 5 )
 				{
 					if ( ((src_ == "1" || src_ == "") && dest_ == "R") ||
 							(src_ == "R" && (dest_ == "1" || dest_ == "")) ||
@@ -2259,7 +2262,7 @@ namespace DalveVex.SWGen
 						handAfterMove_.Complement.RotateCCW();
 					}
 				}
-				else if ( arrow.Complement.OriginalRotation == 3 || arrow.Complement.OriginalRotation == 7)
+				else if ( arrow2.OriginalRotation == 3 || arrow2.OriginalRotation == 7)
 				{
 					if ( ((src_ == "1" || src_ == "") && dest_ == "R") || 
 							(src_ == "R" && (dest_ == "1" || dest_ == "")) ||
@@ -2411,7 +2414,7 @@ namespace DalveVex.SWGen
 				(src_ == "L" && (dest_ == "1" || dest_ == "") ||
 				((src_ == "1" || src_ == "") && dest_ == "L") ||
 				(src_ == "2" && (dest_ == "1" || dest_ == ""))||
-				(src_ == "2" && dest_ == "L" )))
+				(src_ == "2" && dest_ == "R" )))
 			{
 				if ( orginal_fill == (int)Symbol.WhichHand.HAND_LEFT )
 				{
@@ -2576,8 +2579,8 @@ namespace DalveVex.SWGen
 				bool addFlag = false;
 				// The two extra diagonal arrows are moved sideways by rad and down by rad2, both
 				// computed from the arrow height.
-				double rad = (double)copySymbols[i].Height * Math.Sin(45d);
-				double rad2 = (double)copySymbols[i].Height - Math.Sin(45d) * (double)copySymbols[i].Height;
+				double rad = (double)copySymbols[i].Height * Math.Sin(Math.PI / 4);
+				double rad2 = (double)copySymbols[i].Height - Math.Sin(Math.PI / 4) * (double)copySymbols[i].Height;
 				if ( copySymbols[i].Rotation == (int)Direction.DIR_FORWARD )
 				{
 					arrow_0.SetRotation((int)Direction.DIR_LEFT_FORWARD);
@@ -2615,8 +2618,8 @@ namespace DalveVex.SWGen
 			{
 				Symbol arrow_0 = copySymbols[i].Clone();
 				Symbol arrow_1 = copySymbols[i].Clone();
-				double rad = (double)copySymbols[i].Height * Math.Sin(45d);
-				double rad2 = (double)copySymbols[i].Height - Math.Sin(45d) * (double)copySymbols[i].Height;
+				double rad = (double)copySymbols[i].Height * Math.Sin(Math.PI / 4);
+				double rad2 = (double)copySymbols[i].Height - Math.Sin(Math.PI / 4) * (double)copySymbols[i].Height;
 				if ( copySymbols[i].Rotation == (int)Direction.DIR_BACKWARD )
 				{
 					arrow_0.SetRotation((int)Direction.DIR_RIGHT_BACKWARD);
@@ -2670,8 +2673,8 @@ namespace DalveVex.SWGen
 							}
 							// For both hands, each copy pair is spread apart along the diagonal by
 							// a quarter of the original horizontal gap between the hands.
-							double ofsX = 0.25 * (handBeforeMove_.X - handBeforeMove_.Complement.X) * Math.Cos(45d);
-							double ofsY = 0.25 * (handBeforeMove_.X - handBeforeMove_.Complement.X) * Math.Sin(45d);
+							double ofsX = 0.25 * (handBeforeMove_.X - handBeforeMove_.Complement.X) * Math.Cos(Math.PI / 4);
+							double ofsY = 0.25 * (handBeforeMove_.X - handBeforeMove_.Complement.X) * Math.Sin(Math.PI / 4);
 							hand1.X = arrow_0.X - hand1.Width + (int)ofsX;
 							hand2.X = arrow_1.X + hand2.Width + (int)ofsX;
 							hand3.X = arrow_0.X - hand1.Width - (int)ofsX;

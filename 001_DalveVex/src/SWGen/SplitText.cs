@@ -230,8 +230,13 @@ namespace DalveVex.SWGen
                 }
                 // With a vertical bar the current sign becomes the complement of the next element,
                 // so both are added together and the first is marked isComplement; nothing is
-                // added if the next element is not a string.
+                // added if the next element is not a string. In a chain "a|b|c" the incoming
+                // complement is added first.
                 if (token.Id == TokenType.VERTBAR) { // 重
+                    if (complement.gloss != "") {
+                        complement.isComplement = true;
+                        _jjsSignList.Add (complement);
+                    }
                     token.GetToken (reader);
                     SignOrBlock (reader, nms, token, sign);
                 } else {
@@ -269,7 +274,7 @@ namespace DalveVex.SWGen
             // when the stream is at its end; otherwise 1 is returned.
             while (!token.EndOfStream (reader)) {
                 rc = SignList (reader, nms, token);
-                if (rc != 0) {
+                if (rc != 0 && !token.EndOfStream (reader)) {
                     return rc;
                 }
             }

@@ -255,9 +255,9 @@ namespace DalveVex.SWGen
 						string newStr = aliasMap[_str];
 						// Token.line is the static buffer; the local variable named line above
 						// shadows it.
-						if(Token.line.Length > _str.Length)
+						if(Token.line.Length > i)
 						{
-							Token.line = newStr + Token.line.Substring(_str.Length);
+							Token.line = newStr + Token.line.Substring(i);
 						}
 						else
 						{
@@ -304,12 +304,14 @@ namespace DalveVex.SWGen
 		{
 			string nextLine;
 			bool retval = false;
-			// A new input line is read only after the current one is fully consumed.
-			if (line == "")
+			// A new input line is read only after the current one is fully consumed; blanks alone
+			// hold no token, so they count as consumed.
+			while (!retval && line.Trim(' ', '　', '\t', '\n') == "")
 			{
 				if ((nextLine = reader.ReadLine()) == null)
 				{
 					retval = true;
+					line = "";
 				}
 				else
 				{

@@ -101,9 +101,12 @@ namespace DalveVex
             // Only the references are copied, so this copy shares its constituent Sign objects
             // with the source.
             _constituents.AddRange(compound.Constituents);
+            Symbols.AddRange(compound.Symbols);
             _offsets.AddRange(compound.Offsets);
             _sizeInVMode = compound.SizeInVMode;
             _sizeInHMode = compound.SizeInHMode;
+            _leftMostInVMode = compound.LeftMostInVMode;
+            _topMostInHMode = compound.TopMostInHMode;
         }
 
         public void SetSizeAndOffset()
@@ -155,7 +158,7 @@ namespace DalveVex
             // Only compounds with at least two constituents are written.
             if (ConstituentIDs!= null && ConstituentIDs.Count>1)
             {
-                if (JJS.SignId != 0 || overwritable) //Update case
+                if (JJS.SignId != 0 && overwritable) //Update case
                 {
                     flag = Db.UpdateCompound(this, false);
                 }

@@ -75,8 +75,6 @@ namespace DalveVex
 
 		public void Copy(DBSign rhs)
 		{
-			// SignId is copied like the rest. StdGloss, ConstituentIDs and Constituents are not,
-			// so a copied compound keeps this object's own constituent lists.
 			Gloss = rhs.Gloss;
 			Tag = rhs.Tag;
 			Yomi = rhs.Yomi;
@@ -99,6 +97,7 @@ namespace DalveVex
 			ModificationTime = rhs.ModificationTime;
 			JjsText = rhs.JjsText;
 			Link = rhs.Link;
+			StdGloss = rhs.StdGloss;
 			// Meanings gets a new list holding the same strings, so later adds or removes on
 			// either sign do not affect the other. A null source list stays null.
 			if (rhs.Meanings == null)
@@ -113,12 +112,14 @@ namespace DalveVex
 			{	Candidates = new List<int>();
 				Candidates.AddRange(rhs.Candidates);
 			}
+			ConstituentIDs = (rhs.ConstituentIDs == null) ? null : new List<int>(rhs.ConstituentIDs);
+			Constituents = (rhs.Constituents == null) ? null : new List<DBSign>(rhs.Constituents);
 		}
 
 		//////////////////////////////////////////////////////////////////////
 
 		public int CompareTo(DBSign other)
-		{	int d = (int)(ModificationTime - other.ModificationTime);
+		{	int d = ModificationTime.CompareTo(other.ModificationTime);
 			if (d != 0) return d;
 			if ((d = Yomi.CompareTo(other.Yomi)) != 0) return d;
 			if ((d = Comment.CompareTo(other.Comment)) != 0) return d;
@@ -164,8 +165,7 @@ namespace DalveVex
 
 		public int CompareCreationTimeTo(DBSign other)
 		{
-			// The cast to int can wrap when the creation times are far apart.
-			return (int)(CreationTime - other.CreationTime);
+			return CreationTime.CompareTo(other.CreationTime);
 		}
 
 		//////////////////////////////////////////////////////////////////////
@@ -351,9 +351,11 @@ namespace DalveVex
 				// The full box image is cropped to the union of the symbol rectangles. The
 				// intermediate bmp is not returned. Null is returned when loading fails.
 				imgSign = new Bitmap(width, height);
-				Graphics.FromImage(imgSign).DrawImage(bmp, r2, r1, GraphicsUnit.Pixel);
+				using (Graphics g2 = Graphics.FromImage(imgSign))
+					g2.DrawImage(bmp, r2, r1, GraphicsUnit.Pixel);
 
 				g.Dispose();
+				bmp.Dispose();
 			}
 			return imgSign;
 		}

@@ -623,13 +623,12 @@ namespace DalveVex
                 if (drs.Length > 0)
                 {
                     int i = 0;
-                        // Skips rows flagged for handshape when the query is not for handshape. If
-                        // it reaches the second-to-last row, it gives up and returns null without
-                        // checking the last row.
+                        // Skips rows flagged for handshape when the query is not for handshape, and
+                        // returns null when every row is flagged.
                         while (!queryDbsign.IsForHandshape && drs[i]["forHandshape"].ToString()=="1")
                         {
                             i++;
-                            if (i >= drs.Length - 1)
+                            if (i >= drs.Length)
                                 return iswaList;
                         }
                     // convert gloss into StdGloss if available
@@ -650,7 +649,7 @@ namespace DalveVex
                                 while (!queryDbsign.IsForHandshape && drs[i]["forHandshape"].ToString() == "1")
                                 {
                                     i++;
-                                    if (i >= drs.Length - 1)
+                                    if (i >= drs.Length)
                                         return iswaList;
                                 }
                         }
@@ -762,10 +761,12 @@ namespace DalveVex
                     DbIswa dbiswa = new DbIswa();
                     dbiswa.SignId = signID;
                     dbiswa.SubId = int.Parse(reader[SubIDField].ToString());
+                    dbiswa.Sign = reader["Sign"].ToString();
                     dbiswa.Sss = reader[SSSField].ToString();
                     dbiswa.PosX = int.Parse(reader[PosXField].ToString());
                     dbiswa.PosY = int.Parse(reader[PosYField].ToString());
                     dbiswa.Hand = int.Parse(reader["Hand"].ToString());
+                    dbiswa.ChangeableHand = int.Parse(reader["changeableHand"].ToString());
                     dbiswa.ModifiableArrow = int.Parse(reader["ModifiableArrow"].ToString());
                     dbiswa.TurnableArrow = int.Parse(reader["TurnableArrow"].ToString());
                     iswaList.Add(dbiswa);
@@ -933,6 +934,7 @@ namespace DalveVex
                     {
                         MessageBox.Show(ex2.Message);
                     }
+                    return false;
                 }
                 finally
                 {
@@ -1135,6 +1137,7 @@ namespace DalveVex
                             DataRow row = rows[i];
                             row["Gloss"] = dbsign.Gloss;
                             row["Tag"] = dbsign.Tag;
+                            row[StdGlossField] = "";
                             row["Yomi"] = dbsign.Yomi;
                             row["HandShape"] = dbsign.Handshape;
                             row["Position"] = dbsign.Position;
@@ -1374,6 +1377,7 @@ namespace DalveVex
                             DataRow row = rows[i];
                             row["Gloss"] = dbsign.Gloss;
                             row["Tag"] = dbsign.Tag;
+                            row[StdGlossField] = "";
                             row["Yomi"] = dbsign.Yomi;
                             row["Comment"] = dbsign.Comment;
                             row["IsCompound"] = 1;
@@ -1914,6 +1918,8 @@ namespace DalveVex
                         Sign sdb = Db.GetSign(id);
                         List<ISWA> iswas = sdb.Symbols;
                         List<DbIswa> dbiswas = Db.GetSpelling(id);
+                        if (dbiswas == null)
+                            continue;
 
                         bool equal = true;
                         for (int i = 0; i < dbiswas.Count; i++)

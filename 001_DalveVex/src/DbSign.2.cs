@@ -186,6 +186,7 @@ namespace DalveVex {
             ModificationTime = rhs.ModificationTime;
             JjsText = rhs.JjsText;
             Link = rhs.Link;
+            StdGloss = rhs.StdGloss;
 
             if (rhs.Meanings == null) {
                 Meanings = null;
@@ -200,14 +201,14 @@ namespace DalveVex {
                 Candidates = new List<int>();
                 Candidates.AddRange(rhs.Candidates);
             }
+            ConstituentIDs = (rhs.ConstituentIDs == null) ? null : new List<int>(rhs.ConstituentIDs);
+            Constituents = (rhs.Constituents == null) ? null : new List<DbSign>(rhs.Constituents);
         }
 
         /// DbSignどうしを比較し、一致していれば0を返す。
         public int CompareTo(DbSign other) {
             int result;
-            // The long difference is cast to int, so very large time gaps can overflow and flip
-            // the sign. Callers should only rely on zero against non-zero.
-            result = (int)(ModificationTime - other.ModificationTime);
+            result = ModificationTime.CompareTo(other.ModificationTime);
             if (result != 0) return result;
             // Yomi and Comment must not be null here. The constructor sets them to "".
             result = Yomi.CompareTo(other.Yomi);
@@ -253,7 +254,7 @@ namespace DalveVex {
 
         /// 作成時刻を比較する。
         public int CompareCreationTimeTo(DbSign other) {
-            return (int)(CreationTime - other.CreationTime);
+            return CreationTime.CompareTo(other.CreationTime);
 
         }
 

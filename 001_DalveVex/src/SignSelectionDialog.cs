@@ -131,10 +131,10 @@ namespace DalveVex
             }
 
             string gl = sign.JJS.ToString(TagStyle.Default);
-            Font fo = new Font("Meiryo", 10);
             // The gloss is drawn at y = 130, inside the bottom of the 150 px slot, so it can
             // overlap tall sign images.
-            gr.DrawString(gl, fo, Brushes.Black, x, 130);
+            using (Font fo = new Font("Meiryo", 10))
+                gr.DrawString(gl, fo, Brushes.Black, x, 130);
         }
 
         /// <summary>
@@ -149,9 +149,7 @@ namespace DalveVex
             if( (e.X % 160) < 150 && x < candidateSigns_.Count )
             {
                 cursor_ = x;
-                // The ID is read from candidateSignIDs_ with the index into candidateSigns_, so it
-                // only matches the drawn sign when no earlier candidate failed to load.
-                currentlySelectedSignID_ = candidateSignIDs_[cursor_];
+                currentlySelectedSignID_ = candidateSigns_[cursor_].JJS.SignId;
                 currentlySelectedSign_ = candidateSigns_[cursor_];
                 this.Refresh();
                 ReplaceButton.Enabled = true;

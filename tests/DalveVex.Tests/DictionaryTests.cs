@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -104,6 +106,118 @@ namespace DalveVex.Tests
                 Assert.Same(chosen, form.CurrentSign);
                 Assert.Equal(maxId + 2, form.CurrentSign.JJS.SignId);
                 Assert.Single(form.CurrentSign.Symbols);
+            }
+        }
+
+        // A candidate that cannot be loaded is left out; the one clicked is returned with its own ID.
+        [Fact]
+        public void CandidatesDialogReturnsTheIdOfTheClickedSign()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("父");
+                SetGloss(form, "似た");
+                form.SaveSignToDictionary(false);
+                form.NewDocument();
+                SetGloss(form, "似た");
+                form.SaveSignToDictionary(false);   // an empty sign: no spelling to load
+                form.LookupGloss("母");
+                SetGloss(form, "似た");
+                form.SaveSignToDictionary(false);
+                TestApp.Run(() => form.LookupGloss("似た"));
+                using (SignSelectionDialog dlg = new SignSelectionDialog { CandidateSignIDs = form.CurrentSign.JJS.Candidates })
+                {
+                    TestApp.Run(() => TestApp.Call(dlg, "SignSelectionDialog_Load", null, EventArgs.Empty));
+                    TestApp.Call(dlg, "PictureBox1_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 160 + 10, 10, 0));
+                    TestApp.Call(dlg, "ReplaceButton_Click", null, null);
+                    Assert.Equal(dlg.SelectedSign.JJS.SignId, dlg.SelectedSignID);
+                }
+            }
+        }
+
+        // A plain sign saved under the gloss of a handshape sign has its spelling found by the gloss.
+        [Fact]
+        public void PlainSignBesideAHandshapeSignOfTheSameGloss()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                form.LookupGloss("父");
+                SetGloss(form, "グー");
+                form.SaveSignToDictionary(false);
+                List<DbIswa> spelling = Db.GetSpelling(new DBSign { Gloss = "グー" });
+                Assert.Equal(3, spelling?.Count);
+                Assert.Equal(Db.GetMaxSignID(), spelling[0].SignId);
+            }
+        }
+
+        // Saved as a new sign, a compound is added; the compound it came from stays.
+        [Fact]
+        public void CompoundSavedAsNewSignKeepsTheOneItCameFrom()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                int maxId = Db.GetMaxSignID();
+                form.LookupGloss("両親");
+                SetGloss(form, "親たち");
+                Assert.True(form.SaveSignToDictionary(false));
+                Assert.Equal(maxId + 1, Db.GetMaxSignID());
+
+                form.NewDocument();
+                Assert.True(form.LookupGloss("両親"));
+                Assert.Equal(3, form.CurrentSign.JJS.SignId);
+                Assert.True(form.LookupGloss("親たち"));
+                Assert.Equal(new[] { 1, 2 }, form.CurrentSign.ConstituentIDs);
+            }
+        }
+
+        // A save stamps the Unix time in any time zone; a save the dictionary refuses is not
+        // reported as done.
+        [Fact]
+        public void SaveStampsTheUnixTimeAndReportsAFailure()
+        {
+            string tz = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                using (Form1 form = TestApp.Start())
+                {
+                    int maxId = Db.GetMaxSignID();
+                    form.LookupGloss("父");
+                    SetGloss(form, "新父");
+                    Assert.True(form.SaveSignToDictionary(false));
+                    long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                    Assert.InRange(Db.GetDbSign(maxId + 1).CreationTime, now - 60, now);
+
+                    // The dictionary file has gone away: the insert fails and is rolled back.
+                    File.Delete(Db.DbPath);
+                    bool saved = true;
+                    TestApp.Run(() => saved = form.SaveSignToDictionary(false));
+                    Assert.False(saved);
+                    Assert.Equal(maxId + 1, Db.GetMaxSignID());
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", tz);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        // An alias given a spelling of its own (as the dictionary merger's Replace does) is looked up
+        // as itself, no longer as the sign it stood for.
+        [Fact]
+        public void AliasUpdatedWithItsOwnSpellingIsLookedUpAsItself()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                DBSign papa = Db.GetDbSign(5);
+                papa.StdGloss = "";
+                papa.Meanings = new List<string>();
+                Assert.True(Db.UpdateSign(papa, Db.GetSpelling(2), true));
+                Assert.True(form.LookupGloss("パパ"));
+                Assert.Equal("パパ", form.CurrentSign.JJS.Gloss);
+                Assert.Equal("01-02-001-01-01-01", form.CurrentSign.Symbols[1].ToString());
             }
         }
 

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -14,6 +17,7 @@ namespace DalveVex
         private string _prtGlossColorStr; // Contains the print gloss color in a string
         private Font _commentFont = null;
         private Color _commentColor;
+        private Dictionary<string, object> _settingsBeforeDefault; // what Default replaced, put back unless OK
 
         // Public properties
         public Font CommentFont
@@ -121,14 +125,16 @@ namespace DalveVex
         private void ButtonOK_Click(object sender, EventArgs e)
         {
             Properties.Settings.Default.AutoCentering = this.checkBoxCentering.Checked;
-            // int.Parse throws on empty or non-numeric text. If it does, the settings assigned
-            // before the failing line keep their new values in memory, Save is never reached, and
-            // DialogResult stays unset.
-            Properties.Settings.Default.SignBoxWidth = int.Parse(this.textBoxSignBoxWidth.Text);
-            Properties.Settings.Default.SignBoxHeight = int.Parse(this.textBoxSignBoxHeight.Text);
+            // A size or spacing field that is empty or not a number keeps its stored value.
+            int n;
+            Properties.Settings.Default.SignBoxWidth =
+                int.TryParse(this.textBoxSignBoxWidth.Text, out n) ? n : Properties.Settings.Default.SignBoxWidth;
+            Properties.Settings.Default.SignBoxHeight =
+                int.TryParse(this.textBoxSignBoxHeight.Text, out n) ? n : Properties.Settings.Default.SignBoxHeight;
             Properties.Settings.Default.MinSignSpace =
-                int.Parse(comboBoxMinSignsSep.Text);
-            Properties.Settings.Default.LineSpace = int.Parse(comboBoxLineSep.Text);
+                int.TryParse(comboBoxMinSignsSep.Text, out n) ? n : Properties.Settings.Default.MinSignSpace;
+            Properties.Settings.Default.LineSpace =
+                int.TryParse(comboBoxLineSep.Text, out n) ? n : Properties.Settings.Default.LineSpace;
 
             Properties.Settings.Default.ShowHandColor = this.checkBoxShowHandColor.Checked;
             // Pushes the new choice to ISWA at once, so drawing uses it without rereading
@@ -145,8 +151,10 @@ namespace DalveVex
             Properties.Settings.Default.PrtVerticalRules = this.checkBoxPrtVerticalRule.Checked;
             Properties.Settings.Default.PrtGlosses = this.checkBoxPrtGloss.Checked;
             Properties.Settings.Default.PrtBorders = this.checkBoxPrtBorder.Checked;
-            Properties.Settings.Default.PrtLineSpacing = int.Parse(this.comboBoxPrtLineSep.Text);
-            Properties.Settings.Default.PrtMinSignSpacing = int.Parse(this.comboBoxPrtSignSep.Text);
+            Properties.Settings.Default.PrtLineSpacing =
+                int.TryParse(this.comboBoxPrtLineSep.Text, out n) ? n : Properties.Settings.Default.PrtLineSpacing;
+            Properties.Settings.Default.PrtMinSignSpacing =
+                int.TryParse(this.comboBoxPrtSignSep.Text, out n) ? n : Properties.Settings.Default.PrtMinSignSpacing;
 
             // Comment font
             Properties.Settings.Default.ShowComment = this.checkBoxShowComment.Checked;
@@ -190,17 +198,22 @@ namespace DalveVex
         {
             // preserve important settings that should not be reset
             string baseDir = Properties.Settings.Default.BaseDir;
-            // Directory settings are captured before Reset because no control in this dialog can
+            // Directory settings are captured before the reset because no control in this dialog can
             // restore them.
             string tempDir = Properties.Settings.Default.TempDir;
             string defaultDictPath = Properties.Settings.Default.DefaultDictPath;
             string altDictPath = Properties.Settings.Default.AltDictPath;
             string signPicPath = Properties.Settings.Default.SignPicPath;
 
-            // Reset puts every user setting back to its default, including the folder and database
-            // paths. Those paths were copied into locals above so they can be written back
-            // straight away.
-            Properties.Settings.Default.Reset();
+            // Every user setting goes back to its default in memory, including the folder and
+            // database paths. Those paths were copied into locals above so they can be written back
+            // straight away. The values from before are kept for OnFormClosed.
+            if (_settingsBeforeDefault == null) _settingsBeforeDefault = new Dictionary<string, object>();
+            foreach (SettingsProperty p in Properties.Settings.Default.Properties)
+            {
+                if (!_settingsBeforeDefault.ContainsKey(p.Name)) _settingsBeforeDefault[p.Name] = Properties.Settings.Default[p.Name];
+                Properties.Settings.Default[p.Name] = TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString((string)p.DefaultValue);
+            }
 
             // Restores the saved paths so that resetting preferences keeps the dictionaries and
             // sign-picture database pointing at the files already chosen.
@@ -211,7 +224,7 @@ namespace DalveVex
             Properties.Settings.Default.SignPicPath = signPicPath;
 
             // The controls are refilled from the defaults just restored. Nothing is written to
-            // disk until OK calls Save, and Cancel does not undo the Reset.
+            // disk until OK calls Save, and closing without OK puts the old values back.
             this.checkBoxCentering.Checked = Properties.Settings.Default.AutoCentering;
             this.checkBoxShowHandColor.Checked = Properties.Settings.Default.ShowHandColor;
             this.textBoxSignBoxWidth.Text = Properties.Settings.Default.SignBoxWidth.ToString();
@@ -231,6 +244,8 @@ namespace DalveVex
             _glossColorStr = Properties.Settings.Default.GlossColorStr;
             this.buttonGlossColor.ForeColor = 
                 Color.FromName(_glossColorStr);
+            _prtGlossColorStr = Properties.Settings.Default.PrtGlossColorStr;
+            this.buttonPrtGlossColor.ForeColor = Color.FromName(_prtGlossColorStr);
 
             this.checkBoxShowComment.Checked = Properties.Settings.Default.ShowComment;
             this._commentFont = 
@@ -262,6 +277,16 @@ namespace DalveVex
             // buttonCancel also has DialogResult.Cancel set in the designer and is the form's
             // CancelButton, so Esc ends the dialog the same way.
             this.DialogResult = DialogResult.Cancel;
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            // Closed without OK (Cancel, Esc or the close box): the settings that Default
+            // replaced are put back as they were.
+            if (this.DialogResult != DialogResult.OK && _settingsBeforeDefault != null)
+                foreach (KeyValuePair<string, object> s in _settingsBeforeDefault)
+                    Properties.Settings.Default[s.Key] = s.Value;
+            base.OnFormClosed(e);
         }
 
         private void ButtonDBref_Click(object sender, EventArgs e)

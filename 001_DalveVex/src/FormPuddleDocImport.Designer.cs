@@ -47,7 +47,7 @@ namespace DalveVex
             // buttonSortByID
             // 
             resources.ApplyResources(this.buttonSortByID, "buttonSortByID");
-            this.buttonSortByID.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.buttonSortByID.DialogResult = System.Windows.Forms.DialogResult.None;
             this.buttonSortByID.Name = "buttonSortByID";
             this.buttonSortByID.UseVisualStyleBackColor = true;
             this.buttonSortByID.Click += new System.EventHandler(this.ButtonSortByID_Click);
@@ -55,7 +55,7 @@ namespace DalveVex
             // buttonSortByTitle
             // 
             resources.ApplyResources(this.buttonSortByTitle, "buttonSortByTitle");
-            this.buttonSortByTitle.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.buttonSortByTitle.DialogResult = System.Windows.Forms.DialogResult.None;
             this.buttonSortByTitle.Name = "buttonSortByTitle";
             this.buttonSortByTitle.UseVisualStyleBackColor = true;
             this.buttonSortByTitle.Click += new System.EventHandler(this.ButtonSortByTitle_Click);

@@ -125,8 +125,8 @@ namespace DalveVex
                         }
                         else if (reader.NodeType == XmlNodeType.EndElement && reader.LocalName == "entry")
                         {
-                            // Column widths must match the sort handlers and the Substring(0, 4)
-                            // in ButtonOpen_Click.
+                            // The format must match the sort handlers and the id read back up to
+                            // the first ':' in ButtonOpen_Click.
                             entryKey = String.Format("{0,4}: {1}; {2}; {3}", id, term, source, textold);
                             listBox1.Items.Add(entryKey);
 
@@ -153,10 +153,9 @@ namespace DalveVex
             {
                 int selectedId;
 
-                // The entry number is read back from the first four characters of the list line,
-                // which the "{0,4}" format pads to width 4. Ids of five or more digits, or
-                // negative ids, do not survive this round trip, and a failed parse leaves 0.
-                int.TryParse(listBox1.Text.Substring(0, 4), out selectedId);
+                // The entry number is read back from the list line, up to the ':' that the
+                // "{0,4}: " format puts after it.
+                int.TryParse(listBox1.Text.Substring(0, listBox1.Text.IndexOf(':')), out selectedId);
 
                 SelectedEntryID = selectedId;
 

@@ -228,9 +228,9 @@ namespace DalveVex
                 }
             }
 
-            // This call recolours again after the hand-colour branch; in hand-colour mode SetColor
-            // chooses the hand colour itself.
-            SetColor(SymbolColor);
+            // This call recolours again after the hand-colour branch and puts SymbolColor back to
+            // black; in hand-colour mode SetColor chooses the hand colour itself.
+            SetColor(Color.Black);
 		}
 		
 		/// <summary>
@@ -297,7 +297,7 @@ namespace DalveVex
                 }
             }
 
-            SetColor(SymbolColor);
+            SetColor(Color.Black);
         }
 
         /// <summary>

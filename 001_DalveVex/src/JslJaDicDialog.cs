@@ -421,6 +421,7 @@ namespace DalveVex
                 if (image != null)
                 {
                     e.Graphics.DrawImage(image, left, 0);
+                    image.Dispose();
                 }
             }
         }

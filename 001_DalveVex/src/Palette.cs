@@ -70,6 +70,8 @@ namespace DalveVex
         // _menuImagesを今表示しているメニューの項目画像で満たす
         public void CreateCurrentMenuImages()
         {
+            foreach (Image old in _menuImages)
+                old.Dispose();
             _menuImages.Clear();
             foreach (uint sss in _currentMenu)
             {
@@ -84,6 +86,7 @@ namespace DalveVex
                 // Each image is copied into a new Bitmap. If one image fails, the list keeps only
                 // the images loaded before it.
                 _menuImages.Add(new Bitmap(img));
+                img.Dispose();
             }
         }
 

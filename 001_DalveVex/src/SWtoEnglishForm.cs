@@ -345,11 +345,11 @@ namespace DalveVex
                         j++;
                     } while( true );
                 }
-                // Signs after the last end marker are appended with no NMS tags and no spaces
-                // between glosses.
+                // Signs after the last end marker are appended with no NMS tags, a space after
+                // each gloss.
                 for( int i = k; i < dicResults.Count; i++ )
                 {
-                    temp += dicResults[i].Gloss;
+                    temp += dicResults[i].Gloss + " ";
                 }
             } else
             {

@@ -104,7 +104,8 @@ namespace DalveVex.Tests
                 File.WriteAllText(spml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<spml>\n" +
                     "<entry id=\"7\"><term><![CDATA[M518x518S14c20482x483]]></term>" +
                     "<text><![CDATA[M518x518S14c20482x483S20500490x500 R518x518S2ff00482x483]]></text></entry>\n" +
-                    "<entry id=\"8\"><term><![CDATA[M518x518S14c20482x483S2050]]></term><text><![CDATA[M518x518S14c20482x483]]></text></entry>\n</spml>\n");
+                    "<entry id=\"8\"><term><![CDATA[M518x518S14c20482x483S2050]]></term><text><![CDATA[M518x518S14c20482x483]]></text></entry>\n" +
+                    "<entry id=\"12345\"><term><![CDATA[M518x518S2ff00482x483]]></term></entry>\n</spml>\n");
                 form.LookupGloss("父");
                 form._puddleImport = new FormPuddleDocImport { SpmlPath = spml, Caller = form };
                 form._puddleImport.Show();
@@ -128,6 +129,11 @@ namespace DalveVex.Tests
                 Assert.Equal(2, text[0].Symbols.Count);
                 Assert.Equal(1, text[1].Lane);
                 Assert.Equal("04-01-001-01-01-01", text[1].Symbols[0].ToString());
+
+                // An entry with a five-digit id opens that entry.
+                entries.SelectedIndex = 2;
+                TestApp.Call(form._puddleImport, "ButtonOpen_Click", null, null);
+                Assert.Equal("04-01-001-01-01-01", form._vlm.GetSignString(0)[0].Symbols[0].ToString());
                 form._puddleImport.Close();
             }
         }

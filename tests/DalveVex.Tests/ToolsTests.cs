@@ -54,11 +54,14 @@ namespace DalveVex.Tests
                     }
                     TestApp.Call(dlg, "ButtonPrtGlossColor_Click", null, null);
                     Find(dlg, "textBoxSignBoxWidth").Text = "200";
+                    Find(dlg, "comboBoxLineSep").Text = "";
                     Find(dlg, "textBoxDB2Path").Text = alt;
                     ((RadioButton)Find(dlg, "secondaryDicRadioButton")).Checked = true;
                     TestApp.Call(dlg, "ButtonOK_Click", null, null);
                 }));
                 Assert.Equal(200, form._vlm.GetCurrentSignBoxRectangle(true).Width);
+                // The field left empty keeps its value.
+                Assert.Equal(20, Properties.Settings.Default.LineSpace);
                 Assert.Equal(alt, Db.DbPath);
                 Assert.True(form.LookupGloss("祖父"));
                 Assert.Equal("255, 128, 128", Properties.Settings.Default.PrtGlossColorStr);
@@ -66,6 +69,26 @@ namespace DalveVex.Tests
                 // The dialog opens on the saved colour, and OK keeps it.
                 TestApp.Run(() => TestApp.Call(form, "PrefMenuItem_Click", null, null), dlg => TestApp.Call(dlg, "ButtonOK_Click", null, null));
                 Assert.Equal("255, 128, 128", Properties.Settings.Default.PrtGlossColorStr);
+
+                // Default then Cancel keeps the saved preferences, in memory and on disk.
+                TestApp.Run(() => TestApp.Call(form, "PrefMenuItem_Click", null, null), dlg =>
+                {
+                    TestApp.Call(dlg, "ButtonDefault_Click", null, null);
+                    ((Button)Find(dlg, "buttonCancel")).PerformClick();
+                });
+                Assert.Equal(200, Properties.Settings.Default.SignBoxWidth);
+                Properties.Settings.Default.Reload();
+                Assert.Equal(200, Properties.Settings.Default.SignBoxWidth);
+                Assert.Equal(alt, Properties.Settings.Default.AltDictPath);
+
+                // Default then OK stores the defaults, the print gloss colour among them.
+                TestApp.ReadingTables(() => TestApp.Run(() => TestApp.Call(form, "PrefMenuItem_Click", null, null), dlg =>
+                {
+                    TestApp.Call(dlg, "ButtonDefault_Click", null, null);
+                    TestApp.Call(dlg, "ButtonOK_Click", null, null);
+                }));
+                Assert.Equal(150, Properties.Settings.Default.SignBoxWidth);
+                Assert.Equal("Gray", Properties.Settings.Default.PrtGlossColorStr);
             }
         }
 

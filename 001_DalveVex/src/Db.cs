@@ -868,9 +868,9 @@ namespace DalveVex
                                 dbiswa.Hand + ", " + dbiswa.ChangeableHand + ", " + dbiswa.TurnableArrow + ", " +
                                 dbiswa.ModifiableArrow + ") ";
                             command.CommandText = query;
-                            // Parameters.Add appends a new entry on each pass. Parameters[0] is
-                            // the first one added, which is the @1 of the Signs insert, so that
-                            // entry's value is what gets overwritten here.
+                            // The parameters of the Signs insert are cleared, so that this
+                            // pass's @1 is the only one bound.
+                            command.Parameters.Clear();
                             command.Parameters.Add("@1", DbType.String);
                             command.Parameters[0].Value = dbiswa.Sign;
                             command.ExecuteNonQuery();
@@ -884,6 +884,7 @@ namespace DalveVex
                     {
                         command.CommandText = "INSERT INTO Translation (SignID, Japanese) VALUES (" +
                             dbsign.SignId + ", @1) ";
+                        command.Parameters.Clear();
                         command.Parameters.Add("@1", DbType.String);
                         command.Parameters[0].Value = translation;
                         command.ExecuteNonQuery();
@@ -1239,9 +1240,9 @@ namespace DalveVex
                         query = "INSERT INTO Compounds (CompoundID, ConstituentID, ComponentOrder, Gloss) " +
                             "VALUES (" + dbsign.SignId + ", " + constituentId + ", " + componentOrder + ", @1 )";
                         command.CommandText = query;
-                        // Parameters.Add appends a new entry on each pass. Parameters[0] is the
-                        // first one added, which is the @1 of the Signs insert, so that entry's
-                        // value is what gets set here.
+                        // The parameter of the Signs insert is cleared, so that this pass's @1
+                        // is the only one bound.
+                        command.Parameters.Clear();
                         command.Parameters.Add("@1", DbType.String);
                         command.Parameters[0].Value = dbsign.Gloss;
                         command.ExecuteNonQuery();

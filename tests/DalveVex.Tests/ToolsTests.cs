@@ -162,7 +162,7 @@ namespace DalveVex.Tests
             using (Form1 form = TestApp.Start())
             {
                 string src = TestApp.CopyOfDictionary();
-                Sql(src, "UPDATE Signs SET Gloss='聞く', Tag='' WHERE SignID=4");
+                Sql(src, "UPDATE Signs SET Gloss='聞く', Tag='' WHERE SignID=4; UPDATE Spelling SET Sign='聞く', changeableHand=1 WHERE SignID=4 AND SubID=2");
                 bool started = false;
                 List<string> messages = null;
                 TestApp.ReadingTables(() => messages = TestApp.Run(() => TestApp.Call(form, "MergeDicMenuItem_Click", null, null), dlg =>
@@ -180,6 +180,14 @@ namespace DalveVex.Tests
                 Assert.Contains(Properties.Resources.MergingCompleted, messages);
                 Assert.True(form.LookupGloss("聞く"));
                 Assert.Equal(3, form.CurrentSign.Symbols.Count);
+                // The merged spelling keeps the source's Sign and changeableHand columns.
+                using (var conn = new SQLiteConnection("Data Source=" + Db.DbPath + "; Version=3;"))
+                using (var cmd = conn.CreateCommand())
+                {
+                    conn.Open();
+                    cmd.CommandText = "SELECT Sign || changeableHand FROM Spelling WHERE SubID=2 AND SignID=(SELECT SignID FROM Signs WHERE Gloss='聞く')";
+                    Assert.Equal("聞く1", cmd.ExecuteScalar());
+                }
             }
         }
 

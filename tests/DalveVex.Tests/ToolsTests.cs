@@ -10,7 +10,8 @@ namespace DalveVex.Tests
 {
     public class ToolsTests
     {
-        static void Sql(string dbPath, string sql)
+        // Runs SQL on a dictionary; returns the first column of the first row, if any.
+        static object Sql(string dbPath, string sql)
         {
             using (var conn = new SQLiteConnection("Data Source=" + dbPath + "; Version=3;"))
             {
@@ -18,7 +19,7 @@ namespace DalveVex.Tests
                 using (var cmd = conn.CreateCommand())
                 {
                     cmd.CommandText = sql;
-                    cmd.ExecuteNonQuery();
+                    return cmd.ExecuteScalar();
                 }
             }
         }
@@ -181,13 +182,7 @@ namespace DalveVex.Tests
                 Assert.True(form.LookupGloss("聞く"));
                 Assert.Equal(3, form.CurrentSign.Symbols.Count);
                 // The merged spelling keeps the source's Sign and changeableHand columns.
-                using (var conn = new SQLiteConnection("Data Source=" + Db.DbPath + "; Version=3;"))
-                using (var cmd = conn.CreateCommand())
-                {
-                    conn.Open();
-                    cmd.CommandText = "SELECT Sign || changeableHand FROM Spelling WHERE SubID=2 AND SignID=(SELECT SignID FROM Signs WHERE Gloss='聞く')";
-                    Assert.Equal("聞く1", cmd.ExecuteScalar());
-                }
+                Assert.Equal("聞く1", Sql(Db.DbPath, "SELECT Sign || changeableHand FROM Spelling WHERE SubID=2 AND SignID=(SELECT SignID FROM Signs WHERE Gloss='聞く')"));
             }
         }
 

@@ -2674,25 +2674,25 @@ namespace SWGen
                     symbols_.Add(arrowClone1);
                     symbols_.Add(arrowClone2);
 
-                    Symbol.WhichHand white = Symbol.WhichHand.HAND_NONE;
+                    Symbol.WhichHand whichHand = Symbol.WhichHand.HAND_NONE;
 
                     if (normalArrows[i].Fill == 1)
                     {
-                        white = Symbol.WhichHand.HAND_RIGHT;
+                        whichHand = Symbol.WhichHand.HAND_RIGHT;
                     }
                     else if (normalArrows[i].Fill == 2)
                     {
-                        white = Symbol.WhichHand.HAND_LEFT;
+                        whichHand = Symbol.WhichHand.HAND_LEFT;
                     }
                     else if (normalArrows[i].Fill == 3)
                     {
-                        white = Symbol.WhichHand.HAND_BOTH;
+                        whichHand = Symbol.WhichHand.HAND_BOTH;
                     }
 
 
                     // The starting hand is assumed to exist here. The hand copies follow the side
                     // given by the arrow's fill.
-                    if (handBeforeMove_.isHand(white))
+                    if (handBeforeMove_.isHand(whichHand))
                     {
                         Symbol handClone1 = handBeforeMove_.Clone();
                         Symbol handClone2 = handBeforeMove_.Clone();
@@ -2708,7 +2708,7 @@ namespace SWGen
                         handClone1.Y = arrowClone1.Y - handClone1.Height;
                         handClone2.Y = arrowClone2.Y - handClone2.Height;
 
-                        if (white == Symbol.WhichHand.HAND_BOTH && handBeforeMove_.Complement != null)
+                        if (whichHand == Symbol.WhichHand.HAND_BOTH && handBeforeMove_.Complement != null)
                         {
                             Symbol handClone3 = handBeforeMove_.Complement.Clone();
                             Symbol handClone4 = handBeforeMove_.Complement.Clone();

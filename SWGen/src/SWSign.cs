@@ -2552,11 +2552,11 @@ namespace SWGen
 
             for (int i = 0; i < symbols_.Count; i++)
             {
-                Symbol a = symbols_[i].Clone();
+                Symbol copySymbol = symbols_[i].Clone();
                 // Plural by repetition: every symbol is copied one full sign width to the right,
                 // which doubles the sign.
-                a.X += signRect.width;
-                additionSymbols.Add(a);
+                copySymbol.X += signRect.width;
+                additionSymbols.Add(copySymbol);
             }
 
             for (int i = 0; i < additionSymbols.Count; i++)

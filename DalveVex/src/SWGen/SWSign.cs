@@ -232,36 +232,36 @@ namespace DalveVex.SWGen
 		/// </summary>
 		public string Sw2jjs()
 		{
-			string space;
+			string ret;
 			string ssigbox;
 
-			space = gloss_;
+			ret = gloss_;
 			if (handshape_ != "")
 			{
-				space += ("[" + handshape_);
+				ret += ("[" + handshape_);
 				if (dHandshape_ != "")
 				{
-					space += ("," + dHandshape_);
+					ret += ("," + dHandshape_);
 				}
-				space += ("]");
+				ret += ("]");
 			}
 			if (position_ != "" || src_ != "" || dest_ != "" || modifier_ != "")
 			{
-				space += ("(");
+				ret += ("(");
 				if (position_ != "")
 				{
-					space += (position_);
+					ret += (position_);
 				}
 				else if (src_ != "" || dest_ != "")
 				{
-					space += (src_ + "→" + dest_);
+					ret += (src_ + "→" + dest_);
 				}
 
 				if (modifier_ != "")
 				{
-					space += (" ;" + modifier_);
+					ret += (" ;" + modifier_);
 				}
-				space += (")");
+				ret += (")");
 			}
 
 			if (nmm_ != "")
@@ -269,10 +269,10 @@ namespace DalveVex.SWGen
 				// The marker is written with escaped angle brackets.
 				ssigbox = "&lt;" + nmm_ + "&gt;";
 
-				space += (ssigbox);
+				ret += (ssigbox);
 			}
 
-			return space;
+			return ret;
 		}
 
 		public int GetMaxHeight(List<SWSign> vecSWData)

@@ -642,7 +642,7 @@ namespace DalveVex.SWGen
 		public void CalcAndSet_NMS()
 		{		
 			int symbolNum = symbols_.Count;
-			int maxXOfSymbols;
+			int minXOfSymbols;
 			int minYOfSymbols;
 			int newY;
 			int header = -1;	// header is the index of the symbol of head/Face in the symbol list
@@ -661,7 +661,7 @@ namespace DalveVex.SWGen
 						}
 					}
 
-					maxXOfSymbols = GetMinPos_x();
+					minXOfSymbols = GetMinPos_x();
 					minYOfSymbols = GetMinPos_y();
 
 					// Keeps at least 35 units above the highest symbol for the face. A top at 20
@@ -686,7 +686,7 @@ namespace DalveVex.SWGen
 								// With no head in the spelling, the first head the marker adds is
 								// centred over the box, 50 units above the top, using the minimum
 								// X read before AddNMS.
-								symbols_[i].X = (int)(maxXOfSymbols + 0.5 * (boxWidth_ - 35));
+								symbols_[i].X = (int)(minXOfSymbols + 0.5 * (boxWidth_ - 35));
 								symbols_[i].Y = minYOfSymbols - 50; 
 								header = i;
 							}

@@ -653,7 +653,7 @@ namespace SWGen
         // setNMS
         public void CalcAndSet_NMS()
         {
-            int i, nSymbols, val;
+            int i, nSymbols;
             int iHeadFace = -1;
 
             nSymbols = symbols_.Count;
@@ -685,9 +685,7 @@ namespace SWGen
                 {
                     for (i = 0; i < symbols_.Count; i++)
                     {
-                        val = symbols_[i].Y;
-                        val -= 35 - minPosY;
-                        symbols_[i].Y = val;
+                        symbols_[i].Y -= 35 - minPosY;
                     }
                 }
 
@@ -873,11 +871,7 @@ namespace SWGen
                 // Category 10 symbols keep their Y unchanged.
                 if (symbols_[i].Category != 10)   // exSecn
                 {
-                    int ypos;
-
-                    ypos = symbols_[i].Y;
-                    ypos += diff_height;
-                    symbols_[i].Y = ypos;
+                    symbols_[i].Y += diff_height;
                 }
             }
         }
@@ -1996,8 +1990,7 @@ namespace SWGen
         // 写像
         public SWSign FlipHolizontally()
         {
-            SWSign flipped = new SWSign();
-            return flipped;
+            return new SWSign();
         }
 
         public List<Symbol> findArrow()

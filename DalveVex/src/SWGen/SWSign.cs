@@ -233,7 +233,6 @@ namespace DalveVex.SWGen
 		public string Sw2jjs()
 		{
 			string ret;
-			string ssigbox;
 
 			ret = gloss_;
 			if (handshape_ != "")
@@ -267,9 +266,7 @@ namespace DalveVex.SWGen
 			if (nmm_ != "")
 			{
 				// The marker is written with escaped angle brackets.
-				ssigbox = "&lt;" + nmm_ + "&gt;";
-
-				ret += (ssigbox);
+				ret += ("&lt;" + nmm_ + "&gt;");
 			}
 
 			return ret;
@@ -465,8 +462,7 @@ namespace DalveVex.SWGen
 				foreach (int cid in cids)
                 {
 					var consSign = new SWSign(Database.GetSignTableEntry(cid));
-					var consGloss = consSign.Gloss;
-					consSign.Symbols = Database.GetSpelling(cid, consGloss);
+					consSign.Symbols = Database.GetSpelling(cid, consSign.Gloss);
 					constituents_.Add(consSign);
 				}
 			}
@@ -644,7 +640,6 @@ namespace DalveVex.SWGen
 			int symbolNum = symbols_.Count;
 			int minXOfSymbols;
 			int minYOfSymbols;
-			int newY;
 			int header = -1;	// header is the index of the symbol of head/Face in the symbol list
 
 			if (nmm_ != "")
@@ -670,9 +665,7 @@ namespace DalveVex.SWGen
 					{
 						for( int i = 0; i < symbols_.Count; i++)
 						{
-							newY = symbols_[i].Y;
-							newY -= (35 - minYOfSymbols);
-							symbols_[i].Y = newY;
+							symbols_[i].Y -= (35 - minYOfSymbols);
 						}
 					}
 
@@ -838,7 +831,7 @@ namespace DalveVex.SWGen
 
 		public void AdjustHeight(int maxHeight)
 		{
-			int i,ny;
+			int i;
 			// CELL_WIDTH and CELL_HEIGHT are both 150, so this centres vertically: a tallest box
 			// of 100 shifts Y by 25. Category 10 symbols keep their Y.
 			int shiftValue = (CELL_WIDTH - maxHeight)/2;
@@ -846,9 +839,7 @@ namespace DalveVex.SWGen
 			{
 				if (symbols_[i].Category != 10)
 				{
-					ny = symbols_[i].Y;
-					ny += shiftValue;
-					symbols_[i].Y = ny;
+					symbols_[i].Y += shiftValue;
 				}
 			}
 		}
@@ -1195,10 +1186,9 @@ namespace DalveVex.SWGen
 
 		public void DirToLoc()
 		{			
-			int flag = GetDirection(src_, dest_);
 			// Only diagonal movements set a lane. Directions 2 and 6 give left, 4 and 8 give
 			// right, and the rest leave lane_ unchanged.
-			switch (flag)
+			switch (GetDirection(src_, dest_))
 			{
 				case 1:
 					break;

@@ -307,7 +307,7 @@ namespace DalveVex.SWGen
         public void SetVariation(int variation)
         {
             int oldvar = this.Variation;
-            SymbolSize size0 = Database.GetSymbolSize(this.SSSstr);
+            Database.GetSymbolSize(this.SSSstr);
             this.Variation = variation;
             SymbolSize size = Database.GetSymbolSize(this.SSSstr);
             if ((size.width == 0) && (size.height == 0))

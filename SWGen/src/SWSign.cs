@@ -2609,8 +2609,8 @@ namespace SWGen
                 Symbol arrowClone2 = normalArrows[i].Clone();
                 bool flag = false;
                 // Example: height 30 gives X about 21 and Y about 9.
-                double X = (double)(normalArrows[i].Height * Math.Sin(Math.PI / 4));
-                double Y = (double)(normalArrows[i].Height - Math.Sin(Math.PI / 4) * normalArrows[i].Height);
+                double X = normalArrows[i].Height * Math.Sin(Math.PI / 4);
+                double Y = normalArrows[i].Height - Math.Sin(Math.PI / 4) * normalArrows[i].Height;
 
                 // Only up (1) or down (5) arrows get the two diagonal copies. Arrows in other
                 // directions are left as a single arrow.
@@ -2653,8 +2653,8 @@ namespace SWGen
             {
                 Symbol arrowClone1 = normalArrows[i].Clone();
                 Symbol arrowClone2 = normalArrows[i].Clone();
-                double X = (double)(normalArrows[i].Height * Math.Sin(Math.PI / 4));
-                double Y = (double)(normalArrows[i].Height - Math.Sin(Math.PI / 4) * normalArrows[i].Height);
+                double X = normalArrows[i].Height * Math.Sin(Math.PI / 4);
+                double Y = normalArrows[i].Height - Math.Sin(Math.PI / 4) * normalArrows[i].Height;
 
                 if (normalArrows[i].Rotation == 5)
                 {

@@ -1559,7 +1559,7 @@ namespace DalveVex.SWGen
 				int dir = newRotation - originalRotation_;
 				// Each Direction step is 45 degrees, so dir 2 gives -π/2. The rotation is about
 				// the origin, and the sign is moved back to its old centre afterwards.
-				double rad = -(Math.PI * 0.25) * (double)dir;
+				double rad = -(Math.PI * 0.25) * dir;
 
 				foreach ( Symbol symbol in symbols_)
 				{
@@ -2569,8 +2569,8 @@ namespace DalveVex.SWGen
 				bool addFlag = false;
 				// The two extra diagonal arrows are moved sideways by rad and down by rad2, both
 				// computed from the arrow height.
-				double rad = (double)copySymbols[i].Height * Math.Sin(Math.PI / 4);
-				double rad2 = (double)copySymbols[i].Height - Math.Sin(Math.PI / 4) * (double)copySymbols[i].Height;
+				double rad = copySymbols[i].Height * Math.Sin(Math.PI / 4);
+				double rad2 = copySymbols[i].Height - Math.Sin(Math.PI / 4) * copySymbols[i].Height;
 				if ( copySymbols[i].Rotation == (int)Direction.DIR_FORWARD )
 				{
 					arrow_0.SetRotation((int)Direction.DIR_LEFT_FORWARD);
@@ -2608,8 +2608,8 @@ namespace DalveVex.SWGen
 			{
 				Symbol arrow_0 = copySymbols[i].Clone();
 				Symbol arrow_1 = copySymbols[i].Clone();
-				double rad = (double)copySymbols[i].Height * Math.Sin(Math.PI / 4);
-				double rad2 = (double)copySymbols[i].Height - Math.Sin(Math.PI / 4) * (double)copySymbols[i].Height;
+				double rad = copySymbols[i].Height * Math.Sin(Math.PI / 4);
+				double rad2 = copySymbols[i].Height - Math.Sin(Math.PI / 4) * copySymbols[i].Height;
 				if ( copySymbols[i].Rotation == (int)Direction.DIR_BACKWARD )
 				{
 					arrow_0.SetRotation((int)Direction.DIR_RIGHT_BACKWARD);
@@ -3288,10 +3288,10 @@ namespace DalveVex.SWGen
 						arrow.X = handSymbol.X + (int)(0.5 * (handSymbol.Width));
 						break;
 					case 3:
-						arrow.X = handSymbol.X - (int)(arrow.Width);
+						arrow.X = handSymbol.X - arrow.Width;
 						break;
 					case 7:
-						arrow.X = handSymbol.X + (int)(handSymbol.Width);
+						arrow.X = handSymbol.X + handSymbol.Width;
 						break;
 				}
 			}

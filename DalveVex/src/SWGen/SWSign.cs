@@ -344,12 +344,12 @@ namespace DalveVex.SWGen
 					conformity[i] = 0;
 					if (handshape_ != "" && handshape_ == dbSigns[i].handshape)
 					{
-						conformityFlag[i] = 1;
+						conformityFlag[i] = (int)DicParams.PARAM_HANDSHAPE;
 						conformity[i]++;
 					}
 					if (position_ != "" && RorL(position_) == RorL(dbSigns[i].position))
 					{
-						conformityFlag[i] = 2;
+						conformityFlag[i] = (int)DicParams.PARAM_POSITION;
 						conformity[i]++;
 					}
 
@@ -359,41 +359,41 @@ namespace DalveVex.SWGen
 						// When both source and destination match, the entry scores 2 and sets both
 						// bits (4|8 = PARAM_DIRECTION). The one-sided branches below only run when
 						// that pair match fails.
-						conformityFlag[i] |= 4 | 8;
+						conformityFlag[i] |= (int)DicParams.PARAM_DIRECTION;
 						conformity[i] += 2;
 					}
 					else
 					{
 						if (dest_ != "" && dest_ == dbSigns[i].dest)
 						{
-							conformityFlag[i] |= 8;
+							conformityFlag[i] |= (int)DicParams.PARAM_DESTINATION;
 							conformity[i]++;
 						}
 						else if (src_ != "" && src_ == dbSigns[i].src)
 						{
-							conformityFlag[i] |= 4;
+							conformityFlag[i] |= (int)DicParams.PARAM_SOURCE;
 							conformity[i]++;
 						}
 						else if (dest_ != "1" && dbSigns[i].src == "1")
 						{
-							conformityFlag[i] |= 4;
+							conformityFlag[i] |= (int)DicParams.PARAM_SOURCE;
 							conformity[i]++;
 						}
 						else if (src_ != "1" && src_ != "" && dbSigns[i].dest == "1")
 						{
-							conformityFlag[i] |= 8;
+							conformityFlag[i] |= (int)DicParams.PARAM_DESTINATION;
 							conformity[i]++;
 						}
 					}
 
 					if (modifier_ != "" && modifier_ == dbSigns[i].modifier)
 					{
-						conformityFlag[i] |= 16;
+						conformityFlag[i] |= (int)DicParams.PARAM_MODIFIER;
 						conformity[i]++;
 					}
 					if (nmm_ != "" && nmm_ == dbSigns[i].nms)
 					{
-						conformityFlag[i] |= 32;
+						conformityFlag[i] |= (int)DicParams.PARAM_NMS;
 						conformity[i]++;
 					}
 				}

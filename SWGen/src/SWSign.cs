@@ -1999,7 +1999,7 @@ namespace SWGen
 
             foreach (Symbol sym in symbols_)
             {
-                if (sym.Category == 2)
+                if (sym.Category == (int)CategoryName.CATEGORY_MOVEMENT)
                 {
                     if (sym.Group != 1 && sym.Group != 2)
                     {
@@ -3167,11 +3167,11 @@ namespace SWGen
             while (j < nowSignHands.Count)
             {
                 // Category 2 group 1 and category 3 symbol 4 are dropped from the merged sign.
-                if (nowSignHands[j].Category == 2 && nowSignHands[j].Group == 1)//すべての手の向き
+                if (nowSignHands[j].Category == (int)CategoryName.CATEGORY_MOVEMENT && nowSignHands[j].Group == 1)//すべての手の向き
                 {
                     nowSignHands.RemoveAt(j);
                 }
-                else if (nowSignHands[j].Category == 3 && nowSignHands[j].Symbnum == 4)//口がまくしたてるように動く
+                else if (nowSignHands[j].Category == (int)CategoryName.CATEGORY_DYNAMICS && nowSignHands[j].Symbnum == 4)//口がまくしたてるように動く
                 {
                     nowSignHands.RemoveAt(j);
                 }
@@ -3188,11 +3188,11 @@ namespace SWGen
             int i = 0;
             while (i < nextSign.symbols_.Count)
             {
-                if (nextSign.symbols_[i].Category == 2 && nextSign.symbols_[i].Group == 1)//すべての手の向き
+                if (nextSign.symbols_[i].Category == (int)CategoryName.CATEGORY_MOVEMENT && nextSign.symbols_[i].Group == 1)//すべての手の向き
                 {
                     nextSign.symbols_.RemoveAt(i);
                 }
-                else if (nextSign.symbols_[i].Category == 3 && nextSign.symbols_[i].Symbnum == 4)//口がまくしたてるように動く
+                else if (nextSign.symbols_[i].Category == (int)CategoryName.CATEGORY_DYNAMICS && nextSign.symbols_[i].Symbnum == 4)//口がまくしたてるように動く
                 {
                     nextSign.symbols_.RemoveAt(i);
                 }
@@ -3206,7 +3206,7 @@ namespace SWGen
             bool leaveListHandFlag = false;
             for (i = 0; i < nextSign.symbols_.Count; i++)
             {
-                if (nextSign.symbols_[i].Category == 1)
+                if (nextSign.symbols_[i].Category == (int)CategoryName.CATEGORY_HAND)
                 {
                     if (nextSign.symbols_[i].isHand(leaveRorL))
                     {

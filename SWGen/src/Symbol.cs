@@ -237,7 +237,7 @@ namespace SWGen {
 		/// Movement category, with groups 1 and 2 left out.
 		/// </summary>
 		public bool isArrow() {
-			if (Category == 2 && Group != 1 && Group != 2)
+			if (Category == (int)CategoryName.CATEGORY_MOVEMENT && Group != 1 && Group != 2)
 				return true;
 			return false;
 		}

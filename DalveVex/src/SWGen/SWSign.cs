@@ -936,11 +936,11 @@ namespace DalveVex.SWGen
 
 			foreach (Symbol symbol in symbols_)
 			{
-				if(symbol.Category == 2 )
+				if(symbol.Category == (int)CategoryName.CATEGORY_MOVEMENT )
 				{
 					// Only straight arrows in groups 3, 4, 5 and 8 with rotations pointing
 					// forward, back, left or right count as direction arrows.
-					if ( symbol.Group == 4 || symbol.Group == 5 || symbol.Group == 8 || symbol.Group == 3 )
+					if ( symbol.Group == (int)MovementGroup.MGROUP_DIAGONAL || symbol.Group == (int)MovementGroup.MGROUP_FLOOR_PLANE || symbol.Group == (int)MovementGroup.MGROUP_CURVE_FLOOR_PLANE || symbol.Group == (int)MovementGroup.MGROUP_WALL_PLANE )
 					{
 						if ( symbol.Rotation == 1 || symbol.Rotation == 5 || symbol.Rotation == 9 ||
 							symbol.Rotation == 13 || symbol.Rotation == 3 || symbol.Rotation == 7 )
@@ -1152,7 +1152,7 @@ namespace DalveVex.SWGen
 				{
 					for (int i = 0; i < symbols_.Count; i++)
 					{
-						if (symbols_[i].Category == 4)
+						if (symbols_[i].Category == (int)CategoryName.CATEGORY_HEAD_FACE)
 						{
 							symbols_.RemoveAt(i);
 							break;
@@ -1167,7 +1167,7 @@ namespace DalveVex.SWGen
 			List<Symbol> hands = new List<Symbol>();		
 			foreach (Symbol symbol in symbols_)
 			{
-				if (symbol.Category == 1)
+				if (symbol.Category == (int)CategoryName.CATEGORY_HAND)
 				{				
 					// A both-hands arrow takes every hand. Otherwise a hand with no side is
 					// counted as right for rotation 1..8 and as left for 9..16.
@@ -1483,7 +1483,7 @@ namespace DalveVex.SWGen
 				{
 					foreach (Symbol symbol in symbols_ )
 					{
-						if ( symbol.Category == 1)
+						if ( symbol.Category == (int)CategoryName.CATEGORY_HAND)
 						{
 							symbol.RotateCW();
 						}
@@ -1496,7 +1496,7 @@ namespace DalveVex.SWGen
 				{
 					foreach (Symbol symbol in symbols_ )
 					{
-						if ( symbol.Category == 1)
+						if ( symbol.Category == (int)CategoryName.CATEGORY_HAND)
 						{
 							symbol.RotateCCW();
 						}
@@ -1508,7 +1508,7 @@ namespace DalveVex.SWGen
 					{
 						foreach (Symbol symbol in symbols_ )
 						{
-							if ( symbol.Category == 1)
+							if ( symbol.Category == (int)CategoryName.CATEGORY_HAND)
 							{
 								symbol.RotateCCW();
 								symbol.RotateCCW();
@@ -1520,7 +1520,7 @@ namespace DalveVex.SWGen
 					{
 						foreach (Symbol symbol in symbols_ )
 						{
-							if ( symbol.Category == 1)
+							if ( symbol.Category == (int)CategoryName.CATEGORY_HAND)
 							{
 								// Four steps make a half turn for a movement back from "2".
 								symbol.RotateCCW();
@@ -1535,7 +1535,7 @@ namespace DalveVex.SWGen
 					{
 						foreach (Symbol symbol in symbols_ )
 						{
-							if ( symbol.Category == 1)
+							if ( symbol.Category == (int)CategoryName.CATEGORY_HAND)
 							{
 								symbol.RotateCW();
 								symbol.RotateCW();
@@ -1571,8 +1571,8 @@ namespace DalveVex.SWGen
 					// Only direction-following hands (Fill > 3), real movement arrows (Group > 2)
 					// and category 8 symbols change their glyph rotation; every symbol changes its
 					// position.
-					if (symbol.Category == 1 && symbol.Fill > 3 || 
-						symbol.Category == 2 && symbol.Group > 2 || 
+					if (symbol.Category == (int)CategoryName.CATEGORY_HAND && symbol.Fill > 3 || 
+						symbol.Category == (int)CategoryName.CATEGORY_MOVEMENT && symbol.Group > 2 || 
 						symbol.Category == 8)
 					{
 						symbol.RotateCCW(dir);
@@ -1723,7 +1723,7 @@ namespace DalveVex.SWGen
 		{
 			foreach (Symbol symbol in symbols_ )
 			{
-				if ( symbol.Category == 1)
+				if ( symbol.Category == (int)CategoryName.CATEGORY_HAND)
 				{
 					symbol.RotateCCW();
 				}
@@ -2080,7 +2080,7 @@ namespace DalveVex.SWGen
 				List<int> hands = new List<int>();
 				for( int i = 0; i < symbols_.Count; i++)
 				{
-					if (symbols_[i].Category == 1)
+					if (symbols_[i].Category == (int)CategoryName.CATEGORY_HAND)
 					{
 						hands.Add(i);
 					}
@@ -2276,7 +2276,7 @@ namespace DalveVex.SWGen
 			List<Symbol> hands = new List<Symbol>();
 			foreach (Symbol symbol in symbols_)
 			{
-				if (symbol.Category == 1)
+				if (symbol.Category == (int)CategoryName.CATEGORY_HAND)
 				{
 					hands.Add(symbol);
 				}
@@ -2363,7 +2363,7 @@ namespace DalveVex.SWGen
 			List<int> hands = new List<int>();
 			for( int i = 0; i < symbols_.Count; i++)
 			{
-				if (symbols_[i].Category == 1)
+				if (symbols_[i].Category == (int)CategoryName.CATEGORY_HAND)
 				{
 					hands.Add(i);
 				}
@@ -3142,11 +3142,11 @@ namespace DalveVex.SWGen
 			// Symbols in movement group 1 and dynamics symbol 4 are dropped from the kept part.
 			while( count2 < nowSignSymbolList.Count )
 			{
-				if (nowSignSymbolList[count2].Category == 2 && nowSignSymbolList[count2].Group == 1 )
+				if (nowSignSymbolList[count2].Category == (int)CategoryName.CATEGORY_MOVEMENT && nowSignSymbolList[count2].Group == 1 )
 				{
 					nowSignSymbolList.RemoveAt(count2);
 				}
-				else if ( nowSignSymbolList[count2].Category == 3 && nowSignSymbolList[count2].Symbnum == 4)
+				else if ( nowSignSymbolList[count2].Category == (int)CategoryName.CATEGORY_DYNAMICS && nowSignSymbolList[count2].Symbnum == 4)
 				{
 					nowSignSymbolList.RemoveAt(count2);
 				}
@@ -3166,11 +3166,11 @@ namespace DalveVex.SWGen
 
 			for (int count2 = 0 ; count2 < nextSign.symbols_.Count ; ) //移動を変えて、リスト型になったから条件見ながらループしなきゃいけない
 			{
-				if (nextSign.symbols_[count2].Category == 2 && nextSign.symbols_[count2].Group == 1)
+				if (nextSign.symbols_[count2].Category == (int)CategoryName.CATEGORY_MOVEMENT && nextSign.symbols_[count2].Group == 1)
 				{
 					nextSign.symbols_.RemoveAt(count2);
 				}
-				else if (nextSign.symbols_[count2].Category == 3 && nextSign.symbols_[count2].Symbnum == 4)
+				else if (nextSign.symbols_[count2].Category == (int)CategoryName.CATEGORY_DYNAMICS && nextSign.symbols_[count2].Symbnum == 4)
 				{
 					nextSign.symbols_.RemoveAt(count2);
 				}
@@ -3185,7 +3185,7 @@ namespace DalveVex.SWGen
 			// on the other side clears the flag and stops the scan.
 			for ( int count2 = 0 ; count2 < nextSign.symbols_.Count ; count2 ++ )
 			{
-				if (nextSign.symbols_[count2].Category == 1)
+				if (nextSign.symbols_[count2].Category == (int)CategoryName.CATEGORY_HAND)
 				{
 					if (nextSign.symbols_[count2].IsHand(leaveRorL))
 					{

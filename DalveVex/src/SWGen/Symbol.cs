@@ -321,7 +321,7 @@ namespace DalveVex.SWGen
         public bool IsArrow()
         {
             // Category 2 groups 1 and 2 are not arrows.
-            if (this.Category == 2 && this.Group != 1 && this.Group != 2)
+            if (this.Category == (int)CategoryName.CATEGORY_MOVEMENT && this.Group != 1 && this.Group != 2)
             {
                 return true;
             }

@@ -2017,31 +2017,31 @@ namespace SWGen
 
             if (((src == "1") || (src == "")) && (dest == "R"))
             {
-                result = 8;
+                result = (int)Direction.DIR_RIGHT_FORWARD;
             }
             else if (((src == "1") || (src == "")) && (dest == "L"))
             {
-                result = 2;
+                result = (int)Direction.DIR_LEFT_FORWARD;
             }
             else if ((src == "R" && (dest == "1" || dest == "")) || (src == "2" && dest == "L"))
             {
-                result = 4;
+                result = (int)Direction.DIR_LEFT_BACKWARD;
             }
             else if ((src == "L" && (dest == "1" || dest == "")) || (src == "2" && dest == "R"))
             {
-                result = 6;
+                result = (int)Direction.DIR_RIGHT_BACKWARD;
             }
             else if (((src == "2")) && (dest == "1" || dest == ""))
             {
-                result = 5;
+                result = (int)Direction.DIR_BACKWARD;
             }
             else if (src == "L" && dest == "R")
             {
-                result = 7;
+                result = (int)Direction.DIR_RIGHT;
             }
             else if (src_ == "R" && dest_ == "L")
             {
-                result = 3;
+                result = (int)Direction.DIR_LEFT;
             }
             else
             {
@@ -2061,32 +2061,32 @@ namespace SWGen
             {
                 if ((src == "R" && (dest == "1" || dest == "")) || (((src == "1") || (src == "")) && dest == "R") || (src == "2" && dest == "L"))
                 {
-                    result = 4;
+                    result = (int)Direction.DIR_LEFT_BACKWARD;
                 }
                 else if ((src == "L" && (dest == "1" || dest == "")) || (((src == "1") || (src == "")) && dest == "L") || (src == "2" && dest == "R"))
                 {
-                    result = 6;
+                    result = (int)Direction.DIR_RIGHT_BACKWARD;
                 }
                 else if (src == "2" && (dest_ == "1" || dest_ == ""))
                 {
-                    result = 1;
+                    result = (int)Direction.DIR_FORWARD;
                 }
             }
             else if (arrow.Rotation == 1 || arrow.Rotation == 9 || arrow.Rotation == 7 || arrow.Rotation == 15)//起点が上，または手前
             {
                 if ((src == "R" && (dest == "1" || dest == "")) || (((src == "1") || (src == "")) && dest == "R") || (src == "2" && dest == "L"))
                 {
-                    result = 8;
+                    result = (int)Direction.DIR_RIGHT_FORWARD;
                 }
                 else if ((src == "L" && (dest == "1" || dest == "")) || (((src == "1") || (src == "")) && dest == "L") || (src == "2" && dest == "R"))
                 {
-                    result = 2;
+                    result = (int)Direction.DIR_LEFT_FORWARD;
                 }
                 else if (src == "2")
                 {
                     if (dest_ == "1" || dest_ == "")
                     {
-                        result = 5;
+                        result = (int)Direction.DIR_BACKWARD;
                     }
                 }
             }
@@ -2614,16 +2614,16 @@ namespace SWGen
 
                 // Only up (1) or down (5) arrows get the two diagonal copies. Arrows in other
                 // directions are left as a single arrow.
-                if (normalArrows[i].Rotation == 1)
+                if (normalArrows[i].Rotation == (int)Direction.DIR_FORWARD)
                 {
-                    arrowClone1.setRotation(2);
-                    arrowClone2.setRotation(8);
+                    arrowClone1.setRotation((int)Direction.DIR_LEFT_FORWARD);
+                    arrowClone2.setRotation((int)Direction.DIR_RIGHT_FORWARD);
                     flag = true;
                 }
-                else if (normalArrows[i].Rotation == 5)
+                else if (normalArrows[i].Rotation == (int)Direction.DIR_BACKWARD)
                 {
-                    arrowClone1.setRotation(4);
-                    arrowClone2.setRotation(6);
+                    arrowClone1.setRotation((int)Direction.DIR_LEFT_BACKWARD);
+                    arrowClone2.setRotation((int)Direction.DIR_RIGHT_BACKWARD);
                     flag = true;
                 }
 
@@ -2656,10 +2656,10 @@ namespace SWGen
                 double X = normalArrows[i].Height * Math.Sin(Math.PI / 4);
                 double Y = normalArrows[i].Height - Math.Sin(Math.PI / 4) * normalArrows[i].Height;
 
-                if (normalArrows[i].Rotation == 5)
+                if (normalArrows[i].Rotation == (int)Direction.DIR_BACKWARD)
                 {
-                    arrowClone1.setRotation(6);
-                    arrowClone2.setRotation(4);
+                    arrowClone1.setRotation((int)Direction.DIR_RIGHT_BACKWARD);
+                    arrowClone2.setRotation((int)Direction.DIR_LEFT_BACKWARD);
                     arrowClone1.X -= (int)X;
                     arrowClone2.X += (int)X;
                     arrowClone1.Y += (int)Y;

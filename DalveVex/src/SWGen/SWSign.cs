@@ -1190,19 +1190,19 @@ namespace DalveVex.SWGen
 			// right, and the rest leave lane_ unchanged.
 			switch (GetDirection(src_, dest_))
 			{
-				case 1:
+				case (int)Direction.DIR_FORWARD:
 					break;
-				case 2:					
-				case 6:
+				case (int)Direction.DIR_LEFT_FORWARD:					
+				case (int)Direction.DIR_RIGHT_BACKWARD:
 					lane_ = -1;
 					break;
-				case 4:					
-				case 8:
+				case (int)Direction.DIR_LEFT_BACKWARD:					
+				case (int)Direction.DIR_RIGHT_FORWARD:
 					lane_ = 1;
 					break;
-				case 3:					
-				case 5:
-				case 7:
+				case (int)Direction.DIR_LEFT:					
+				case (int)Direction.DIR_BACKWARD:
+				case (int)Direction.DIR_RIGHT:
 					break;
 			}			
 		}

@@ -1235,9 +1235,9 @@ namespace SWGen
                 {
                     // Fill 3 takes every hand. For a Hand value of 0, the side is inferred from
                     // rotation: 1..8 counts as right and 9..16 as left.
-                    if (arrow.Fill == 3 ||
-                         (arrow.Fill == 1 && (sym.Hand == 1 || (sym.Hand == 0 && sym.Rotation < 9))) ||
-                         (arrow.Fill == 2 && (sym.Hand == 2 || (sym.Hand == 0 && sym.Rotation > 8))))
+                    if (arrow.Fill == (int)Symbol.WhichHand.HAND_BOTH ||
+                         (arrow.Fill == (int)Symbol.WhichHand.HAND_RIGHT && (sym.Hand == (int)Symbol.WhichHand.HAND_RIGHT || (sym.Hand == (int)Symbol.WhichHand.HAND_NONE && sym.Rotation < 9))) ||
+                         (arrow.Fill == (int)Symbol.WhichHand.HAND_LEFT && (sym.Hand == (int)Symbol.WhichHand.HAND_LEFT || (sym.Hand == (int)Symbol.WhichHand.HAND_NONE && sym.Rotation > 8))))
                     {
                         hands.Add(sym);
                     }
@@ -1277,15 +1277,15 @@ namespace SWGen
 
             // The arrow's Fill selects the hand: 1 means the right hand, 2 the left hand, and 3
             // both hands.
-            if (arrow.Fill == 1)
+            if (arrow.Fill == (int)Symbol.WhichHand.HAND_RIGHT)
             {
                 whichHand = Symbol.WhichHand.HAND_RIGHT;
             }
-            else if (arrow.Fill == 2)
+            else if (arrow.Fill == (int)Symbol.WhichHand.HAND_LEFT)
             {
                 whichHand = Symbol.WhichHand.HAND_LEFT;
             }
-            else if (arrow.Fill == 3)
+            else if (arrow.Fill == (int)Symbol.WhichHand.HAND_BOTH)
             {
                 whichHand = Symbol.WhichHand.HAND_BOTH;
             }
@@ -1341,7 +1341,7 @@ namespace SWGen
                 // variant; this folds them to 1..8. Example: rotation 13 gives ((13-1)%8)+1 = 5.
                 int aRotation = ((arrow.Rotation - 1) % 8) + 1;
 
-                if (arrow.Fill != 3)
+                if (arrow.Fill != (int)Symbol.WhichHand.HAND_BOTH)
                 {   // 両手でない場合
                     switch (aRotation)
                     {
@@ -1872,7 +1872,7 @@ namespace SWGen
             {
                 // With two arrows, the one with Fill 1 (the right hand) becomes the main arrow and
                 // the other becomes its complement.
-                if (dirArrows[0].Fill == 1)
+                if (dirArrows[0].Fill == (int)Symbol.WhichHand.HAND_RIGHT)
                 {
                     dirArrow_ = dirArrows[0];
                     dirArrow_.Complement = dirArrows[1];
@@ -1891,8 +1891,8 @@ namespace SWGen
             {
                 // Of two hands, the right-hand one becomes primary: Hand 1, or Hand 0 with
                 // rotation 1..8.
-                if (beforeMoveHands[0].Hand == 1
-                    || (beforeMoveHands[0].Hand == 0 && beforeMoveHands[0].Rotation <= 8))
+                if (beforeMoveHands[0].Hand == (int)Symbol.WhichHand.HAND_RIGHT
+                    || (beforeMoveHands[0].Hand == (int)Symbol.WhichHand.HAND_NONE && beforeMoveHands[0].Rotation <= 8))
                 {
                     handBeforeMove_ = beforeMoveHands[0];
                     handBeforeMove_.Complement = beforeMoveHands[1];
@@ -1909,8 +1909,8 @@ namespace SWGen
             }
             else if (afterMoveHands.Count == 2)
             {
-                if (afterMoveHands[0].Hand == 1
-                    || (afterMoveHands[0].Hand == 0 && afterMoveHands[0].Rotation <= 8))
+                if (afterMoveHands[0].Hand == (int)Symbol.WhichHand.HAND_RIGHT
+                    || (afterMoveHands[0].Hand == (int)Symbol.WhichHand.HAND_NONE && afterMoveHands[0].Rotation <= 8))
                 {
                     handAfterMove_ = afterMoveHands[0];
                     handAfterMove_.Complement = afterMoveHands[1];
@@ -1962,7 +1962,7 @@ namespace SWGen
                         if ((handAfterMove_ != null && handAfterMove_.Fill > 3)
                             || (handBeforeMove_ != null && handBeforeMove_.Fill > 3))
                         {
-                            if (dirArrow_.Fill != 3)
+                            if (dirArrow_.Fill != (int)Symbol.WhichHand.HAND_BOTH)
                             {
                                 type |= InfType.INF_DIR_HAND;
                             }
@@ -1970,7 +1970,7 @@ namespace SWGen
 
                         // Both-hands sync requires a shared or parallel arrow pair, and a matching
                         // fill within one of the hand pairs.
-                        if ((dirArrow_.Fill == 3) || ((dirArrow_.Complement != null) && (dirArrow_.Rotation == dirArrow_.Complement.Rotation)))
+                        if ((dirArrow_.Fill == (int)Symbol.WhichHand.HAND_BOTH) || ((dirArrow_.Complement != null) && (dirArrow_.Rotation == dirArrow_.Complement.Rotation)))
                         {
                             if ((handAfterMove_ != null && handAfterMove_.Complement != null
                                 && handAfterMove_.Fill == handAfterMove_.Complement.Fill)
@@ -2336,26 +2336,26 @@ namespace SWGen
                 hands[i].setRotation((hands[i].Rotation + 7) % 16 + 1);
                 // The Hand value is swapped too, so that 1 and 2 exchange. Any other value, 0
                 // included, becomes 1.
-                if (hands[i].Hand == 1)
+                if (hands[i].Hand == (int)Symbol.WhichHand.HAND_RIGHT)
                 {
-                    hands[i].Hand = 2;
+                    hands[i].Hand = (int)Symbol.WhichHand.HAND_LEFT;
                 }
                 else
                 {
-                    hands[i].Hand = 1;
+                    hands[i].Hand = (int)Symbol.WhichHand.HAND_RIGHT;
                 }
             }
         }
 
         public void changeArrowFill(Symbol arrow, int rotation)
         {
-            if (2 <= rotation && rotation <= 4 && arrow.Fill == 2)
+            if (2 <= rotation && rotation <= 4 && arrow.Fill == (int)Symbol.WhichHand.HAND_LEFT)
             {
-                arrow.Fill = 1;
+                arrow.Fill = (int)Symbol.WhichHand.HAND_RIGHT;
             }
-            else if (6 <= rotation && rotation <= 8 && arrow.Fill == 1)
+            else if (6 <= rotation && rotation <= 8 && arrow.Fill == (int)Symbol.WhichHand.HAND_RIGHT)
             {
-                arrow.Fill = 2;
+                arrow.Fill = (int)Symbol.WhichHand.HAND_LEFT;
             }
         }
 
@@ -2438,14 +2438,14 @@ namespace SWGen
         {
             if (originalRotation_ == 1 || originalRotation_ == 9)
             {
-                if (orginal_fill == 1)
+                if (orginal_fill == (int)Symbol.WhichHand.HAND_RIGHT)
                 {
                     if (src_ == "R" && (dest_ == "1" || dest_ == "") || (src_ == "1" || src_ == "") && dest_ == "R" || (src_ == "2" && (dest_ == "1" || dest_ == "")) || (src_ == "2" && dest_ == "L"))
                     {
                         return true;
                     }
                 }
-                else if (orginal_fill == 2)
+                else if (orginal_fill == (int)Symbol.WhichHand.HAND_LEFT)
                 {
                     if ((src_ == "L" && (dest_ == "1" || dest_ == "")) || ((src_ == "1" || src_ == "") && dest_ == "L") || (src_ == "2" && (dest_ == "1" || dest_ == "")) || (src_ == "2" && dest_ == "R"))
                     {
@@ -2455,14 +2455,14 @@ namespace SWGen
             }
             else if (originalRotation_ == 5 || originalRotation_ == 13)
             {
-                if (orginal_fill == 1)
+                if (orginal_fill == (int)Symbol.WhichHand.HAND_RIGHT)
                 {
                     if (src_ == "L" && (dest_ == "1" || dest_ == "") || (src_ == "1" || src_ == "") && dest_ == "L" || (src_ == "2" && (dest_ == "1" || dest_ == "")) || (src_ == "2" && dest_ == "R"))
                     {
                         return true;
                     }
                 }
-                else if (orginal_fill == 2)
+                else if (orginal_fill == (int)Symbol.WhichHand.HAND_LEFT)
                 {
                     if ((src_ == "R" && (dest_ == "1" || dest_ == "")) || ((src_ == "1" || src_ == "") && dest_ == "R" || (src_ == "2" && (dest_ == "1" || dest_ == "")) || (src_ == "2" && dest_ == "L")))
                     {
@@ -2472,7 +2472,7 @@ namespace SWGen
             }
             else if (originalRotation_ == 3 || originalRotation_ == 11)  //方向矢印が上か，または奥
             {
-                if (orginal_fill == 1)
+                if (orginal_fill == (int)Symbol.WhichHand.HAND_RIGHT)
                 {
                     if ((src_ == "1" || src_ == "") && dest_ == "R" || (src_ == "L" && (dest_ == "1" || dest_ == "")) || (src_ == "2" && dest_ == "R") || (src_ == "L" && dest_ == "R"))
                     {
@@ -2485,7 +2485,7 @@ namespace SWGen
             }
             else if (originalRotation_ == 7 || originalRotation_ == 15)  //方向矢印が下側，または手前
             {
-                if (orginal_fill == 2)
+                if (orginal_fill == (int)Symbol.WhichHand.HAND_LEFT)
                 {
                     if ((src_ == "R" && (dest_ == "1" || dest_ == "")) || ((src_ == "1" || src_ == "") && dest_ == "L" || (src_ == "2" && dest_ == "L") || (src_ == "R" && dest_ == "L")))
                     {
@@ -2669,15 +2669,15 @@ namespace SWGen
 
                     Symbol.WhichHand whichHand = Symbol.WhichHand.HAND_NONE;
 
-                    if (normalArrows[i].Fill == 1)
+                    if (normalArrows[i].Fill == (int)Symbol.WhichHand.HAND_RIGHT)
                     {
                         whichHand = Symbol.WhichHand.HAND_RIGHT;
                     }
-                    else if (normalArrows[i].Fill == 2)
+                    else if (normalArrows[i].Fill == (int)Symbol.WhichHand.HAND_LEFT)
                     {
                         whichHand = Symbol.WhichHand.HAND_LEFT;
                     }
-                    else if (normalArrows[i].Fill == 3)
+                    else if (normalArrows[i].Fill == (int)Symbol.WhichHand.HAND_BOTH)
                     {
                         whichHand = Symbol.WhichHand.HAND_BOTH;
                     }
@@ -3105,15 +3105,15 @@ namespace SWGen
                     }
                     if (isSimultaneous_ && symbols_[i].isArrow())
                     {
-                        if (leaveRorL == Symbol.WhichHand.HAND_RIGHT && symbols_[i].Fill == 1)
+                        if (leaveRorL == Symbol.WhichHand.HAND_RIGHT && symbols_[i].Fill == (int)Symbol.WhichHand.HAND_RIGHT)
                         {
                             nowSignHands.Add(symbols_[i].Clone());
                         }
-                        else if (leaveRorL == Symbol.WhichHand.HAND_LEFT && symbols_[i].Fill == 2)
+                        else if (leaveRorL == Symbol.WhichHand.HAND_LEFT && symbols_[i].Fill == (int)Symbol.WhichHand.HAND_LEFT)
                         {
                             nowSignHands.Add(symbols_[i].Clone());
                         }
-                        else if (symbols_[i].Fill == 3)
+                        else if (symbols_[i].Fill == (int)Symbol.WhichHand.HAND_BOTH)
                         {
                             // A both-hands arrow is split: the copy keeps only the leaving side's
                             // fill and is re-aligned to that side's hand.
@@ -3121,11 +3121,11 @@ namespace SWGen
 
                             if (leaveRorL == Symbol.WhichHand.HAND_RIGHT)
                             {
-                                anArrownSymbol.Fill = 1;
+                                anArrownSymbol.Fill = (int)Symbol.WhichHand.HAND_RIGHT;
                             }
                             else if (leaveRorL == Symbol.WhichHand.HAND_LEFT)
                             {
-                                anArrownSymbol.Fill = 2;
+                                anArrownSymbol.Fill = (int)Symbol.WhichHand.HAND_LEFT;
                             }
 
                             setArrowPosFor_Simultaneous_ExistBothHandArrow(symbols_, anArrownSymbol, leaveRorL);
@@ -3144,7 +3144,7 @@ namespace SWGen
                         {
                             if (leaveRorL == Symbol.WhichHand.HAND_LEFT)
                             {
-                                symbols_[i].Fill = 2;
+                                symbols_[i].Fill = (int)Symbol.WhichHand.HAND_LEFT;
                                 if (symbols_[i].Rotation == 3)
                                 {
                                     symbols_[i].setRotation(7);
@@ -3156,7 +3156,7 @@ namespace SWGen
                             }
                             else if (leaveRorL == Symbol.WhichHand.HAND_RIGHT)
                             {
-                                symbols_[i].Fill = 1;
+                                symbols_[i].Fill = (int)Symbol.WhichHand.HAND_RIGHT;
                             }
                         }
                         nowSignHands.Add(symbols_[i].Clone());
@@ -3228,11 +3228,11 @@ namespace SWGen
                     {
                         if (leaveRorL == Symbol.WhichHand.HAND_LEFT)
                         {
-                            nextSign.symbols_[i].Fill = 1;
+                            nextSign.symbols_[i].Fill = (int)Symbol.WhichHand.HAND_RIGHT;
                         }
                         else if (leaveRorL == Symbol.WhichHand.HAND_RIGHT)
                         {
-                            nextSign.symbols_[i].Fill = 2;
+                            nextSign.symbols_[i].Fill = (int)Symbol.WhichHand.HAND_LEFT;
                         }
                     }
                 }
@@ -3249,21 +3249,21 @@ namespace SWGen
                     nextSign.symbols_.RemoveAt(i);
                 }
                 else if (nextSign.symbols_[i].isArrow()
-                    && ((leaveRorL == Symbol.WhichHand.HAND_LEFT && nextSign.symbols_[i].Fill == 2)
-                    || (leaveRorL == Symbol.WhichHand.HAND_RIGHT && nextSign.symbols_[i].Fill == 1)))
+                    && ((leaveRorL == Symbol.WhichHand.HAND_LEFT && nextSign.symbols_[i].Fill == (int)Symbol.WhichHand.HAND_LEFT)
+                    || (leaveRorL == Symbol.WhichHand.HAND_RIGHT && nextSign.symbols_[i].Fill == (int)Symbol.WhichHand.HAND_RIGHT)))
                 {
                     nextSign.symbols_.RemoveAt(i);
                 }
-                else if (nextSign.symbols_[i].isArrow() && nextSign.symbols_[i].Fill == 3)
+                else if (nextSign.symbols_[i].isArrow() && nextSign.symbols_[i].Fill == (int)Symbol.WhichHand.HAND_BOTH)
                 {
                     if (leaveRorL == Symbol.WhichHand.HAND_RIGHT)
                     {
-                        nextSign.symbols_[i].Fill = 2;
+                        nextSign.symbols_[i].Fill = (int)Symbol.WhichHand.HAND_LEFT;
                         setArrowPosFor_Simultaneous_ExistBothHandArrow(nextSign.symbols_, nextSign.symbols_[i], Symbol.WhichHand.HAND_LEFT);
                     }
                     else if (leaveRorL == Symbol.WhichHand.HAND_LEFT)
                     {
-                        nextSign.symbols_[i].Fill = 1;
+                        nextSign.symbols_[i].Fill = (int)Symbol.WhichHand.HAND_RIGHT;
                         setArrowPosFor_Simultaneous_ExistBothHandArrow(nextSign.symbols_, nextSign.symbols_[i], Symbol.WhichHand.HAND_RIGHT);
                     }
                     i++;

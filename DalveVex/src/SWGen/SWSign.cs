@@ -2287,13 +2287,13 @@ namespace DalveVex.SWGen
 				// becomes 8.
 				hands[i].SetRotation(((hands[i].Rotation + 7) % 16) + 1);
 				// Hand 1 and 2 swap. Any other Hand value, including none, ends up as 1.
-				if (hands[i].Hand == 1)
+				if (hands[i].Hand == (int)Symbol.WhichHand.HAND_RIGHT)
 				{
-					hands[i].Hand = 2;
+					hands[i].Hand = (int)Symbol.WhichHand.HAND_LEFT;
 				}
 				else
 				{
-					hands[i].Hand = 1;
+					hands[i].Hand = (int)Symbol.WhichHand.HAND_RIGHT;
 				}
 			}
 		}

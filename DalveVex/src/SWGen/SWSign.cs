@@ -528,7 +528,7 @@ namespace DalveVex.SWGen
 		{
 			// Starting at 75, half the cell, the result is never above 75 even when every symbol
 			// lies to the right; an empty list returns 75.
-			int minX = 75;
+			int minX = CELL_WIDTH / 2;
 			foreach (Symbol symbol in symbols_ )
 			{
 				if (minX > symbol.X)
@@ -542,7 +542,7 @@ namespace DalveVex.SWGen
 		public int GetMaxPos_x()
 		{
 			// Likewise the maximum is never below 75, and an empty list gives 75.
-			int maxX = 75;
+			int maxX = CELL_WIDTH / 2;
 			foreach (Symbol symbol in symbols_ )
 			{
 				if (maxX < symbol.X)
@@ -555,7 +555,7 @@ namespace DalveVex.SWGen
 
 		public int GetMinPos_y()
 		{
-			int minY = 75;
+			int minY = CELL_HEIGHT / 2;
 			foreach (Symbol symbol in symbols_ )
 			{
 				if (minY > symbol.Y)
@@ -568,7 +568,7 @@ namespace DalveVex.SWGen
 
 		public int GetMaxPos_y()
 		{
-			int maxY = 75;
+			int maxY = CELL_HEIGHT / 2;
 			foreach (Symbol symbol in symbols_ )
 			{
 				if (maxY < symbol.Y)

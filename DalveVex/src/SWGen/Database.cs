@@ -325,7 +325,7 @@ namespace DalveVex.SWGen
 		public static Symbol GetHandshapSymbol(string gloss)
 		{
 			Symbol symbol = null;
-			string _signID = "";
+			string signID = "";
 			try
 			{
 				Command.CommandText = GlossQuery(gloss);
@@ -337,7 +337,7 @@ namespace DalveVex.SWGen
 					{
 						if (reader["Handshape"].ToString() == "")
 						{
-							_signID = reader["SignID"].ToString();
+							signID = reader["SignID"].ToString();
 							string forHandshape = reader["forHandshape"].ToString();
 							if (forHandshape != "" && forHandshape != "0")
 							{
@@ -346,17 +346,17 @@ namespace DalveVex.SWGen
 						}
 					}
 				}
-				// An empty _signID means no matching row had an empty Handshape, and the result
+				// An empty signID means no matching row had an empty Handshape, and the result
 				// stays null.
-				if (_signID != "")
+				if (signID != "")
 				{
-					Command.CommandText = "Select * From Spelling Where SignID=" + _signID + ";";
+					Command.CommandText = "Select * From Spelling Where SignID=" + signID + ";";
 					using (SQLiteDataReader reader = Command.ExecuteReader())
 					{
 						while (reader.Read())
 						{
-							string _sss = reader["SSS"].ToString();
-							Symbol hand = new Symbol(gloss, _sss);
+							string sss = reader["SSS"].ToString();
+							Symbol hand = new Symbol(gloss, sss);
 							// The first symbol in the spelling that IsHand accepts for both hands
 							// is the one returned.
 							if (hand.IsHand(Symbol.WhichHand.HAND_BOTH))

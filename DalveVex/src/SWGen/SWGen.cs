@@ -68,54 +68,54 @@ namespace DalveVex.SWGen
             }
 
             // SW 形式のサインリストへ変換
-            List<SWSign> SWML = new ();
-            SWSign.ConvertSigns (signList, ref SWML);
+            List<SWSign> swSigns = new ();
+            SWSign.ConvertSigns (signList, ref swSigns);
 
             //  記号のアルファベット表現セット
-            foreach (SWSign SWSign in SWML) {
-                SWSign.SetSymbols ();
+            foreach (SWSign swsign in swSigns) {
+                swsign.SetSymbols ();
             }
 
             // Handshape 変換:変形手型
-            foreach (SWSign SWSign in SWML) {
-                SWSign.ReplaceHandshape ();
+            foreach (SWSign swsign in swSigns) {
+                swsign.ReplaceHandshape ();
             }
 
             // DirectionBase 算出と向きの記号のアルファベット表現セット
-            foreach (SWSign SWSign in SWML) {
-                SWSign.CalcAndSet_Direction ();
+            foreach (SWSign swsign in swSigns) {
+                swsign.CalcAndSet_Direction ();
             }
 
             //  位置記号の記号のアルファベット表現セット
-            foreach (SWSign SWSign in SWML) {
-                SWSign.CalcAndSet_Position ();
+            foreach (SWSign swsign in swSigns) {
+                swsign.CalcAndSet_Position ();
             }
 
             // SWMU4(数量)記号を算出する
-            foreach (SWSign SWSign in SWML) {
-                SWSign.SetModifier ();
+            foreach (SWSign swsign in swSigns) {
+                swsign.SetModifier ();
             }
 
             // SWMU2(複数)記号を算出する
-            foreach (SWSign SWSign in SWML) {
-                SWSign.SetPlural ();
+            foreach (SWSign swsign in swSigns) {
+                swsign.SetPlural ();
             }
 
             // (非)手指動作記号を算出する
-            foreach (SWSign SWSign in SWML) {
-                SWSign.CalcAndSet_NMS ();
+            foreach (SWSign swsign in swSigns) {
+                swsign.CalcAndSet_NMS ();
             }
 
             // 併打判定
-            for (ix = 0 ; ix < SWML.Count - 1 ; ix++) {
-                SWML[ix].SetSimulutaneous (SWML[ix + 1]);
+            for (ix = 0 ; ix < swSigns.Count - 1 ; ix++) {
+                swSigns[ix].SetSimulutaneous (swSigns[ix + 1]);
             }
 
 
             // 併打(IsSimultaneous=true)のサインを削除
-            for (ix = 0 ; ix < SWML.Count - 1 ;) {
-                if (SWML[ix].IsSimultaneous) {
-                    SWML.RemoveAt (ix);
+            for (ix = 0 ; ix < swSigns.Count - 1 ;) {
+                if (swSigns[ix].IsSimultaneous) {
+                    swSigns.RemoveAt (ix);
                 } else {
                     ix++;
                 }
@@ -130,7 +130,7 @@ namespace DalveVex.SWGen
                 return 5;   // 出力ファイルのオープン失敗
             }
 
-            Database.WriteSWMLStext (writer, SWML);
+            Database.WriteSWMLStext (writer, swSigns);
             writer.Close ();
 
             Database.DisconnectDB ();               // SignWriting データベースをクローズ

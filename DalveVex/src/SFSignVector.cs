@@ -205,8 +205,8 @@ namespace DalveVex
                                 // hand.
                                 foreach (int handIndex in (List<int>)HandList((Int16)sym.Fill))
                                 {               // add arrow symbol if circle representing ellipse
-                                    Int32 hek = Arrows * handIndex;
-                                    vector[Circle + hek] = sym.Variation;
+                                    Int32 offset = Arrows * handIndex;
+                                    vector[Circle + offset] = sym.Variation;
                                 }
                                 break;
                         }
@@ -244,29 +244,29 @@ namespace DalveVex
                     double variationFactor = sym.Symbol < 5 ? 1 : 2;
                     foreach (int hi in HandList((Int16)sym.Fill))
                     {
-                        var hek = Arrows * hi;
+                        var offset = Arrows * hi;
                         // Rotations without their own case fall to the default and get the
                         // diagonal split.
                         switch (sym.Rotation)
                         {
                             case 1: //NB
                             case 5: //ZB
-                                vector[7 + hek] = sym.Variation * variationFactor;
+                                vector[7 + offset] = sym.Variation * variationFactor;
                                 break;
                             case 3: //NH
                             case 7: //ZH
-                                vector[6 + hek] = sym.Variation * variationFactor;
+                                vector[6 + offset] = sym.Variation * variationFactor;
                                 break;
                             case 2: //NU
                             case 6: //ZU
                                 // 0.707 is about 1/√2. It spreads a unit magnitude evenly over two
                                 // axes, so the pair has length about 1.
-                                vector[7 + hek] = sym.Variation * 0.707 * variationFactor;
-                                vector[6 + hek] = sym.Variation * 0.707 * variationFactor;
+                                vector[7 + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;
                                 break;
                             default:
-                                vector[7 + hek] = sym.Variation * 0.707 * variationFactor;
-                                vector[6 + hek] = sym.Variation * 0.707 * variationFactor;
+                                vector[7 + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;
                                 break;
                         }
                     }
@@ -278,31 +278,31 @@ namespace DalveVex
                     variationFactor = sym.Symbol < 5 ? 1 : 2;
                     foreach (int hi in HandList((Int16)sym.Fill))
                     {
-                        var hek = Arrows * hi;
+                        var offset = Arrows * hi;
                         switch (sym.Rotation)
                         {
                             case 1: //NB
                             case 5: //ZB
                             case 9: //VB
                             case 13: //PB
-                                vector[7 + hek] = sym.Variation * variationFactor;
+                                vector[7 + offset] = sym.Variation * variationFactor;
                                 break;
                             case 3: //NH
                             case 7: //ZH
                             case 11://VH
                             case 15://PH
-                                vector[6 + hek] = sym.Variation * variationFactor;
+                                vector[6 + offset] = sym.Variation * variationFactor;
                                 break;
                             case 2: //NU
                             case 6: //ZU
                             case 12://VU
                             case 16://PU
-                                vector[7 + hek] = sym.Variation * 0.707 * variationFactor;
-                                vector[6 + hek] = sym.Variation * 0.707 * variationFactor;
+                                vector[7 + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;
                                 break;
                             default:
-                                vector[7 + hek] = sym.Variation * 0.707 * variationFactor;
-                                vector[6 + hek] = sym.Variation * 0.707 * variationFactor;
+                                vector[7 + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;
                                 break;
                         }
                     }
@@ -333,8 +333,8 @@ namespace DalveVex
                 default:
                     foreach (int hi in HandList((Int16)sym.Fill))
                     {       // add arrow symbol if circle representing ellipse
-                        Int32 hek = Arrows * hi;
-                        vector[Circle + hek] = sym.Variation;
+                        Int32 offset = Arrows * hi;
+                        vector[Circle + offset] = sym.Variation;
                     }
                     break;
             }
@@ -621,8 +621,8 @@ namespace DalveVex
                 default:
                     foreach (int hi in HandList((Int16)sym.Fill))
                     {             // add arrow symbol if circle representing ellipse
-                        Int32 hek = Arrows * hi;
-                        vector[Circle + hek] = sym.Variation;
+                        Int32 offset = Arrows * hi;
+                        vector[Circle + offset] = sym.Variation;
                     }
                     break;
             }

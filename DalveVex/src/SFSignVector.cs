@@ -151,7 +151,7 @@ namespace DalveVex
                     case SymbolCats.Dynamics:
                         // The value is Symbol + Variation - 1, so symbol 2 with variation 1 gives
                         // 2. A later dynamics symbol overwrites an earlier one.
-                        vector[(int)Dynamics] = sym.Symbol + sym.Variation - 1;
+                        vector[Dynamics] = sym.Symbol + sym.Variation - 1;
                         break;
                 }
             }
@@ -162,10 +162,10 @@ namespace DalveVex
             {
                 case MovementGroups.Contact:
                     // As with dynamics, only the last contact symbol is kept.
-                    vector[(int)Contact] = sym.Symbol + sym.Variation - 1;
+                    vector[Contact] = sym.Symbol + sym.Variation - 1;
                     break;
                 case MovementGroups.FingerMovement:
-                    vector[(int)FingerMovement] = sym.Symbol + sym.Variation - 1;
+                    vector[FingerMovement] = sym.Symbol + sym.Variation - 1;
                     break;
                 case MovementGroups.StraightUpDownMovement:
                     SetVectorForStraightUpDownMovement(sym);
@@ -203,7 +203,7 @@ namespace DalveVex
                             default:
                                 // Other wavy symbols only mark the closed-circle slot for each
                                 // hand.
-                                foreach (int handIndex in (List<int>)HandList((Int16)sym.Fill))
+                                foreach (int handIndex in HandList(sym.Fill))
                                 {               // add arrow symbol if circle representing ellipse
                                     Int32 offset = Arrows * handIndex;
                                     vector[Circle + offset] = sym.Variation;
@@ -242,7 +242,7 @@ namespace DalveVex
                     // Within this case, symbol 2 gives a factor of 1 and symbol 5 gives a factor
                     // of 2, which doubles the repetition value.
                     double variationFactor = sym.Symbol < 5 ? 1 : 2;
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         // Rotations without their own case fall to the default and get the
@@ -276,7 +276,7 @@ namespace DalveVex
                     // Within this case, symbol 3 gives a factor of 1 and symbol 6 gives a factor
                     // of 2.
                     variationFactor = sym.Symbol < 5 ? 1 : 2;
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         switch (sym.Rotation)
@@ -308,7 +308,7 @@ namespace DalveVex
                     }
                     break;
                 case 4:
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         double magnitude = 1.0;
@@ -322,7 +322,7 @@ namespace DalveVex
                 case 11:
                 case 12:
                     // Symbols 7 to 12 store Bend as Symbol - 6, giving values 1 to 6.
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         vector[MultiDir + offset] = sym.Variation;
@@ -331,7 +331,7 @@ namespace DalveVex
                     break;
                 // Any other symbol number is treated as a closed circle.
                 default:
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {       // add arrow symbol if circle representing ellipse
                         Int32 offset = Arrows * hi;
                         vector[Circle + offset] = sym.Variation;
@@ -347,7 +347,7 @@ namespace DalveVex
         /// </summary>
         private void SetVectorForStraightSingleUpDownMovement(SFSymbol sym)
         {
-            foreach (int hi in HandList((Int16)sym.Fill))
+            foreach (int hi in HandList(sym.Fill))
             {
                 var offset = Arrows * hi;
                 switch (sym.Rotation)
@@ -464,7 +464,7 @@ namespace DalveVex
                     // Repeated back-and-forth symbols set both opposite directions to depthFactor,
                     // because the movement covers both ways.
                     double depthFactor = 1.0;
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         switch (sym.Rotation)
@@ -528,7 +528,7 @@ namespace DalveVex
                 case 6:
                     variationFactor = sym.Symbol < 5 ? 1 : 2;
                     depthFactor = 1.0;
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         switch (sym.Rotation)
@@ -593,7 +593,7 @@ namespace DalveVex
                     }
                     break;
                 case 4:
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         double magnitude = 1.0;
@@ -606,7 +606,7 @@ namespace DalveVex
                 case 10:
                 case 11:
                 case 12:
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         vector[MultiDir + offset] = sym.Variation;
@@ -619,7 +619,7 @@ namespace DalveVex
                         SetVectorForStraightSingleForwardBackwardMovement(sym);
                     break;
                 default:
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {             // add arrow symbol if circle representing ellipse
                         Int32 offset = Arrows * hi;
                         vector[Circle + offset] = sym.Variation;
@@ -633,7 +633,7 @@ namespace DalveVex
         /// </summary>
         private void SetVectorForStraightSingleForwardBackwardMovement(SFSymbol sym)
         {
-            foreach (int hi in HandList((Int16)sym.Fill))
+            foreach (int hi in HandList(sym.Fill))
             {
                 var offset = Arrows * hi;
                 switch (sym.Rotation)
@@ -745,7 +745,7 @@ namespace DalveVex
             {
                 case 1: // Straight away from body
                 case 3: // zigzag up and down away from body
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         switch (sym.Rotation)
@@ -827,7 +827,7 @@ namespace DalveVex
                 // Symbols 2 and 4 are the mirror of symbols 1 and 3, using Zneg instead of Zpos.
                 case 2:
                 case 4:
-                    foreach (int hi in HandList((Int16)sym.Fill))
+                    foreach (int hi in HandList(sym.Fill))
                     {
                         var offset = Arrows * hi;
                         switch (sym.Rotation)
@@ -914,7 +914,7 @@ namespace DalveVex
         /// </summary>
         private void SetVectorForCircularMovement(SFSymbol sym)
         {
-            foreach (int hi in HandList((Int16)sym.Fill))
+            foreach (int hi in HandList(sym.Fill))
             {
                 var offset = Arrows * hi;
                 vector[Circle + offset] = sym.Variation;
@@ -937,7 +937,7 @@ namespace DalveVex
         /// </summary>
         private void SetVectorForCurvedMovement(SFSymbol sym)
         {   // Curved movements could be singular one arm or two arms
-            foreach (int hi in HandList((Int16)sym.Fill))
+            foreach (int hi in HandList(sym.Fill))
             {
                 var offset = Arrows * hi;
                 vector[11 + offset] = sym.Variation;       //Curve
@@ -951,7 +951,7 @@ namespace DalveVex
             // add nothing.
             if (sym.Variation < 5)
             {
-                foreach (int hi in HandList((Int16)sym.Fill))
+                foreach (int hi in HandList(sym.Fill))
                 {
                     var offset = Arrows * hi;
                     switch (sym.Rotation)
@@ -985,7 +985,7 @@ namespace DalveVex
             }
             else // Different vertical orientations with both of the variation set and 0 and 1
             {
-                foreach (int hi in HandList((Int16)sym.Fill))
+                foreach (int hi in HandList(sym.Fill))
                 {
                     var offset = Arrows * hi;
                     switch (sym.Rotation)
@@ -1021,7 +1021,7 @@ namespace DalveVex
         private void SetVectorForWavesFloorPlane(SFSymbol sym)
         {   // Different vertical orientations that moves exclusively down-to-up or up-to-down
 
-            foreach (int hi in HandList((Int16)sym.Fill))
+            foreach (int hi in HandList(sym.Fill))
             {
                 var offset = Arrows * hi;
                 switch (sym.Rotation)

@@ -251,22 +251,22 @@ namespace DalveVex
                         {
                             case 1: //NB
                             case 5: //ZB
-                                vector[7 + offset] = sym.Variation * variationFactor;
+                                vector[RepY + offset] = sym.Variation * variationFactor;
                                 break;
                             case 3: //NH
                             case 7: //ZH
-                                vector[6 + offset] = sym.Variation * variationFactor;
+                                vector[RepX + offset] = sym.Variation * variationFactor;
                                 break;
                             case 2: //NU
                             case 6: //ZU
                                 // 0.707 is about 1/√2. It spreads a unit magnitude evenly over two
                                 // axes, so the pair has length about 1.
-                                vector[7 + offset] = sym.Variation * 0.707 * variationFactor;
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepY + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
                                 break;
                             default:
-                                vector[7 + offset] = sym.Variation * 0.707 * variationFactor;
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepY + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
                                 break;
                         }
                     }
@@ -285,24 +285,24 @@ namespace DalveVex
                             case 5: //ZB
                             case 9: //VB
                             case 13: //PB
-                                vector[7 + offset] = sym.Variation * variationFactor;
+                                vector[RepY + offset] = sym.Variation * variationFactor;
                                 break;
                             case 3: //NH
                             case 7: //ZH
                             case 11://VH
                             case 15://PH
-                                vector[6 + offset] = sym.Variation * variationFactor;
+                                vector[RepX + offset] = sym.Variation * variationFactor;
                                 break;
                             case 2: //NU
                             case 6: //ZU
                             case 12://VU
                             case 16://PU
-                                vector[7 + offset] = sym.Variation * 0.707 * variationFactor;
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepY + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
                                 break;
                             default:
-                                vector[7 + offset] = sym.Variation * 0.707 * variationFactor;
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepY + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
                                 break;
                         }
                     }
@@ -354,94 +354,94 @@ namespace DalveVex
                 {
                     case 1: //NB 
                     case 9: //VB
-                        if (vector[2 + offset] == 0)
-                            vector[2 + offset] = sym.Variation;     //Ypos
+                        if (vector[Ypos + offset] == 0)
+                            vector[Ypos + offset] = sym.Variation;     //Ypos
                         else
-                            vector[7 + offset] = sym.Variation;     //RepY
+                            vector[RepY + offset] = sym.Variation;     //RepY
                         break;
                     case 5: //ZB
                     case 13://PB
-                        if (vector[3 + offset] == 0)
-                            vector[3 + offset] = sym.Variation;     //Yneg
+                        if (vector[Yneg + offset] == 0)
+                            vector[Yneg + offset] = sym.Variation;     //Yneg
                         else
-                            vector[7 + offset] = sym.Variation;     //RepY
+                            vector[RepY + offset] = sym.Variation;     //RepY
                         break;
                     case 2: //NU
                     case 16://PU
                         // For diagonals: if both axes are empty, they get the split value. If both
                         // are already set, the arrow counts as a repetition. If only one is set,
                         // the movement is recorded as multi-directional.
-                        if (vector[1 + offset] == 0 && vector[2 + offset] == 0)
+                        if (vector[Xneg + offset] == 0 && vector[Ypos + offset] == 0)
                         {
-                            vector[1 + offset] = sym.Variation * 0.707; //Xneg
-                            vector[2 + offset] = sym.Variation * 0.707; //Ypos
+                            vector[Xneg + offset] = sym.Variation * 0.707; //Xneg
+                            vector[Ypos + offset] = sym.Variation * 0.707; //Ypos
                         }
-                        else if (vector[1 + offset] != 0 && vector[2 + offset] != 0)
+                        else if (vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0)
                         {
-                            vector[6 + offset] = sym.Variation * 0.707; //RepX
-                            vector[7 + offset] = sym.Variation * 0.707; //RepY
+                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
+                            vector[RepY + offset] = sym.Variation * 0.707; //RepY
                         }
                         else
-                            vector[9 + offset] = sym.Variation;         //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;         //MultiDir
                         break;
                     case 6: //ZU
                     case 12://VU
-                        if (vector[0 + offset] == 0 && vector[3 + offset] == 0)
+                        if (vector[Xpos + offset] == 0 && vector[Yneg + offset] == 0)
                         {
-                            vector[0 + offset] = sym.Variation * 0.707; //Xpos
-                            vector[3 + offset] = sym.Variation * 0.707; //Yneg
+                            vector[Xpos + offset] = sym.Variation * 0.707; //Xpos
+                            vector[Yneg + offset] = sym.Variation * 0.707; //Yneg
                         }
-                        else if (vector[0 + offset] != 0 && vector[3 + offset] != 0)
+                        else if (vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0)
                         {
-                            vector[6 + offset] = sym.Variation * 0.707; //RepX
-                            vector[7 + offset] = sym.Variation * 0.707; //RepY
+                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
+                            vector[RepY + offset] = sym.Variation * 0.707; //RepY
                         }
                         else
-                            vector[9 + offset] = sym.Variation;         //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;         //MultiDir
                         break;
                     case 3: //NH
                     case 15://PH
-                        if (vector[1 + offset] == 0)
-                            vector[1 + offset] = sym.Variation;     //Xneg
+                        if (vector[Xneg + offset] == 0)
+                            vector[Xneg + offset] = sym.Variation;     //Xneg
                         else
-                            vector[6 + offset] = sym.Variation;     //RepX
+                            vector[RepX + offset] = sym.Variation;     //RepX
                         break;
                     case 7: //ZH
                     case 11://VH
-                        if (vector[0 + offset] == 0)
-                            vector[0 + offset] = sym.Variation;     //Xpos
+                        if (vector[Xpos + offset] == 0)
+                            vector[Xpos + offset] = sym.Variation;     //Xpos
                         else
-                            vector[6 + offset] = sym.Variation;     //RepX
+                            vector[RepX + offset] = sym.Variation;     //RepX
                         break;
                     case 4: //NO
                     case 14://PO
-                        if (vector[1 + offset] == 0 && vector[3 + offset] == 0)
+                        if (vector[Xneg + offset] == 0 && vector[Yneg + offset] == 0)
                         {
-                            vector[1 + offset] = sym.Variation * 0.707; //Xneg
-                            vector[3 + offset] = sym.Variation * 0.707; //Yneg
+                            vector[Xneg + offset] = sym.Variation * 0.707; //Xneg
+                            vector[Yneg + offset] = sym.Variation * 0.707; //Yneg
                         }
-                        else if (vector[1 + offset] != 0 && vector[3 + offset] != 0)
+                        else if (vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0)
                         {
-                            vector[6 + offset] = sym.Variation * 0.707; //RepX
-                            vector[7 + offset] = sym.Variation * 0.707; //RepY
+                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
+                            vector[RepY + offset] = sym.Variation * 0.707; //RepY
                         }
                         else
-                            vector[9 + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
                         break;
                     case 8:    //ZO
                     case 10:    //VO
-                        if (vector[0 + offset] == 0 && vector[2 + offset] == 0)
+                        if (vector[Xpos + offset] == 0 && vector[Ypos + offset] == 0)
                         {
-                            vector[0 + offset] = sym.Variation * 0.707; //Xpos
-                            vector[2 + offset] = sym.Variation * 0.707; //Ypos
+                            vector[Xpos + offset] = sym.Variation * 0.707; //Xpos
+                            vector[Ypos + offset] = sym.Variation * 0.707; //Ypos
                         }
-                        else if (vector[0 + offset] != 0 && vector[2 + offset] != 0)
+                        else if (vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0)
                         {
-                            vector[6 + offset] = sym.Variation * 0.707; //RepX
-                            vector[7 + offset] = sym.Variation * 0.707; //RepY
+                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
+                            vector[RepY + offset] = sym.Variation * 0.707; //RepY
                         }
                         else
-                            vector[9 + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
                         break;
                 }
             }
@@ -470,56 +470,56 @@ namespace DalveVex
                         switch (sym.Rotation)
                         {
                             case 1:     //NB 
-                                vector[8 + offset] = sym.Variation * variationFactor;   //RepZ
-                                vector[4 + offset] = depthFactor;                       //Zpos
-                                vector[5 + offset] = depthFactor;                       //Zneg
+                                vector[RepZ + offset] = sym.Variation * variationFactor;   //RepZ
+                                vector[Zpos + offset] = depthFactor;                       //Zpos
+                                vector[Zneg + offset] = depthFactor;                       //Zneg
                                 break;
                             case 5: //ZB
-                                vector[8 + offset] = sym.Variation * variationFactor;   //RepZ
-                                vector[5 + offset] = depthFactor;   //Zneg
-                                vector[4 + offset] = depthFactor;   //Zpos
+                                vector[RepZ + offset] = sym.Variation * variationFactor;   //RepZ
+                                vector[Zneg + offset] = depthFactor;   //Zneg
+                                vector[Zpos + offset] = depthFactor;   //Zpos
                                 break;
                             case 3: //NH
-                                vector[6 + offset] = sym.Variation * variationFactor;//RepX
-                                vector[1 + offset] = depthFactor;//Xneg
-                                vector[0 + offset] = depthFactor;//Xpos
+                                vector[RepX + offset] = sym.Variation * variationFactor;//RepX
+                                vector[Xneg + offset] = depthFactor;//Xneg
+                                vector[Xpos + offset] = depthFactor;//Xpos
                                 break;
                             case 7: //ZH
-                                vector[6 + offset] = sym.Variation * variationFactor;//RepX
-                                vector[0 + offset] = depthFactor;//Xpos
-                                vector[1 + offset] = depthFactor;//Xneg
+                                vector[RepX + offset] = sym.Variation * variationFactor;//RepX
+                                vector[Xpos + offset] = depthFactor;//Xpos
+                                vector[Xneg + offset] = depthFactor;//Xneg
                                 break;
                             case 2: //NU
-                                vector[8 + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;//RepX
-                                vector[1 + offset] = depthFactor * 0.707;//Xneg
-                                vector[4 + offset] = depthFactor * 0.707;//Zpos
-                                vector[0 + offset] = depthFactor * 0.707;//Xpos
-                                vector[5 + offset] = depthFactor * 0.707;//Zneg
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;//RepX
+                                vector[Xneg + offset] = depthFactor * 0.707;//Xneg
+                                vector[Zpos + offset] = depthFactor * 0.707;//Zpos
+                                vector[Xpos + offset] = depthFactor * 0.707;//Xpos
+                                vector[Zneg + offset] = depthFactor * 0.707;//Zneg
                                 break;
                             case 6: //ZU
-                                vector[8 + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;//RepX
-                                vector[0 + offset] = depthFactor * 0.707;//Xpos
-                                vector[5 + offset] = depthFactor * 0.707;//Zneg
-                                vector[1 + offset] = depthFactor * 0.707;//Xneg
-                                vector[4 + offset] = depthFactor * 0.707;//Zpos
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;//RepX
+                                vector[Xpos + offset] = depthFactor * 0.707;//Xpos
+                                vector[Zneg + offset] = depthFactor * 0.707;//Zneg
+                                vector[Xneg + offset] = depthFactor * 0.707;//Xneg
+                                vector[Zpos + offset] = depthFactor * 0.707;//Zpos
                                 break;
                             case 4: //NO
-                                vector[8 + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;//RepX
-                                vector[1 + offset] = depthFactor * 0.7;//Xneg
-                                vector[5 + offset] = depthFactor * 0.707;//Zneg
-                                vector[0 + offset] = depthFactor * 0.7;//Xpos
-                                vector[4 + offset] = depthFactor * 0.707;//Zpos
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;//RepX
+                                vector[Xneg + offset] = depthFactor * 0.7;//Xneg
+                                vector[Zneg + offset] = depthFactor * 0.707;//Zneg
+                                vector[Xpos + offset] = depthFactor * 0.7;//Xpos
+                                vector[Zpos + offset] = depthFactor * 0.707;//Zpos
                                 break;
                             case 8: //ZO
-                                vector[8 + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor;//RepX
-                                vector[0 + offset] = depthFactor * 0.7;//Xpos
-                                vector[4 + offset] = depthFactor * 0.707;//Zpos
-                                vector[1 + offset] = depthFactor * 0.7;//Xneg
-                                vector[5 + offset] = depthFactor * 0.707;//Zneg
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;//RepX
+                                vector[Xpos + offset] = depthFactor * 0.7;//Xpos
+                                vector[Zpos + offset] = depthFactor * 0.707;//Zpos
+                                vector[Xneg + offset] = depthFactor * 0.7;//Xneg
+                                vector[Zneg + offset] = depthFactor * 0.707;//Zneg
                                 break;
                         }
                     }
@@ -535,58 +535,58 @@ namespace DalveVex
                         {
                             case 1: //NB 
                             case 9: //VB
-                                vector[8 + offset] = sym.Variation * variationFactor;    //RepZ
+                                vector[RepZ + offset] = sym.Variation * variationFactor;    //RepZ
                                 // The opposite-direction slots are set only for variations up to
                                 // 2. Higher variations record only the repetition value.
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[4 + offset] = depthFactor;   //Zpos
-                                    vector[5 + offset] = depthFactor;   //Zneg
+                                    vector[Zpos + offset] = depthFactor;   //Zpos
+                                    vector[Zneg + offset] = depthFactor;   //Zneg
                                 }
                                 break;
                             case 5: //ZB
                             case 13: //PB
-                                vector[8 + offset] = sym.Variation * variationFactor;    //RepZ
+                                vector[RepZ + offset] = sym.Variation * variationFactor;    //RepZ
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[4 + offset] = depthFactor;   //Zpos
-                                    vector[5 + offset] = depthFactor;   //Zneg
+                                    vector[Zpos + offset] = depthFactor;   //Zpos
+                                    vector[Zneg + offset] = depthFactor;   //Zneg
                                 }
                                 break;
                             case 3: //NH
                             case 7: //ZH
                             case 11://VH
                             case 15://PH
-                                vector[6 + offset] = sym.Variation * variationFactor;    //RepX
+                                vector[RepX + offset] = sym.Variation * variationFactor;    //RepX
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[1 + offset] = depthFactor;   //Xneg
-                                    vector[0 + offset] = depthFactor;   //Xpos
+                                    vector[Xneg + offset] = depthFactor;   //Xneg
+                                    vector[Xpos + offset] = depthFactor;   //Xpos
                                 }
                                 break;
                             case 2:  //NU
                             case 6: //ZU
                             case 12://VU
                             case 16://PU
-                                vector[8 + offset] = sym.Variation * 0.707 * variationFactor; //RepZ
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor; //RepX
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor; //RepZ
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor; //RepX
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[1 + offset] = depthFactor * 0.707;   //Xneg
-                                    vector[4 + offset] = depthFactor * 0.707;   //Zpos
-                                    vector[0 + offset] = depthFactor * 0.707;   //Xpos
-                                    vector[5 + offset] = depthFactor * 0.707;   //Zneg
+                                    vector[Xneg + offset] = depthFactor * 0.707;   //Xneg
+                                    vector[Zpos + offset] = depthFactor * 0.707;   //Zpos
+                                    vector[Xpos + offset] = depthFactor * 0.707;   //Xpos
+                                    vector[Zneg + offset] = depthFactor * 0.707;   //Zneg
                                 }
                                 break;
                             default:
-                                vector[8 + offset] = sym.Variation * 0.707 * variationFactor; //RepZ
-                                vector[6 + offset] = sym.Variation * 0.707 * variationFactor; //RepX
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor; //RepZ
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor; //RepX
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[1 + offset] = depthFactor * 0.7;     //Xneg
-                                    vector[5 + offset] = depthFactor * 0.707;   //Zneg
-                                    vector[0 + offset] = depthFactor * 0.7;     //Xpos
-                                    vector[4 + offset] = depthFactor * 0.707;   //Zpos
+                                    vector[Xneg + offset] = depthFactor * 0.7;     //Xneg
+                                    vector[Zneg + offset] = depthFactor * 0.707;   //Zneg
+                                    vector[Xpos + offset] = depthFactor * 0.7;     //Xpos
+                                    vector[Zpos + offset] = depthFactor * 0.707;   //Zpos
                                 }
                                 break;
                         }
@@ -639,96 +639,96 @@ namespace DalveVex
                 switch (sym.Rotation)
                 {
                     case 1: //NB
-                        if (vector[4 + offset] == 0)                  //Zpos
-                            vector[4 + offset] = sym.Variation;
+                        if (vector[Zpos + offset] == 0)                  //Zpos
+                            vector[Zpos + offset] = sym.Variation;
                         else
-                            vector[8 + offset] = sym.Variation;     //RepZ
+                            vector[RepZ + offset] = sym.Variation;     //RepZ
                         break;
                     case 5: //ZB
-                        if (vector[5 + offset] == 0)          //Zneg
-                            vector[5 + offset] = sym.Variation;
+                        if (vector[Zneg + offset] == 0)          //Zneg
+                            vector[Zneg + offset] = sym.Variation;
                         else
-                            vector[8 + offset] = sym.Variation;     //RepZ
+                            vector[RepZ + offset] = sym.Variation;     //RepZ
                         break;
                     case 2: //NU
-                        if (vector[1 + offset] == 0 && vector[4 + offset] == 0)
+                        if (vector[Xneg + offset] == 0 && vector[Zpos + offset] == 0)
                         {
-                            vector[1 + offset] = sym.Variation * 0.707; //Xneg
-                            vector[4 + offset] = sym.Variation * 0.707; //Zpos
+                            vector[Xneg + offset] = sym.Variation * 0.707; //Xneg
+                            vector[Zpos + offset] = sym.Variation * 0.707; //Zpos
                         }
-                        else if (vector[1 + offset] != 0 && vector[4 + offset] != 0)
+                        else if (vector[Xneg + offset] != 0 && vector[Zpos + offset] != 0)
                         {
-                            vector[6 + offset] = sym.Variation * 0.707; //RepX
-                            vector[8 + offset] = sym.Variation * 0.707; //RepZ
+                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
+                            vector[RepZ + offset] = sym.Variation * 0.707; //RepZ
                         }
                         else
                         {
                             // When a mixed state occurs here, the diagonal slots are cleared
                             // before the movement is marked multi-directional. A later diagonal
                             // arrow can then fill them again.
-                            vector[1 + offset] = 0;
-                            vector[4 + offset] = 0;
-                            vector[9 + offset] = sym.Variation;     //MultiDir
+                            vector[Xneg + offset] = 0;
+                            vector[Zpos + offset] = 0;
+                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
                         }
                         break;
                     case 6: //ZU
-                        if (vector[0 + offset] == 0 && vector[5 + offset] == 0)
+                        if (vector[Xpos + offset] == 0 && vector[Zneg + offset] == 0)
                         {
-                            vector[0 + offset] = sym.Variation * 0.707; //Xpos
-                            vector[5 + offset] = sym.Variation * 0.707; //Zneg
+                            vector[Xpos + offset] = sym.Variation * 0.707; //Xpos
+                            vector[Zneg + offset] = sym.Variation * 0.707; //Zneg
                         }
-                        else if (vector[0 + offset] != 0 && vector[5 + offset] != 0)
+                        else if (vector[Xpos + offset] != 0 && vector[Zneg + offset] != 0)
                         {
-                            vector[6 + offset] = sym.Variation * 0.707; //RepX
-                            vector[8 + offset] = sym.Variation * 0.707; //RepZ
+                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
+                            vector[RepZ + offset] = sym.Variation * 0.707; //RepZ
                         }
                         else
                         {
                             // As for NU, only the pair checked above is cleared.
-                            vector[0 + offset] = 0;
-                            vector[5 + offset] = 0;
-                            vector[9 + offset] = sym.Variation;     //MultiDir
+                            vector[Xpos + offset] = 0;
+                            vector[Zneg + offset] = 0;
+                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
                         }
                         break;
                     case 3: //NH
-                        if (vector[1 + offset] == 0)
-                            vector[1 + offset] = sym.Variation;     //Xneg
+                        if (vector[Xneg + offset] == 0)
+                            vector[Xneg + offset] = sym.Variation;     //Xneg
                         else
-                            vector[6 + offset] = sym.Variation;     //RepX
+                            vector[RepX + offset] = sym.Variation;     //RepX
                         break;
                     case 7: //ZH
-                        if (vector[0 + offset] == 0)
-                            vector[0 + offset] = sym.Variation;     //Xpos
+                        if (vector[Xpos + offset] == 0)
+                            vector[Xpos + offset] = sym.Variation;     //Xpos
                         else
-                            vector[6 + offset] = sym.Variation;     //RepX
+                            vector[RepX + offset] = sym.Variation;     //RepX
                         break;
                     case 4: //NO
-                        if (vector[1 + offset] == 0 && vector[5 + offset] == 0)
+                        if (vector[Xneg + offset] == 0 && vector[Zneg + offset] == 0)
                         {
-                            vector[1 + offset] = sym.Variation * 0.707; //Xneg
-                            vector[5 + offset] = sym.Variation * 0.707; //Zneg
+                            vector[Xneg + offset] = sym.Variation * 0.707; //Xneg
+                            vector[Zneg + offset] = sym.Variation * 0.707; //Zneg
                         }
-                        else if (vector[1 + offset] != 0 && vector[5 + offset] != 0)
+                        else if (vector[Xneg + offset] != 0 && vector[Zneg + offset] != 0)
                         {
-                            vector[6 + offset] = sym.Variation * 0.707; //RepX
-                            vector[8 + offset] = sym.Variation * 0.707; //RepZ
+                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
+                            vector[RepZ + offset] = sym.Variation * 0.707; //RepZ
                         }
                         else
-                            vector[9 + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
                         break;
                     case 8:   //ZO
-                        if (vector[0 + offset] == 0 && vector[4 + offset] == 0)
+                        if (vector[Xpos + offset] == 0 && vector[Zpos + offset] == 0)
                         {
-                            vector[0 + offset] = sym.Variation * 0.707; //Xpos
-                            vector[4 + offset] = sym.Variation * 0.707; //Zpos
+                            vector[Xpos + offset] = sym.Variation * 0.707; //Xpos
+                            vector[Zpos + offset] = sym.Variation * 0.707; //Zpos
                         }
-                        else if (vector[0 + offset] != 0 && vector[4 + offset] != 0)
+                        else if (vector[Xpos + offset] != 0 && vector[Zpos + offset] != 0)
                         {
-                            vector[6 + offset] = sym.Variation * 0.707; //RepX
-                            vector[8 + offset] = sym.Variation * 0.707; //RepZ
+                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
+                            vector[RepZ + offset] = sym.Variation * 0.707; //RepZ
                         }
                         else
-                            vector[9 + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
                         break;
                 }
             }
@@ -751,74 +751,74 @@ namespace DalveVex
                         switch (sym.Rotation)
                         {
                             case 1: //NB
-                                vector[2 + offset] = sym.Variation * 0.707;    //Ypos
-                                vector[4 + offset] = sym.Variation * 0.707;    //Zpos
+                                vector[Ypos + offset] = sym.Variation * 0.707;    //Ypos
+                                vector[Zpos + offset] = sym.Variation * 0.707;    //Zpos
                                 // The axes have just been written, so whenever Variation is
                                 // nonzero the first test holds and the repetition slots are set
                                 // too.
-                                if ((vector[2 + offset] != 0 && vector[4 + offset] != 0) ||
-                                    (vector[3 + offset] != 0 && vector[5 + offset] != 0))
+                                if ((vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0) ||
+                                    (vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[7 + offset] = sym.Variation * 0.707; //RepY
-                                    vector[8 + offset] = sym.Variation * 0.707; //RepZ 
+                                    vector[RepY + offset] = sym.Variation * 0.707; //RepY
+                                    vector[RepZ + offset] = sym.Variation * 0.707; //RepZ 
                                 }
                                 break;
                             case 5: //ZB
-                                vector[3 + offset] = sym.Variation * 0.707;    //Yneg
-                                vector[4 + offset] = sym.Variation * 0.707;    //Zpos
-                                if ((vector[3 + offset] != 0 && vector[4 + offset] != 0) ||
-                                    (vector[2 + offset] != 0 && vector[5 + offset] != 0))
+                                vector[Yneg + offset] = sym.Variation * 0.707;    //Yneg
+                                vector[Zpos + offset] = sym.Variation * 0.707;    //Zpos
+                                if ((vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0) ||
+                                    (vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[7 + offset] = sym.Variation * 0.707; //RepY
-                                    vector[8 + offset] = sym.Variation * 0.707; //RepZ 
+                                    vector[RepY + offset] = sym.Variation * 0.707; //RepY
+                                    vector[RepZ + offset] = sym.Variation * 0.707; //RepZ 
                                 }
                                 break;
                             case 2: //NU
-                                vector[1 + offset] = sym.Variation * 0.577;    //Xneg
-                                vector[2 + offset] = sym.Variation * 0.577;    //Ypos
-                                vector[4 + offset] = sym.Variation * 0.577;    //Zpos
-                                if ((vector[1 + offset] != 0 && vector[2 + offset] != 0 && vector[4 + offset] != 0) ||
-                                   (vector[0 + offset] != 0 && vector[3 + offset] != 0 && vector[5 + offset] != 0))
+                                vector[Xneg + offset] = sym.Variation * 0.577;    //Xneg
+                                vector[Ypos + offset] = sym.Variation * 0.577;    //Ypos
+                                vector[Zpos + offset] = sym.Variation * 0.577;    //Zpos
+                                if ((vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0) ||
+                                   (vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[6 + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[7 + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[8 + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
+                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
+                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
                                 }
                                 break;
                             case 4: //NO
-                                vector[1 + offset] = sym.Variation * 0.577;    //Xneg
-                                vector[3 + offset] = sym.Variation * 0.577;    //Yneg
-                                vector[4 + offset] = sym.Variation * 0.577;    //Zpos
-                                if ((vector[1 + offset] != 0 && vector[3 + offset] != 0 && vector[4 + offset] != 0) ||
-                                   (vector[0 + offset] != 0 && vector[2 + offset] != 0 && vector[5 + offset] != 0))
+                                vector[Xneg + offset] = sym.Variation * 0.577;    //Xneg
+                                vector[Yneg + offset] = sym.Variation * 0.577;    //Yneg
+                                vector[Zpos + offset] = sym.Variation * 0.577;    //Zpos
+                                if ((vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0) ||
+                                   (vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[6 + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[7 + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[8 + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
+                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
+                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
                                 }
                                 break;
                             case 6: //ZU
-                                vector[0 + offset] = sym.Variation * 0.577;    //Xpos
-                                vector[3 + offset] = sym.Variation * 0.577;    //Yneg
-                                vector[4 + offset] = sym.Variation * 0.577;    //Zpos
-                                if ((vector[0 + offset] != 0 && vector[3 + offset] != 0 && vector[4 + offset] != 0) ||
-                                   (vector[1 + offset] != 0 && vector[2 + offset] != 0 && vector[5 + offset] != 0))
+                                vector[Xpos + offset] = sym.Variation * 0.577;    //Xpos
+                                vector[Yneg + offset] = sym.Variation * 0.577;    //Yneg
+                                vector[Zpos + offset] = sym.Variation * 0.577;    //Zpos
+                                if ((vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0) ||
+                                   (vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[6 + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[7 + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[8 + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
+                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
+                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
                                 }
                                 break;
                             case 8: //ZO
-                                vector[0 + offset] = sym.Variation * 0.577;    //Xpos
-                                vector[2 + offset] = sym.Variation * 0.577;    //Ypos
-                                vector[4 + offset] = sym.Variation * 0.577;    //Zpos
-                                if ((vector[0 + offset] != 0 && vector[2 + offset] != 0 && vector[4 + offset] != 0) ||
-                                   (vector[1 + offset] != 0 && vector[3 + offset] != 0 && vector[5 + offset] != 0))
+                                vector[Xpos + offset] = sym.Variation * 0.577;    //Xpos
+                                vector[Ypos + offset] = sym.Variation * 0.577;    //Ypos
+                                vector[Zpos + offset] = sym.Variation * 0.577;    //Zpos
+                                if ((vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0) ||
+                                   (vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[6 + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[7 + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[8 + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
+                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
+                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
                                 }
                                 break;
                         }
@@ -833,71 +833,71 @@ namespace DalveVex
                         switch (sym.Rotation)
                         {
                             case 1: //NB
-                                vector[2 + offset] = sym.Variation * 0.707;    //Ypos
-                                vector[5 + offset] = sym.Variation * 0.707;    //Zneg
-                                if ((vector[2 + offset] != 0 && vector[5 + offset] != 0) ||
-                                    (vector[3 + offset] != 0 && vector[4 + offset] != 0))
+                                vector[Ypos + offset] = sym.Variation * 0.707;    //Ypos
+                                vector[Zneg + offset] = sym.Variation * 0.707;    //Zneg
+                                if ((vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0) ||
+                                    (vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[7 + offset] = sym.Variation * 0.707; //RepY
-                                    vector[8 + offset] = sym.Variation * 0.707; //RepZ 
+                                    vector[RepY + offset] = sym.Variation * 0.707; //RepY
+                                    vector[RepZ + offset] = sym.Variation * 0.707; //RepZ 
                                 }
                                 break;
                             case 5: //ZB
-                                vector[3 + offset] = sym.Variation * 0.707;    //Yneg
-                                vector[5 + offset] = sym.Variation * 0.707;    //Zneg
-                                if ((vector[3 + offset] != 0 && vector[5 + offset] != 0) ||
-                                    (vector[2 + offset] != 0 && vector[4 + offset] != 0))
+                                vector[Yneg + offset] = sym.Variation * 0.707;    //Yneg
+                                vector[Zneg + offset] = sym.Variation * 0.707;    //Zneg
+                                if ((vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0) ||
+                                    (vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[7 + offset] = sym.Variation * 0.707; //RepY
-                                    vector[8 + offset] = sym.Variation * 0.707; //RepZ 
+                                    vector[RepY + offset] = sym.Variation * 0.707; //RepY
+                                    vector[RepZ + offset] = sym.Variation * 0.707; //RepZ 
                                 }
                                 break;
                             case 2: //NU
-                                vector[1 + offset] = sym.Variation * 0.577;    //Xneg
-                                vector[2 + offset] = sym.Variation * 0.577;    //Ypos
-                                vector[5 + offset] = sym.Variation * 0.577;    //Zneg
-                                if ((vector[1 + offset] != 0 && vector[2 + offset] != 0 && vector[5 + offset] != 0) ||
-                                   (vector[0 + offset] != 0 && vector[3 + offset] != 0 && vector[4 + offset] != 0))
+                                vector[Xneg + offset] = sym.Variation * 0.577;    //Xneg
+                                vector[Ypos + offset] = sym.Variation * 0.577;    //Ypos
+                                vector[Zneg + offset] = sym.Variation * 0.577;    //Zneg
+                                if ((vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0) ||
+                                   (vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[6 + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[7 + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[8 + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
+                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
+                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
                                 }
                                 break;
                             case 4: //NO
-                                vector[1 + offset] = sym.Variation * 0.577;    //Xneg
-                                vector[3 + offset] = sym.Variation * 0.577;    //Yneg
-                                vector[5 + offset] = sym.Variation * 0.577;    //Zneg
-                                if ((vector[1 + offset] != 0 && vector[3 + offset] != 0 && vector[5 + offset] != 0) ||
-                                   (vector[0 + offset] != 0 && vector[2 + offset] != 0 && vector[4 + offset] != 0))
+                                vector[Xneg + offset] = sym.Variation * 0.577;    //Xneg
+                                vector[Yneg + offset] = sym.Variation * 0.577;    //Yneg
+                                vector[Zneg + offset] = sym.Variation * 0.577;    //Zneg
+                                if ((vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0) ||
+                                   (vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[6 + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[7 + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[8 + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
+                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
+                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
                                 }
                                 break;
                             case 6: //ZU
-                                vector[0 + offset] = sym.Variation * 0.577;    //Xpos
-                                vector[3 + offset] = sym.Variation * 0.577;    //Yneg
-                                vector[5 + offset] = sym.Variation * 0.577;    //Zneg
-                                if ((vector[0 + offset] != 0 && vector[3 + offset] != 0 && vector[5 + offset] != 0) ||
-                                   (vector[1 + offset] != 0 && vector[2 + offset] != 0 && vector[4 + offset] != 0))
+                                vector[Xpos + offset] = sym.Variation * 0.577;    //Xpos
+                                vector[Yneg + offset] = sym.Variation * 0.577;    //Yneg
+                                vector[Zneg + offset] = sym.Variation * 0.577;    //Zneg
+                                if ((vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0) ||
+                                   (vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[6 + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[7 + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[8 + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
+                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
+                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
                                 }
                                 break;
                             case 8: //ZO
-                                vector[0 + offset] = sym.Variation * 0.577;    //Xpos
-                                vector[2 + offset] = sym.Variation * 0.577;    //Ypos
-                                vector[5 + offset] = sym.Variation * 0.577;    //Zneg
-                                if ((vector[0 + offset] != 0 && vector[2 + offset] != 0 && vector[5 + offset] != 0) ||
-                                   (vector[1 + offset] != 0 && vector[3 + offset] != 0 && vector[4 + offset] != 0))
+                                vector[Xpos + offset] = sym.Variation * 0.577;    //Xpos
+                                vector[Ypos + offset] = sym.Variation * 0.577;    //Ypos
+                                vector[Zneg + offset] = sym.Variation * 0.577;    //Zneg
+                                if ((vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0) ||
+                                   (vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[6 + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[7 + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[8 + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
+                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
+                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
                                 }
                                 break;
                         }
@@ -940,7 +940,7 @@ namespace DalveVex
             foreach (int hi in HandList(sym.Fill))
             {
                 var offset = Arrows * hi;
-                vector[11 + offset] = sym.Variation;       //Curve
+                vector[Curve + offset] = sym.Variation;       //Curve
             }
         }
 
@@ -962,11 +962,11 @@ namespace DalveVex
                         case 11:
                         case 12:
                         case 13://PH 
-                            vector[1 + offset] = sym.Variation;
+                            vector[Xneg + offset] = sym.Variation;
                             break;
                         case 2: //U -> Zneg
                         case 10://VO
-                            vector[5 + offset] = sym.Variation;
+                            vector[Zneg + offset] = sym.Variation;
                             break;
                         case 3: //N -> Xpos
                         case 4: //NO 
@@ -974,11 +974,11 @@ namespace DalveVex
                         case 9: //VB
                         case 15:
                         case 16://PU
-                            vector[0 + offset] = sym.Variation;
+                            vector[Xpos + offset] = sym.Variation;
                             break;
                         case 6: //ZU -> Zpos
                         case 14://PO
-                            vector[4 + offset] = sym.Variation;
+                            vector[Zpos + offset] = sym.Variation;
                             break;
                     }
                 }
@@ -998,7 +998,7 @@ namespace DalveVex
                         case 13://PH 
                         case 15://PB 
                         case 16://PU 
-                            vector[0 + offset] = 1;
+                            vector[Xpos + offset] = 1;
                             break;
                         case 5: //Z -> Xneg
                         case 7: //ZH 
@@ -1008,7 +1008,7 @@ namespace DalveVex
                         case 11://V 
                         case 12://VU 
                         case 14://PO 
-                            vector[1 + offset] = 1;
+                            vector[Xneg + offset] = 1;
                             break;
                     }
                 }
@@ -1028,39 +1028,39 @@ namespace DalveVex
                 {
                     case 1: //Horizontal
                     case 13:
-                        vector[1 + offset] = 1;
+                        vector[Xneg + offset] = 1;
                         break;
                     case 5: //Horizontal
                     case 9:
-                        vector[0 + offset] = 1;
+                        vector[Xpos + offset] = 1;
                         break;
                     case 2: //U -> Xneg, Zneg
                     case 12://VU
-                        vector[1 + offset] = 0.707;
-                        vector[5 + offset] = 0.707;
+                        vector[Xneg + offset] = 0.707;
+                        vector[Zneg + offset] = 0.707;
                         break;
                     case 6: //ZU
                     case 16://PU
-                        vector[0 + offset] = 0.707;
-                        vector[4 + offset] = 0.707;
+                        vector[Xpos + offset] = 0.707;
+                        vector[Zpos + offset] = 0.707;
                         break;
                     case 3: //N -> Zneg
                     case 11://VH
-                        vector[5 + offset] = 1.0;
+                        vector[Zneg + offset] = 1.0;
                         break;
                     case 7: //ZH 
                     case 15:
-                        vector[4 + offset] = 1.0;
+                        vector[Zpos + offset] = 1.0;
                         break;
                     case 4: //NO 
                     case 10://VO
-                        vector[0 + offset] = 0.707;
-                        vector[5 + offset] = 0.707;
+                        vector[Xpos + offset] = 0.707;
+                        vector[Zneg + offset] = 0.707;
                         break;
                     case 8: //ZO
                     case 14://PO
-                        vector[1 + offset] = 0.707;
-                        vector[4 + offset] = 0.707;
+                        vector[Xneg + offset] = 0.707;
+                        vector[Zpos + offset] = 0.707;
                         break;
                 }
             }

@@ -121,14 +121,14 @@ namespace DalveVex
             {
                 return Tuple.Create<Double, Double, Double>(0, 0, 0);
             }
-            int diffLimit = sign2.SymbolCount - sign1.SymbolCount;
+            int countDiff = sign2.SymbolCount - sign1.SymbolCount;
             int maxDiff = sign2.SymbolCount - sign1.SymbolCount;
             int headDiff = Math.Abs(sign1.HeadCount - sign2.HeadCount);
             int contactDiff = Math.Abs(sign1.ContactCount - sign2.ContactCount);
 
             // Swap arguments to ensure sign1.Length <= sign2.Length
             bool swapped = false;
-            // After the swap sign1 is never longer than sign2, and diffLimit holds the absolute
+            // After the swap sign1 is never longer than sign2, and countDiff holds the absolute
             // count difference. Every sign1 symbol then gets its own sign2 partner in
             // SearchMaxSim.
             if (maxDiff < 0)
@@ -137,11 +137,11 @@ namespace DalveVex
                 sign1 = sign2;
                 sign2 = tmpSign;
                 swapped = true;
-                diffLimit = -(diffLimit);
+                countDiff = -(countDiff);
             }
             // Signs that differ by more than 3 counted symbols are not compared, which keeps the
             // search small and the result 0.
-            if (diffLimit > DiffLimit)
+            if (countDiff > DiffLimit)
             {
                 return Tuple.Create<Double, Double, Double>(0, 0, 0);
             }
@@ -164,7 +164,7 @@ namespace DalveVex
             // argument. Example: a difference of 1 with 2 symbols costs 110, and with 5 symbols it
             // costs 50.
             int swappedCount = (swapped) ? sign2.SymbolCount : sign1.SymbolCount;
-            int diffPenalty = diffLimit * ((swappedCount < 3) ? SymbolCountDiffPenalty1 : SymbolCountDiffPenalty2);
+            int diffPenalty = countDiff * ((swappedCount < 3) ? SymbolCountDiffPenalty1 : SymbolCountDiffPenalty2);
             dblSim -= diffPenalty;
             // A matching head adds 80. Any other head pair adds 100 minus the head distance, so a
             // distance above 100 lowers the score. Heads are skipped here when they were already

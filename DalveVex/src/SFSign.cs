@@ -122,7 +122,6 @@ namespace DalveVex
                 return Tuple.Create<Double, Double, Double>(0, 0, 0);
             }
             int countDiff = sign2.SymbolCount - sign1.SymbolCount;
-            int maxDiff = sign2.SymbolCount - sign1.SymbolCount;
             int headDiff = Math.Abs(sign1.HeadCount - sign2.HeadCount);
             int contactDiff = Math.Abs(sign1.ContactCount - sign2.ContactCount);
 
@@ -131,7 +130,7 @@ namespace DalveVex
             // After the swap sign1 is never longer than sign2, and countDiff holds the absolute
             // count difference. Every sign1 symbol then gets its own sign2 partner in
             // SearchMaxSim.
-            if (maxDiff < 0)
+            if (countDiff < 0)
             {
                 SFSign tmpSign = sign1;
                 sign1 = sign2;

@@ -33,7 +33,7 @@ namespace DalveVex
 
 
         const int SimLabelLeft = 54;
-        const int SimLabelTop = EnTextBoxTop + EnTextBoxHeight + 12;
+        const int SimLabelTop = EnTextBoxTop + EnTextBoxHeight + VSpace;
         const int SimLabelWidth = 62;
         const int SimLabelHeight = 18;
 

@@ -375,9 +375,9 @@ namespace DalveVex {
             DictSign ds1 = this;
             int gn1 = 0, gn2 = 0;
             int e1 = 0, e2 = 0;
-            bool swapped = false;
+            bool comparesAll = false;
             float d;
-            bool ign;
+            bool swapped;
             int ff;
 
             // Walking backwards means every symbol moved to the tail has already been visited, so
@@ -415,13 +415,13 @@ namespace DalveVex {
             int n1 = ds1.symbols.Length - gn1;
             int n2 = sign2.symbols.Length - gn2;
 
-            // When either sign is all category 4, every symbol is compared. swapped then skips the
+            // When either sign is all category 4, every symbol is compared. comparesAll then skips the
             // separate head-symbol averaging below.
             if (n1 < 1 || n2 < 1) {
                 // 大分類4以外のシンボルがなければ全シンボルを対象とする
                 n1 = ds1.symbols.Length;
                 n2 = sign2.symbols.Length;
-                swapped = true;
+                comparesAll = true;
             }
 
             // Difference in count of symbols outside category 2 group 1 and category 4. It is
@@ -433,7 +433,7 @@ namespace DalveVex {
             int n4 = Math.Abs(e1 - e2);
 
             d = 1;
-            ign = false;   // サインを入れ替えたかどうか
+            swapped = false;   // サインを入れ替えたかどうか
 
             // シンボル数の少ない方を前にする
             if (y < 0) {
@@ -443,7 +443,7 @@ namespace DalveVex {
                 int nt = n1;
                 n1 = n2;
                 n2 = nt;
-                ign = true;
+                swapped = true;
             }
             if (y < 0) abn = -abn;
             if (abn > 2) return 0;
@@ -470,11 +470,11 @@ namespace DalveVex {
             d = (float)_maxSim / (float)n1;
 
             ff = n1;
-            if (ign) ff = n2;
+            if (swapped) ff = n2;
             if (ff <= 2) d -= abn * 100;
             else d -= abn * 50;
             // 大分類4のシンボル同士の類似度の平均を差し引く
-            if (gn1 != 0 && gn2 != 0 && !swapped) {
+            if (gn1 != 0 && gn2 != 0 && !comparesAll) {
                 int sum = 0;
                 int y2 = 0;
                 int k = 0;

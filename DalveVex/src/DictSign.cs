@@ -467,7 +467,7 @@ namespace DalveVex {
             // Average of the best one-to-one pairing. Example: _maxSim 1800 over n1 = 2 gives 900.
             // With abn 1 and ff <= 2 that drops to 800, and with no count penalties it ends as
             // 0.8.
-            d = (float)_maxSim / (float)n1;
+            d = (float)_maxSim / n1;
 
             ff = n1;
             if (swapped) ff = n2;

@@ -78,7 +78,7 @@ namespace DalveVex {
         public int Subgroup {
             get {
                 int subgroup = 1;
-                if (category == 1) {
+                if (category == ISWA.CAT_HAND) {
                     switch (group) {
                         case 6:
                             if (symbol <= 12) { }
@@ -118,7 +118,7 @@ namespace DalveVex {
         public int HeadGroup {
             get {
                 int headgroup = 1;
-                if (category == 4) {
+                if (category == ISWA.CAT_HEAD_FACE) {
                     switch (group) {
                         case 1:
                             if (symbol <= 1) {
@@ -197,28 +197,28 @@ namespace DalveVex {
             int d = 0;
 
             if (category != sym.category) {
-                if ((category == 4 && group == 1 && symbol == 1) ||
-                    (category == 4 && group == 3 && symbol == 3 &&
-                     sym.category == 5 && sym.group == 1 && sym.symbol == 1) ||
-                    (category == 5 && group == 1 && symbol == 1 &&
-                     sym.category == 4 && sym.group == 1 && sym.symbol == 1) ||
-                    (sym.category == 4 && sym.group == 3 && sym.symbol == 3)) {
+                if ((category == ISWA.CAT_HEAD_FACE && group == 1 && symbol == 1) ||
+                    (category == ISWA.CAT_HEAD_FACE && group == 3 && symbol == 3 &&
+                     sym.category == ISWA.CAT_BODY && sym.group == 1 && sym.symbol == 1) ||
+                    (category == ISWA.CAT_BODY && group == 1 && symbol == 1 &&
+                     sym.category == ISWA.CAT_HEAD_FACE && sym.group == 1 && sym.symbol == 1) ||
+                    (sym.category == ISWA.CAT_HEAD_FACE && sym.group == 3 && sym.symbol == 3)) {
                     s = 850;
                 } else {
                     s = 0;
                 }
             } else {
                 // 類似した手型であれば小さな差とする
-                if (category == 1 &&
+                if (category == ISWA.CAT_HAND &&
                     (sym.group != group || sym.symbol != symbol) && similarHandShapes(this, sym)) {
                     d += 50;
                 } else {
-                    if (category == 1) {
+                    if (category == ISWA.CAT_HAND) {
                         if (sym.group != group || Subgroup != sym.Subgroup) {
                             d += 200;
                         }
                     } else if (sym.group != group) {
-                        if (category == 2 && group > 2 && sym.category == 2 && sym.group > 2) {
+                        if (category == ISWA.CAT_MOVEMENT && group > 2 && sym.category == ISWA.CAT_MOVEMENT && sym.group > 2) {
                             d += 220;
                         } else {
                             d += 180;
@@ -226,9 +226,9 @@ namespace DalveVex {
                     }
 
                     if (symbol != sym.symbol) {
-                        if (category == 3) {
+                        if (category == ISWA.CAT_DYNAMICS) {
                             d += 150;
-                        } else if (category == 5 && group == 2 && sym.category == 5 && sym.group == 2) {
+                        } else if (category == ISWA.CAT_BODY && group == 2 && sym.category == ISWA.CAT_BODY && sym.group == 2) {
                             d += 50;
                         } else {
                             d += 90;
@@ -236,7 +236,7 @@ namespace DalveVex {
                     }
                 }
                 if (variation != sym.variation) {
-                    if (category == 5 && group == 2 && sym.category == 5 && sym.group == 2) {
+                    if (category == ISWA.CAT_BODY && group == 2 && sym.category == ISWA.CAT_BODY && sym.group == 2) {
                         d += 30;
                     } else if (symbol != sym.symbol) {
                         d += 70;
@@ -247,9 +247,9 @@ namespace DalveVex {
                 // 向きが違っても同じ手型になる組み合わせは評価しない
                 if (!IsIdenticalHandWith(sym)) {
                     if (fill != sym.fill) {
-                        if (category == 2 && group > 2 && sym.category == 2 && sym.group > 2) {
+                        if (category == ISWA.CAT_MOVEMENT && group > 2 && sym.category == ISWA.CAT_MOVEMENT && sym.group > 2) {
                             d += 250;
-                        } else if (category == 1 || category == 4) {
+                        } else if (category == ISWA.CAT_HAND || category == ISWA.CAT_HEAD_FACE) {
                             d += 100;
                         } else {
                             d += 50;
@@ -257,10 +257,10 @@ namespace DalveVex {
                     }
                     // シンボルの回転の違い
                     if (rotation != sym.rotation) {
-                        if (category == 2 && group > 2 && group < 10 && 
-                            sym.category == 2 && sym.group > 2 && sym.group < 10) {
+                        if (category == ISWA.CAT_MOVEMENT && group > 2 && group < 10 && 
+                            sym.category == ISWA.CAT_MOVEMENT && sym.group > 2 && sym.group < 10) {
                             d += 120;
-                        } else if (category == 1 || category == 4 || category == 5) {
+                        } else if (category == ISWA.CAT_HAND || category == ISWA.CAT_HEAD_FACE || category == ISWA.CAT_BODY) {
                             d += 70;
                         } else {
                             d += 30;
@@ -272,7 +272,7 @@ namespace DalveVex {
 
                 // Category 2 symbols skip the position penalty. Distances under 10 are free, and
                 // beyond that each unit costs 2: a distance of 25 costs 30.
-                if (category != 2 && !ignoreSymbolLocation) {
+                if (category != ISWA.CAT_MOVEMENT && !ignoreSymbolLocation) {
                     int x_diff = sym.x - x;
                     int y_diff = sym.y - y;
                     int dist = (int)Math.Sqrt(x_diff * x_diff + y_diff * y_diff);
@@ -322,7 +322,7 @@ namespace DalveVex {
         // fillとrotationの組み合わせにより同じ手型になるかどうか
         private bool IsIdenticalHandWith(DictSymbol sym) {
             bool result = false;
-            if (category == 1 && sym.category == 1) {
+            if (category == ISWA.CAT_HAND && sym.category == ISWA.CAT_HAND) {
                 // fillAndRot.Length is 32, so this visits rows 0, 2, ..., 14, one pair at a time.
                 for (int i = 0; i < (fillAndRot.Length/2); i += 2) {
                     if ((fill == fillAndRot[i, 0] && rotation == fillAndRot[i, 1] &&
@@ -384,7 +384,7 @@ namespace DalveVex {
             // no symbol is seen twice.
             for (int i = ds1.symbols.Length - 1; i >= 0; i--) {
                 // 大分類4のシンボルを末尾に移動して数え、大分類2グループ1のシンボルを数える
-                if (ds1.symbols[i].category == 4) {
+                if (ds1.symbols[i].category == ISWA.CAT_HEAD_FACE) {
                     gn1++;
                     DictSymbol sym = ds1.symbols[i];
                     int j;
@@ -392,13 +392,13 @@ namespace DalveVex {
                         ds1.symbols[j] = ds1.symbols[j + 1];
                     }
                     ds1.symbols[j] = sym;
-                } else if (ds1.symbols[i].category == 2 && ds1.symbols[i].group == 1) {
+                } else if (ds1.symbols[i].category == ISWA.CAT_MOVEMENT && ds1.symbols[i].group == 1) {
                     e1++;
                 }
             }
             for (int i = sign2.symbols.Length - 1; i >= 0; i--) {
                 // 大分類4のシンボルを末尾に移動して数え、大分類2グループ1のシンボルを数える
-                if (sign2.symbols[i].category == 4) {
+                if (sign2.symbols[i].category == ISWA.CAT_HEAD_FACE) {
                     gn2++;
                     DictSymbol sym = sign2.symbols[i];
                     int j;
@@ -406,7 +406,7 @@ namespace DalveVex {
                         sign2.symbols[j] = sign2.symbols[j + 1];
                     }
                     sign2.symbols[j] = sym;
-                } else if (sign2.symbols[i].category == 2 && sign2.symbols[i].group == 1) {
+                } else if (sign2.symbols[i].category == ISWA.CAT_MOVEMENT && sign2.symbols[i].group == 1) {
                     e2++;
                 }
             }

@@ -245,15 +245,15 @@ namespace DalveVex
                                 char[] tagStartChars = { '①', '②', '③', '④', '⑤', '⑥', '⑦', '⑧', '⑨' };
                             while (reader.Read())
                                 {
-                                    string stdgloss = reader["Gloss"].ToString();
-                                    int tagIndex = stdgloss.IndexOfAny(tagStartChars);
+                                    string gloss = reader["Gloss"].ToString();
+                                    int tagIndex = gloss.IndexOfAny(tagStartChars);
                                     if (tagIndex >= 0)
                                     {
-                                        string name = stdgloss.Substring(0, tagIndex);
+                                        string name = gloss.Substring(0, tagIndex);
                                         // The circled digit and everything after it become the
                                         // Tag; the text before it becomes the Gloss. For example,
                                         // "走る②" gives Gloss "走る" and Tag "②".
-                                        string tag = stdgloss.Substring(tagIndex);
+                                        string tag = gloss.Substring(tagIndex);
                                         int id = int.Parse(reader["SignID"].ToString());
                                         idsWithTag.Add(id);
                                         normalizedGloss.Add(name);

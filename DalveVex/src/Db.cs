@@ -635,12 +635,12 @@ namespace DalveVex
                     string stdGloss = drs[i]["stdGloss"].ToString();
                     if (stdGloss != "")
                     {
-                        string old, oldTag;
-                        DBSign.SplitGlossIntoNameAndTag(stdGloss, out old, out oldTag);
-                        queryDbsign.Gloss = old;
-                        queryDbsign.Tag = oldTag;
+                        string stdName, stdTag;
+                        DBSign.SplitGlossIntoNameAndTag(stdGloss, out stdName, out stdTag);
+                        queryDbsign.Gloss = stdName;
+                        queryDbsign.Tag = stdTag;
 
-                        condition = "Gloss='" + old + "' AND " + MakeCondition("Tag", oldTag);
+                        condition = "Gloss='" + stdName + "' AND " + MakeCondition("Tag", stdTag);
                         drs = _signTable.Select(condition);
                         if (drs.Length > 0)
                         {

@@ -76,7 +76,7 @@ namespace DalveVex
                     // entry.
                     int id = -1;
                     string term = "";
-                    string textold = "";
+                    string text = "";
                     string source = "";
                     string entryKey = "";
 
@@ -114,7 +114,7 @@ namespace DalveVex
 
                                 case "text":
                                     if (reader.Read() && reader.NodeType == XmlNodeType.CDATA)
-                                        textold = reader.Value;
+                                        text = reader.Value;
                                     break;
 
                                 case "src":
@@ -127,10 +127,10 @@ namespace DalveVex
                         {
                             // The format must match the sort handlers and the id read back up to
                             // the first ':' in ButtonOpen_Click.
-                            entryKey = String.Format("{0,4}: {1}; {2}; {3}", id, term, source, textold);
+                            entryKey = String.Format("{0,4}: {1}; {2}; {3}", id, term, source, text);
                             listBox1.Items.Add(entryKey);
 
-                            DocumentHeader docHeader = new DocumentHeader(id, term, source, textold);
+                            DocumentHeader docHeader = new DocumentHeader(id, term, source, text);
                             TableOfContents.Add(docHeader);
                         }
                     }

@@ -908,8 +908,7 @@ namespace DalveVex
                                 // When several signs match, the first one is used. Constituents
                                 // with no match are skipped, and the order numbers stay
                                 // contiguous.
-                                DBSign cc_db = cdblist[0];
-                                int constituentid = cc_db.SignId;
+                                int constituentid = cdblist[0].SignId;
                                 command.CommandText = "INSERT INTO Compounds (CompoundID, ConstituentID, ComponentOrder, Gloss) " +
                                     "VALUES (" + dbsign.SignId + "," + constituentid + "," + counter + ",'" + EscapeQuote(dbsign.Gloss) +"')";
                                 counter++;

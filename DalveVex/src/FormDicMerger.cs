@@ -211,7 +211,7 @@ namespace DalveVex
                         {
                             StartPosition = FormStartPosition.CenterScreen
                         };
-                        DialogResult dialogResult = dialog.ShowDialog();
+                        dialog.ShowDialog();
                         dialog.Dispose();
 
                         if (dialog.Response == DialogMerging.Responses.Add ||
@@ -247,7 +247,7 @@ namespace DalveVex
                     {
                         StartPosition = FormStartPosition.CenterScreen
                     };
-                    DialogResult dialogResult = dialog.ShowDialog();
+                    dialog.ShowDialog();
                     dialog.Dispose();
 
                     if (dialog.Response == DialogMerging.Responses.Replace)

@@ -161,11 +161,9 @@ namespace DalveVex
 
 
                 // get sentences
-                List<Sign> sentences;
                 Sign term;
 
-                sentences = GetSignSentences(selectedId, out term);
-                Sentences = sentences;
+                Sentences = GetSignSentences(selectedId, out term);
                 TermSign = term;
                 Caller.ShowDocument();
             }

@@ -245,15 +245,15 @@ namespace DalveVex
                                 char[] tagStartChars = { '①', '②', '③', '④', '⑤', '⑥', '⑦', '⑧', '⑨' };
                             while (reader.Read())
                                 {
-                                    string stdgloss = reader["Gloss"].ToString();
-                                    int tagIndex = stdgloss.IndexOfAny(tagStartChars);
+                                    string gloss = reader["Gloss"].ToString();
+                                    int tagIndex = gloss.IndexOfAny(tagStartChars);
                                     if (tagIndex >= 0)
                                     {
-                                        string name = stdgloss.Substring(0, tagIndex);
+                                        string name = gloss.Substring(0, tagIndex);
                                         // The circled digit and everything after it become the
                                         // Tag; the text before it becomes the Gloss. For example,
                                         // "走る②" gives Gloss "走る" and Tag "②".
-                                        string tag = stdgloss.Substring(tagIndex);
+                                        string tag = gloss.Substring(tagIndex);
                                         int id = int.Parse(reader["SignID"].ToString());
                                         idsWithTag.Add(id);
                                         normalizedGloss.Add(name);
@@ -635,12 +635,12 @@ namespace DalveVex
                     string stdGloss = drs[i]["stdGloss"].ToString();
                     if (stdGloss != "")
                     {
-                        string old, oldTag;
-                        DBSign.SplitGlossIntoNameAndTag(stdGloss, out old, out oldTag);
-                        queryDbsign.Gloss = old;
-                        queryDbsign.Tag = oldTag;
+                        string stdName, stdTag;
+                        DBSign.SplitGlossIntoNameAndTag(stdGloss, out stdName, out stdTag);
+                        queryDbsign.Gloss = stdName;
+                        queryDbsign.Tag = stdTag;
 
-                        condition = "Gloss='" + old + "' AND " + MakeCondition("Tag", oldTag);
+                        condition = "Gloss='" + stdName + "' AND " + MakeCondition("Tag", stdTag);
                         drs = _signTable.Select(condition);
                         if (drs.Length > 0)
                         {
@@ -908,8 +908,7 @@ namespace DalveVex
                                 // When several signs match, the first one is used. Constituents
                                 // with no match are skipped, and the order numbers stay
                                 // contiguous.
-                                DBSign cc_db = cdblist[0];
-                                int constituentid = cc_db.SignId;
+                                int constituentid = cdblist[0].SignId;
                                 command.CommandText = "INSERT INTO Compounds (CompoundID, ConstituentID, ComponentOrder, Gloss) " +
                                     "VALUES (" + dbsign.SignId + "," + constituentid + "," + counter + ",'" + EscapeQuote(dbsign.Gloss) +"')";
                                 counter++;

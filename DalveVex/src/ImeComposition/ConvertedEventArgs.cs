@@ -12,11 +12,11 @@ namespace ImeComposition
         private string _yomi;
         private bool _isHankaku;
         private int _yomiLength;
-        public ConvertedEventArgs(string f, bool singleFlag, int friLen)
+        public ConvertedEventArgs(string yomi, bool isHankaku, int yomiLength)
         {
-            _yomi = f;
-            _isHankaku = singleFlag;
-            _yomiLength = friLen;
+            _yomi = yomi;
+            _isHankaku = isHankaku;
+            _yomiLength = yomiLength;
         }
         public string YomiString
         {

@@ -215,7 +215,7 @@ namespace DalveVex
 
             if (showHandColor)
             {
-                if (Category == 1)
+                if (Category == CAT_HAND)
                 {
                     if (Rotation <= 8)
                     {
@@ -285,7 +285,7 @@ namespace DalveVex
             ColorImg = (Bitmap)(Img.Clone());
             Hand = hand;
 
-            if (showHandColor && Category == 1)
+            if (showHandColor && Category == CAT_HAND)
             {
                 if (hand == HAND_RIGHT || (hand == HAND_NONE && Rotation <= 8))
                 {

@@ -466,7 +466,7 @@ namespace DalveVex
                 iswa.Flip(false);
                 // For category 2, fill 1 and fill 2 are swapped by the mirror, using NextFill on 1
                 // and PrevFill on 2. Higher fills are left unchanged.
-                if (iswa.Category == 2)
+                if (iswa.Category == ISWA.CAT_MOVEMENT)
                 {
                     if (iswa.Fill <= 2)
                     {
@@ -664,8 +664,8 @@ namespace DalveVex
             ISWA principal = null;
             for (int i = 0; i < _symbols.Count; i++)
             {
-                if (_symbols[i].Category == 4 ||
-                    (_symbols[i].Category == 5 && _symbols[i].Group == 1))
+                if (_symbols[i].Category == ISWA.CAT_HEAD_FACE ||
+                    (_symbols[i].Category == ISWA.CAT_BODY && _symbols[i].Group == 1))
                 {
                     principal = _symbols[i];
                     break;
@@ -768,7 +768,7 @@ namespace DalveVex
             }
             foreach (ISWA iswa in _symbols)
             {
-                if (iswa.Category == 2 && 
+                if (iswa.Category == ISWA.CAT_MOVEMENT && 
                     iswa.Symbol == 1 &&
                     iswa.Variation < 5 && 
                     iswa.Fill <= 3 &&
@@ -1128,12 +1128,12 @@ namespace DalveVex
                 };
                 // Only category 1 stores a hand. When the hand is unset, it is taken from the
                 // rotation: 1 to 8 gives 1, and anything higher gives 2.
-                if (iswa.Category != 1)
-                    dbi.Hand = 0;
+                if (iswa.Category != ISWA.CAT_HAND)
+                    dbi.Hand = ISWA.HAND_NONE;
                 else if (iswa.Hand != 0)
                     dbi.Hand = iswa.Hand;
                 else
-                    dbi.Hand = (iswa.Rotation <= 8 ? 1 : 2);
+                    dbi.Hand = (iswa.Rotation <= 8 ? ISWA.HAND_RIGHT : ISWA.HAND_LEFT);
 
                 dbi.ChangeableHand = (iswa.ChangeableHand ? 1 : 0);
                 dbi.TurnableArrow = (iswa.TurnableArrow ? 1 : 0);

@@ -217,8 +217,8 @@ namespace DalveVex
             {
                 LeftMost = 0;
                 TopMost = 0;
-                RightMost = 150;
-                BottomMost = 150;
+                RightMost = SignBoxWidth;
+                BottomMost = SignBoxHeight;
             }
 
             _width = RightMost - LeftMost;

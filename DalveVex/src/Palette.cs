@@ -108,11 +108,11 @@ namespace DalveVex
             // px and row lines run to 189 px.
             for (int r = 1; r < MENU_NCOLUMNS; r++)  // 列線を描く
             {
-                g.DrawLine(Pens.LightGray, r * 38, 0, r * 38, 455);
+                g.DrawLine(Pens.LightGray, r * MENU_ITEM_WIDTH, 0, r * MENU_ITEM_WIDTH, 455);
             }
             for (int c = 1; c < MENU_NROWS; c++)    // 行線を描く
             {
-                g.DrawLine(Pens.LightGray, 0, c * 38, 189, c * 38);
+                g.DrawLine(Pens.LightGray, 0, c * MENU_ITEM_HEIGHT, 189, c * MENU_ITEM_HEIGHT);
             }
 
             // マウスポインタが置かれている項目に背景をつける
@@ -136,14 +136,14 @@ namespace DalveVex
             foreach (Image img in _menuImages)
             {
                 // 描く位置を決める
-                int left = 38 * column;
-                int top = 38 * row;
+                int left = MENU_ITEM_WIDTH * column;
+                int top = MENU_ITEM_HEIGHT * row;
 
                 // アイコンが36x36未満なら、画像をそのまま中央に描く
                 if (img.Width < 36 && img.Height < 36)
                 {
-                    int dx = (38 - img.Width) / 2;
-                    int dy = (38 - img.Height) / 2;
+                    int dx = (MENU_ITEM_WIDTH - img.Width) / 2;
+                    int dy = (MENU_ITEM_HEIGHT - img.Height) / 2;
                     g.DrawImage(img, left + dx, top + dy);
                 }
                 // それ以外は、36x36に縮小する
@@ -153,7 +153,7 @@ namespace DalveVex
                     int h;
                     // Scales by the longer side to 36 px while keeping the aspect ratio. For
                     // example, 72x48 becomes 36x24 and is centered with offsets of 1 and 7.
-                    if (img.Width - 38 > img.Height - 38)
+                    if (img.Width - MENU_ITEM_WIDTH > img.Height - MENU_ITEM_HEIGHT)
                     {
                         w = 36;
                         h = (int)((double)img.Height * 36.0 / (double)img.Width);
@@ -163,8 +163,8 @@ namespace DalveVex
                         h = 36;
                         w = (int)((double)img.Width * 36.0 / (double)img.Height);
                     }
-                    int dx = (38 - w) / 2;
-                    int dy = (38 - h) / 2;
+                    int dx = (MENU_ITEM_WIDTH - w) / 2;
+                    int dy = (MENU_ITEM_HEIGHT - h) / 2;
                     g.DrawImage(img, left + dx, top + dy, w, h);
                 }
                 column++;

@@ -106,13 +106,13 @@ namespace DalveVex
         {
             // These are grid lines 38 px apart, matching MENU_ITEM_WIDTH. Column lines run to 455
             // px and row lines run to 189 px.
-            for (int r = 1; r < MENU_NCOLUMNS; r++)  // 列線を描く
+            for (int c = 1; c < MENU_NCOLUMNS; c++)  // 列線を描く
             {
-                g.DrawLine(Pens.LightGray, r * MENU_ITEM_WIDTH, 0, r * MENU_ITEM_WIDTH, 455);
+                g.DrawLine(Pens.LightGray, c * MENU_ITEM_WIDTH, 0, c * MENU_ITEM_WIDTH, 455);
             }
-            for (int c = 1; c < MENU_NROWS; c++)    // 行線を描く
+            for (int r = 1; r < MENU_NROWS; r++)    // 行線を描く
             {
-                g.DrawLine(Pens.LightGray, 0, c * MENU_ITEM_HEIGHT, 189, c * MENU_ITEM_HEIGHT);
+                g.DrawLine(Pens.LightGray, 0, r * MENU_ITEM_HEIGHT, 189, r * MENU_ITEM_HEIGHT);
             }
 
             // マウスポインタが置かれている項目に背景をつける

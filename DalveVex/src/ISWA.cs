@@ -381,7 +381,7 @@ namespace DalveVex
                     // The file begins with a 16-bit count of entries; each entry is a 32-bit
                     // symbol code, a 16-bit byte length and that many bytes of image data.
                     packageLen = reader.ReadUInt16();
-                    for (int i = 0; i < (uint)packageLen; i++)
+                    for (int i = 0; i < packageLen; i++)
                     {
                         sss = reader.ReadUInt32();
                         dataLen = reader.ReadUInt16();
@@ -782,7 +782,7 @@ namespace DalveVex
         /// </summary>
         public void NextVariation()
         {
-            Image img = (Bitmap)ISWA.GetImage(Category, Group, Symbol, Variation + 1, Fill, Rotation);
+            Image img = ISWA.GetImage(Category, Group, Symbol, Variation + 1, Fill, Rotation);
 
             // A symbol with a single variation is left alone.
             if (img == null && Variation == 1)
@@ -816,7 +816,7 @@ namespace DalveVex
         /// </summary>
         public void NextFill()
         {
-            Image img = (Bitmap)ISWA.GetImage(Category, Group, Symbol, Variation, Fill + 1, Rotation);
+            Image img = ISWA.GetImage(Category, Group, Symbol, Variation, Fill + 1, Rotation);
 
             if (img != null)
             {
@@ -832,7 +832,7 @@ namespace DalveVex
                     return;
                 }
 
-                img = (Bitmap)ISWA.GetImage(Category, Group, Symbol, Variation, 1, Rotation);
+                img = ISWA.GetImage(Category, Group, Symbol, Variation, 1, Rotation);
                 if (img != null)
                 {
                     Fill = 1;
@@ -864,7 +864,7 @@ namespace DalveVex
                 // from 6.
                 for (n = 6; n > 0; n--)
                 {
-                    img = (Bitmap)ISWA.GetImage(Category, Group, Symbol, Variation, n, Rotation);
+                    img = ISWA.GetImage(Category, Group, Symbol, Variation, n, Rotation);
                     if (img != null)
                     {
                         break;
@@ -880,7 +880,7 @@ namespace DalveVex
             }
             else
             {
-                img = (Bitmap)ISWA.GetImage(Category, Group, Symbol, Variation, Fill - 1, Rotation);
+                img = ISWA.GetImage(Category, Group, Symbol, Variation, Fill - 1, Rotation);
                 if (img != null)
                 {
                     Fill--;
@@ -891,7 +891,7 @@ namespace DalveVex
                     // When the previous fill has no image the symbol jumps to fill 1.
                     if (Fill != 1)
                     {
-                        img = (Bitmap)ISWA.GetImage(Category, Group, Symbol, Variation, 1, Rotation);
+                        img = ISWA.GetImage(Category, Group, Symbol, Variation, 1, Rotation);
                         if (img != null)
                         {
                             Fill = 1;

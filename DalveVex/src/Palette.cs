@@ -156,12 +156,12 @@ namespace DalveVex
                     if (img.Width - MENU_ITEM_WIDTH > img.Height - MENU_ITEM_HEIGHT)
                     {
                         w = 36;
-                        h = (int)((double)img.Height * 36.0 / (double)img.Width);
+                        h = (int)(img.Height * 36.0 / img.Width);
                     }
                     else
                     {
                         h = 36;
-                        w = (int)((double)img.Width * 36.0 / (double)img.Height);
+                        w = (int)(img.Width * 36.0 / img.Height);
                     }
                     int dx = (MENU_ITEM_WIDTH - w) / 2;
                     int dy = (MENU_ITEM_HEIGHT - h) / 2;

@@ -978,8 +978,7 @@ namespace DalveVex
                         MessageBox.Show("It's an alias sign, but the original was not found!!", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return false;
                     }
-                    var idx = 0;
-                    sign0 = res2[idx];
+                    sign0 = res2[0];
                     // The resolved original replaces the alias, so the metadata copied below comes
                     // from the original.
                     res[0] = sign0;

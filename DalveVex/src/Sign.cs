@@ -722,9 +722,7 @@ namespace DalveVex
             //Adjust vertical position of the sign
             int center = TopMost + _height / 2;
 
-            int targetMid = avheight;
-
-            int offsetHori = targetMid - mid;
+            int offsetHori = avheight - mid;
             int offsetVert = signBoxHeight / 2 - center;
             // A sign taller than the box is placed so that its top lands at y = 0 instead of being
             // centred.

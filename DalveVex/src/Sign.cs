@@ -692,37 +692,37 @@ namespace DalveVex
                 mid = LeftMost + _width / 2;
             }
 
-            // Despite its name, avheight is a horizontal target. It is half the line width by
+            // targetMid is the horizontal target. It is half the line width by
             // default, a quarter for a negative lane, and three quarters for a positive lane. With
             // a width of 150 these are 75, 37 and 112.
-            int avheight = lineWidth / 2;
+            int targetMid = lineWidth / 2;
             if (Lane != 0)
             {
                 var d1 = mid - LeftMost;
                 if (Lane < 0)
                 {
                     //Right hand is in charge
-                    avheight = lineWidth / 4;
-                    var d = avheight - d1;
+                    targetMid = lineWidth / 4;
+                    var d = targetMid - d1;
                     // The target is pushed inward when the part of the sign left of the centre
                     // would cross the left edge. The mirrored check below does the same for the
                     // right edge.
                     if (d < 0)
-                        avheight = d1;
+                        targetMid = d1;
                 }
                 else
                 {
                     //Left hand is in charge
-                    avheight = lineWidth * 3 / 4;
-                    if (avheight + (_width - d1) >= lineWidth)
-                        avheight = lineWidth - (_width - d1);
+                    targetMid = lineWidth * 3 / 4;
+                    if (targetMid + (_width - d1) >= lineWidth)
+                        targetMid = lineWidth - (_width - d1);
                 }
             }
 
             //Adjust vertical position of the sign
             int center = TopMost + _height / 2;
 
-            int offsetHori = avheight - mid;
+            int offsetHori = targetMid - mid;
             int offsetVert = signBoxHeight / 2 - center;
             // A sign taller than the box is placed so that its top lands at y = 0 instead of being
             // centred.

@@ -117,23 +117,23 @@ namespace DalveVex
             // stacked (vertical) layout.
             Point offset = new Point(0, 0);
             _offsets.Add(offset);
-            Size horizontal = new Size(_constituents[0].Width, _constituents[0].Height);
-            Size vertical = horizontal;
+            Size vertical = new Size(_constituents[0].Width, _constituents[0].Height);
+            Size horizontal = vertical;
             // Example: 100x80 then 60x120. The second offset is (116,96). Stacked size is 100x216
             // and side-by-side size is 176x120.
             for (int i = 1; i < _constituents.Count; ++i)
             {
-                offset = new Point(vertical.Width + SignSep, horizontal.Height + SignSep);
+                offset = new Point(horizontal.Width + SignSep, vertical.Height + SignSep);
                 _offsets.Add(offset);
-                if (_constituents[i].Width > horizontal.Width)
-                    horizontal.Width = _constituents[i].Width;
-                horizontal.Height += SignSep + _constituents[i].Height;
-                if (_constituents[i].Height>vertical.Height)
-                    vertical.Height = _constituents[i].Height;
-                vertical.Width += SignSep + _constituents[i].Width;
+                if (_constituents[i].Width > vertical.Width)
+                    vertical.Width = _constituents[i].Width;
+                vertical.Height += SignSep + _constituents[i].Height;
+                if (_constituents[i].Height>horizontal.Height)
+                    horizontal.Height = _constituents[i].Height;
+                horizontal.Width += SignSep + _constituents[i].Width;
             }
-            _sizeInVMode = horizontal;
-            _sizeInHMode = vertical;
+            _sizeInVMode = vertical;
+            _sizeInHMode = horizontal;
             // 1024 is the starting minimum. The smallest LeftMost and TopMost among the
             // constituents replace it.
             _leftMostInVMode = _topMostInHMode = 1024;

@@ -809,15 +809,15 @@ namespace DalveVex
             if (arrows.Count != 2 && arrows.Count != 3)
                 return null;
 
-            var ma = TopMostArrowIn(arrows);
-            var mb = LeftMostArrowIn(arrows);
-            var mc = RightMostArrowIn(arrows);
-            var md = BottomMostArrowIn(arrows);
+            var topArrow = TopMostArrowIn(arrows);
+            var leftArrow = LeftMostArrowIn(arrows);
+            var rightArrow = RightMostArrowIn(arrows);
+            var bottomArrow = BottomMostArrowIn(arrows);
 
             // The spread threshold is 60 pixels for two arrows and 80 for three, on each axis.
             var wTH = arrows.Count == 2 ? 60 : 80;
             //threshholds to determine whether to combine arrows
-            if (md.Top - ma.Top > wTH || mc.Left - mb.Left > wTH)
+            if (bottomArrow.Top - topArrow.Top > wTH || rightArrow.Left - leftArrow.Left > wTH)
                 return null;
 
             int fillVar = 0;
@@ -837,18 +837,18 @@ namespace DalveVex
                     // the rotation of the topmost arrow.
                     if ((arrows[0].Rotation - 1) % 4 == 2)
                     {
-                        rotVar = (ma.Rotation == 3) ? 3 : 11;
+                        rotVar = (topArrow.Rotation == 3) ? 3 : 11;
                     }
                     else
                     {
                         // Rotations other than the ones listed keep the rotation of the first
                         // arrow.
-                        switch (mc.Rotation)
+                        switch (rightArrow.Rotation)
                         {
                             case 1:
                             case 2:
                             case 8:
-                                rotVar = mc.Rotation;
+                                rotVar = rightArrow.Rotation;
                                 break;
                             case 4:
                                 rotVar = 10;
@@ -873,19 +873,19 @@ namespace DalveVex
                 else
                 {
                     fillVar = 6;
-                    rotVar = ma.Rotation;
+                    rotVar = topArrow.Rotation;
                     if ((arrows[0].Rotation - 1) % 4 < 2)
                     {
-                        rotVar = mc.Rotation;
-                        if (mb.Rotation != mc.Rotation)
+                        rotVar = rightArrow.Rotation;
+                        if (leftArrow.Rotation != rightArrow.Rotation)
                         {
                             fillVar = 0;
                         }
                     }
                     else
                     {
-                        rotVar = ma.Rotation;
-                        if (ma.Rotation != md.Rotation)
+                        rotVar = topArrow.Rotation;
+                        if (topArrow.Rotation != bottomArrow.Rotation)
                         {
                             fillVar = 0;
                         }
@@ -908,8 +908,8 @@ namespace DalveVex
                     arrows[0].Fill,
                     rotVar), 0);
 
-            resArrow.Left = mb.Left;
-            resArrow.Top = ma.Top;
+            resArrow.Left = leftArrow.Left;
+            resArrow.Top = topArrow.Top;
 
             return resArrow;
         }

@@ -820,19 +820,19 @@ namespace DalveVex
             if (bottomArrow.Top - topArrow.Top > wTH || rightArrow.Left - leftArrow.Left > wTH)
                 return null;
 
-            int fillVar = 0;
+            int symVar = 0;
             int rotVar = arrows[0].Rotation;
             if (arrows.Count == 2)
             {
                 if (arrows[0].Rotation == arrows[1].Rotation)
                 {
                     //parallel
-                    fillVar = 2;
+                    symVar = 2;
                 }
                 else
                 {
                     //bent
-                    fillVar = 3;
+                    symVar = 3;
                     // For rotation class 2, the bent result uses rotation 3 or 11, depending on
                     // the rotation of the topmost arrow.
                     if ((arrows[0].Rotation - 1) % 4 == 2)
@@ -868,18 +868,18 @@ namespace DalveVex
                 if (arrows[0].Rotation == arrows[1].Rotation &&
                     arrows[0].Rotation == arrows[2].Rotation)
                 {
-                    fillVar = 5;
+                    symVar = 5;
                 }
                 else
                 {
-                    fillVar = 6;
+                    symVar = 6;
                     rotVar = topArrow.Rotation;
                     if ((arrows[0].Rotation - 1) % 4 < 2)
                     {
                         rotVar = rightArrow.Rotation;
                         if (leftArrow.Rotation != rightArrow.Rotation)
                         {
-                            fillVar = 0;
+                            symVar = 0;
                         }
                     }
                     else
@@ -887,14 +887,14 @@ namespace DalveVex
                         rotVar = topArrow.Rotation;
                         if (topArrow.Rotation != bottomArrow.Rotation)
                         {
-                            fillVar = 0;
+                            symVar = 0;
                         }
                     }
                 }
             }
 
-            // A fill of 0 means the arrows cannot be combined.
-            if (fillVar <= 0)
+            // A symbol of 0 means the arrows cannot be combined.
+            if (symVar <= 0)
                 return null;
 
             // The merged symbol puts the computed combination in the symbol field, fixes variation
@@ -903,7 +903,7 @@ namespace DalveVex
                 SSS.Fields2uint(
                     arrows[0].Category,
                     arrows[0].Group,
-                    fillVar,
+                    symVar,
                     1,
                     arrows[0].Fill,
                     rotVar), 0);

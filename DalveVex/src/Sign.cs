@@ -982,15 +982,15 @@ namespace DalveVex
                     res[0] = sign0;
                     dbsign.SignId = sign0.SignId;
                 }
-                var exceptedIdxes = new List<DBSign>();
+                var exceptedSigns = new List<DBSign>();
                 foreach (var s in res)
                 {
                     if (s.StdGloss != "")
                     {
-                        exceptedIdxes.Add(s);
+                        exceptedSigns.Add(s);
                     }
                 }
-                foreach(var s in exceptedIdxes)
+                foreach(var s in exceptedSigns)
                 {
                     res.Remove(s);
                 }

@@ -217,8 +217,8 @@ namespace DalveVex
             {
                 LeftMost = 0;
                 TopMost = 0;
-                RightMost = 150;
-                BottomMost = 150;
+                RightMost = SignBoxWidth;
+                BottomMost = SignBoxHeight;
             }
 
             _width = RightMost - LeftMost;
@@ -466,7 +466,7 @@ namespace DalveVex
                 iswa.Flip(false);
                 // For category 2, fill 1 and fill 2 are swapped by the mirror, using NextFill on 1
                 // and PrevFill on 2. Higher fills are left unchanged.
-                if (iswa.Category == 2)
+                if (iswa.Category == ISWA.CAT_MOVEMENT)
                 {
                     if (iswa.Fill <= 2)
                     {
@@ -664,8 +664,8 @@ namespace DalveVex
             ISWA principal = null;
             for (int i = 0; i < _symbols.Count; i++)
             {
-                if (_symbols[i].Category == 4 ||
-                    (_symbols[i].Category == 5 && _symbols[i].Group == 1))
+                if (_symbols[i].Category == ISWA.CAT_HEAD_FACE ||
+                    (_symbols[i].Category == ISWA.CAT_BODY && _symbols[i].Group == 1))
                 {
                     principal = _symbols[i];
                     break;
@@ -692,37 +692,35 @@ namespace DalveVex
                 mid = LeftMost + _width / 2;
             }
 
-            // Despite its name, avheight is a horizontal target. It is half the line width by
+            // targetMid is the horizontal target. It is half the line width by
             // default, a quarter for a negative lane, and three quarters for a positive lane. With
             // a width of 150 these are 75, 37 and 112.
-            int avheight = lineWidth / 2;
+            int targetMid = lineWidth / 2;
             if (Lane != 0)
             {
                 var d1 = mid - LeftMost;
                 if (Lane < 0)
                 {
                     //Right hand is in charge
-                    avheight = lineWidth / 4;
-                    var d = avheight - d1;
+                    targetMid = lineWidth / 4;
+                    var d = targetMid - d1;
                     // The target is pushed inward when the part of the sign left of the centre
                     // would cross the left edge. The mirrored check below does the same for the
                     // right edge.
                     if (d < 0)
-                        avheight = d1;
+                        targetMid = d1;
                 }
                 else
                 {
                     //Left hand is in charge
-                    avheight = lineWidth * 3 / 4;
-                    if (avheight + (_width - d1) >= lineWidth)
-                        avheight = lineWidth - (_width - d1);
+                    targetMid = lineWidth * 3 / 4;
+                    if (targetMid + (_width - d1) >= lineWidth)
+                        targetMid = lineWidth - (_width - d1);
                 }
             }
 
             //Adjust vertical position of the sign
             int center = TopMost + _height / 2;
-
-            int targetMid = avheight;
 
             int offsetHori = targetMid - mid;
             int offsetVert = signBoxHeight / 2 - center;
@@ -768,7 +766,7 @@ namespace DalveVex
             }
             foreach (ISWA iswa in _symbols)
             {
-                if (iswa.Category == 2 && 
+                if (iswa.Category == ISWA.CAT_MOVEMENT && 
                     iswa.Symbol == 1 &&
                     iswa.Variation < 5 && 
                     iswa.Fill <= 3 &&
@@ -811,46 +809,46 @@ namespace DalveVex
             if (arrows.Count != 2 && arrows.Count != 3)
                 return null;
 
-            var ma = TopMostArrowIn(arrows);
-            var mb = LeftMostArrowIn(arrows);
-            var mc = RightMostArrowIn(arrows);
-            var md = BottomMostArrowIn(arrows);
+            var topArrow = TopMostArrowIn(arrows);
+            var leftArrow = LeftMostArrowIn(arrows);
+            var rightArrow = RightMostArrowIn(arrows);
+            var bottomArrow = BottomMostArrowIn(arrows);
 
             // The spread threshold is 60 pixels for two arrows and 80 for three, on each axis.
             var wTH = arrows.Count == 2 ? 60 : 80;
             //threshholds to determine whether to combine arrows
-            if (md.Top - ma.Top > wTH || mc.Left - mb.Left > wTH)
+            if (bottomArrow.Top - topArrow.Top > wTH || rightArrow.Left - leftArrow.Left > wTH)
                 return null;
 
-            int fillVar = 0;
+            int symVar = 0;
             int rotVar = arrows[0].Rotation;
             if (arrows.Count == 2)
             {
                 if (arrows[0].Rotation == arrows[1].Rotation)
                 {
                     //parallel
-                    fillVar = 2;
+                    symVar = 2;
                 }
                 else
                 {
                     //bent
-                    fillVar = 3;
+                    symVar = 3;
                     // For rotation class 2, the bent result uses rotation 3 or 11, depending on
                     // the rotation of the topmost arrow.
                     if ((arrows[0].Rotation - 1) % 4 == 2)
                     {
-                        rotVar = (ma.Rotation == 3) ? 3 : 11;
+                        rotVar = (topArrow.Rotation == 3) ? 3 : 11;
                     }
                     else
                     {
                         // Rotations other than the ones listed keep the rotation of the first
                         // arrow.
-                        switch (mc.Rotation)
+                        switch (rightArrow.Rotation)
                         {
                             case 1:
                             case 2:
                             case 8:
-                                rotVar = mc.Rotation;
+                                rotVar = rightArrow.Rotation;
                                 break;
                             case 4:
                                 rotVar = 10;
@@ -870,33 +868,33 @@ namespace DalveVex
                 if (arrows[0].Rotation == arrows[1].Rotation &&
                     arrows[0].Rotation == arrows[2].Rotation)
                 {
-                    fillVar = 5;
+                    symVar = 5;
                 }
                 else
                 {
-                    fillVar = 6;
-                    rotVar = ma.Rotation;
+                    symVar = 6;
+                    rotVar = topArrow.Rotation;
                     if ((arrows[0].Rotation - 1) % 4 < 2)
                     {
-                        rotVar = mc.Rotation;
-                        if (mb.Rotation != mc.Rotation)
+                        rotVar = rightArrow.Rotation;
+                        if (leftArrow.Rotation != rightArrow.Rotation)
                         {
-                            fillVar = 0;
+                            symVar = 0;
                         }
                     }
                     else
                     {
-                        rotVar = ma.Rotation;
-                        if (ma.Rotation != md.Rotation)
+                        rotVar = topArrow.Rotation;
+                        if (topArrow.Rotation != bottomArrow.Rotation)
                         {
-                            fillVar = 0;
+                            symVar = 0;
                         }
                     }
                 }
             }
 
-            // A fill of 0 means the arrows cannot be combined.
-            if (fillVar <= 0)
+            // A symbol of 0 means the arrows cannot be combined.
+            if (symVar <= 0)
                 return null;
 
             // The merged symbol puts the computed combination in the symbol field, fixes variation
@@ -905,13 +903,13 @@ namespace DalveVex
                 SSS.Fields2uint(
                     arrows[0].Category,
                     arrows[0].Group,
-                    fillVar,
+                    symVar,
                     1,
                     arrows[0].Fill,
                     rotVar), 0);
 
-            resArrow.Left = mb.Left;
-            resArrow.Top = ma.Top;
+            resArrow.Left = leftArrow.Left;
+            resArrow.Top = topArrow.Top;
 
             return resArrow;
         }
@@ -978,22 +976,21 @@ namespace DalveVex
                         MessageBox.Show("It's an alias sign, but the original was not found!!", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return false;
                     }
-                    var idx = 0;
-                    sign0 = res2[idx];
+                    sign0 = res2[0];
                     // The resolved original replaces the alias, so the metadata copied below comes
                     // from the original.
                     res[0] = sign0;
                     dbsign.SignId = sign0.SignId;
                 }
-                var exceptedIdxes = new List<DBSign>();
+                var exceptedSigns = new List<DBSign>();
                 foreach (var s in res)
                 {
                     if (s.StdGloss != "")
                     {
-                        exceptedIdxes.Add(s);
+                        exceptedSigns.Add(s);
                     }
                 }
-                foreach(var s in exceptedIdxes)
+                foreach(var s in exceptedSigns)
                 {
                     res.Remove(s);
                 }
@@ -1128,12 +1125,12 @@ namespace DalveVex
                 };
                 // Only category 1 stores a hand. When the hand is unset, it is taken from the
                 // rotation: 1 to 8 gives 1, and anything higher gives 2.
-                if (iswa.Category != 1)
-                    dbi.Hand = 0;
+                if (iswa.Category != ISWA.CAT_HAND)
+                    dbi.Hand = ISWA.HAND_NONE;
                 else if (iswa.Hand != 0)
                     dbi.Hand = iswa.Hand;
                 else
-                    dbi.Hand = (iswa.Rotation <= 8 ? 1 : 2);
+                    dbi.Hand = (iswa.Rotation <= 8 ? ISWA.HAND_RIGHT : ISWA.HAND_LEFT);
 
                 dbi.ChangeableHand = (iswa.ChangeableHand ? 1 : 0);
                 dbi.TurnableArrow = (iswa.TurnableArrow ? 1 : 0);

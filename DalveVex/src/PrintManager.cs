@@ -171,7 +171,7 @@ namespace DalveVex
             int starting_line_number = _pages[_currentPage].startLine;
             int ending_line_number = _pages[_currentPage].endLine;
 
-            int x = 0;
+            int y = 0;
             int h = 0;
             for (int i = starting_line_number; i <= ending_line_number; i++)
             {
@@ -179,7 +179,7 @@ namespace DalveVex
 
                 h = _prtLines[i]._height;
                 int SignSpace = _prtLines[i]._signSpace;
-                x = _prtLines[i]._top;
+                y = _prtLines[i]._top;
                 // ex is the running horizontal position. Starting half a spacing before the margin
                 // and adding a full spacing before each sign leaves half a spacing in front of the
                 // first sign; the half positions are where separators are drawn.
@@ -187,9 +187,9 @@ namespace DalveVex
 
                 if (_drawRules)
                 {
-                    gr.DrawLine(Pens.DarkGray, _marginLeft, x - _lineSpace / 2, width - margin_right, x - _lineSpace / 2);
+                    gr.DrawLine(Pens.DarkGray, _marginLeft, y - _lineSpace / 2, width - margin_right, y - _lineSpace / 2);
                     if (_prtBorders)
-                        gr.DrawLine(Pens.DarkGray, _marginLeft, x + h + _lineSpace / 2 - 2, width - margin_right, x + h + _lineSpace / 2 - 2);
+                        gr.DrawLine(Pens.DarkGray, _marginLeft, y + h + _lineSpace / 2 - 2, width - margin_right, y + h + _lineSpace / 2 - 2);
                 }
 
                 for (int j = 0; j < line.SignCount; j++)
@@ -200,37 +200,37 @@ namespace DalveVex
 
                     // Shifting by LeftMost aligns the left edge of the sign's drawn symbols with
                     // ex rather than the sign's own origin.
-                    PrintSign(gr, sign, ex - sign.LeftMost, x);
+                    PrintSign(gr, sign, ex - sign.LeftMost, y);
                     // コメントの印刷
                     if (sign.Comment != "")
                         if (_verticalComment)
-                            gr.DrawString(sign.Comment, _commentFont, _commentBrush, ex + sign.Width + SignSpace / 2 - 18, x - _lineSpace / 2 + 2, _commentStrFormat);
+                            gr.DrawString(sign.Comment, _commentFont, _commentBrush, ex + sign.Width + SignSpace / 2 - 18, y - _lineSpace / 2 + 2, _commentStrFormat);
                         else
-                            gr.DrawString(sign.Comment, _commentFont, _commentBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 2, x + h - 8, _commentStrFormat);
+                            gr.DrawString(sign.Comment, _commentFont, _commentBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 2, y + h - 8, _commentStrFormat);
 
                     // プロパティの印刷
                     if (_prtGlosses && sign.JJS.Gloss != "NEWLINE")
                         if (_prtComments && !_verticalComment)
-                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, x - _lineSpace / 2 + 2);
+                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, y - _lineSpace / 2 + 2);
                         else
-                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, x + h + _lineSpace / 2 - 16);
+                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, y + h + _lineSpace / 2 - 16);
                     // 区切り線の印刷
                     if (_prtBorders && j > 0 && j < line.SignCount)
-                        gr.DrawLine(Pens.LightGray, ex - SignSpace / 2, x - _lineSpace / 2, ex - SignSpace / 2, x + h + _lineSpace / 2 - 2);
+                        gr.DrawLine(Pens.LightGray, ex - SignSpace / 2, y - _lineSpace / 2, ex - SignSpace / 2, y + h + _lineSpace / 2 - 2);
 
                     ex += w;
                 }
                 if (_prtBorders)
                 {
-                    gr.DrawLine(Pens.LightGray, _marginLeft, x - _lineSpace / 2, _marginLeft, x + h + _lineSpace / 2 - 2);
-                    gr.DrawLine(Pens.LightGray, width - margin_right, x - _lineSpace / 2, width - margin_right, x + h + _lineSpace / 2 - 2);
+                    gr.DrawLine(Pens.LightGray, _marginLeft, y - _lineSpace / 2, _marginLeft, y + h + _lineSpace / 2 - 2);
+                    gr.DrawLine(Pens.LightGray, width - margin_right, y - _lineSpace / 2, width - margin_right, y + h + _lineSpace / 2 - 2);
                 }
             }
 
             // Closes the last line of the page with a rule; with borders on, each line already
             // draws its own lower rule.
             if (_drawRules && !_prtBorders)
-                gr.DrawLine(Pens.DarkGray, _marginLeft, x + h + _lineSpace / 2, width - margin_right, x + h + _lineSpace / 2);
+                gr.DrawLine(Pens.DarkGray, _marginLeft, y + h + _lineSpace / 2, width - margin_right, y + h + _lineSpace / 2);
 
             // Returns whether another page follows, as the print loop expects for HasMorePages.
             // _currentPage advances on every call, so Print must be called once per page in order
@@ -275,22 +275,22 @@ namespace DalveVex
                     pl._offset = offset;
                     pl._top = top;
 
-                    // y measures the used width of the chunk being built; it starts with both side
+                    // x measures the used width of the chunk being built; it starts with both side
                     // margins plus one minimum spacing so the test below leaves a spacing at each
                     // end of the line.
-                    int y = _marginLeft + _marginRight + _minimumSignSpace;
+                    int x = _marginLeft + _marginRight + _minimumSignSpace;
                     int height = _signBoxWidth;
                     // The offset == processed clause always admits the first sign of a chunk even if
                     // it is wider than the paper, so a chunk never comes out empty and the outer loop
                     // cannot spin forever. Empty signs never stop the chunk and add no width.
-                    while (offset < sc && (curr[offset].IsEmpty || y + curr[offset].Width + _minimumSignSpace < _paperWidth || offset == processed))
+                    while (offset < sc && (curr[offset].IsEmpty || x + curr[offset].Width + _minimumSignSpace < _paperWidth || offset == processed))
                     {
                         if (!curr[offset].IsEmpty)
                         {
-                            y += curr[offset].Width;
+                            x += curr[offset].Width;
                             if (offset > 0)
                             {
-                                y += _minimumSignSpace;
+                                x += _minimumSignSpace;
                             }
                         }
                         if (curr[offset].Height > height)
@@ -306,9 +306,9 @@ namespace DalveVex
                         pl._height = height;
                         if (offset < sc && pl._length > 1)
                         {
-                            int more_space = _paperWidth - y;
+                            int more_space = _paperWidth - x;
                             // Spreads the leftover paper width evenly over the signs of a wrapped
-                            // chunk. Example: paper 1100, y 980, five signs, minimum 100 gives a
+                            // chunk. Example: paper 1100, x 980, five signs, minimum 100 gives a
                             // spacing of 100 + 120 / 5 = 124. The last chunk of a logical line and
                             // single-sign chunks keep the minimum so they are not stretched.
                             pl._signSpace = _minimumSignSpace + more_space / pl._length;
@@ -378,7 +378,7 @@ namespace DalveVex
             int starting_line_number = _pages[_currentPage].startLine;
             int ending_line_number = _pages[_currentPage].endLine;
 
-            int y = 0;
+            int x = 0;
             int w = 0;
             for (int i = starting_line_number; i <= ending_line_number; i++)
             {
@@ -386,14 +386,14 @@ namespace DalveVex
 
                 w = _prtLines[i]._width;
                 int SignSpace = _prtLines[i]._signSpace;
-                y = _prtLines[i]._left;
+                x = _prtLines[i]._left;
                 int ey = _marginTop - SignSpace / 2;
 
                 if (_drawRules)
                 {
-                    gr.DrawLine(Pens.DarkGray, y - _lineSpace / 2, _marginTop, y - _lineSpace / 2, height - margin_bottom);
+                    gr.DrawLine(Pens.DarkGray, x - _lineSpace / 2, _marginTop, x - _lineSpace / 2, height - margin_bottom);
                     if (_prtBorders)
-                        gr.DrawLine(Pens.DarkGray, y + w + _lineSpace / 2 - 2, _marginTop, y + w + _lineSpace / 2 - 2, height - margin_bottom);
+                        gr.DrawLine(Pens.DarkGray, x + w + _lineSpace / 2 - 2, _marginTop, x + w + _lineSpace / 2 - 2, height - margin_bottom);
                 }
 
                 for (int j = 0; j < line.SignCount; j++)
@@ -403,35 +403,35 @@ namespace DalveVex
                     int h = sign.Height;
 
                     // Shifting by TopMost aligns the top edge of the sign's drawn symbols with ey.
-                    PrintSign(gr, sign, y, ey - sign.TopMost);
+                    PrintSign(gr, sign, x, ey - sign.TopMost);
                     // コメントの印刷
                     if (sign.Comment != "")
                         if (_verticalComment)
-                            gr.DrawString(sign.Comment, _commentFont, _commentBrush, y + w + _lineSpace / 2 - 22, ey - SignSpace / 2 + 2, _commentStrFormat);
+                            gr.DrawString(sign.Comment, _commentFont, _commentBrush, x + w + _lineSpace / 2 - 22, ey - SignSpace / 2 + 2, _commentStrFormat);
                         else
-                            gr.DrawString(sign.Comment, _commentFont, _commentBrush, y - _lineSpace / 2 + 2, ey + h + SignSpace / 2 - 16, _commentStrFormat);
+                            gr.DrawString(sign.Comment, _commentFont, _commentBrush, x - _lineSpace / 2 + 2, ey + h + SignSpace / 2 - 16, _commentStrFormat);
 
                     // プロパティの印刷
                     if (_prtGlosses && sign.JJS.Gloss != "NEWLINE")
                         if (_prtComments && !_verticalComment )
-                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, y - _lineSpace / 2 + 2, ey - SignSpace / 2 + 2);
+                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, x - _lineSpace / 2 + 2, ey - SignSpace / 2 + 2);
                         else
-                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, y - _lineSpace / 2 + 2, ey + h + SignSpace / 2 - 16);
+                            gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, x - _lineSpace / 2 + 2, ey + h + SignSpace / 2 - 16);
                     // 区切り線の印刷
                     if (_prtBorders && j > 0 && j < line.SignCount)
-                        gr.DrawLine(Pens.LightGray, y - _lineSpace / 2, ey - SignSpace / 2, y + w + _lineSpace / 2 - 2, ey - SignSpace / 2);
+                        gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, ey - SignSpace / 2, x + w + _lineSpace / 2 - 2, ey - SignSpace / 2);
 
                     ey += h;
                 }
                 if(_prtBorders)
                 {
-                    gr.DrawLine(Pens.LightGray, y - _lineSpace / 2, _marginTop, y + w + _lineSpace / 2 - 2, _marginTop);
-                    gr.DrawLine(Pens.LightGray, y - _lineSpace / 2, height - margin_bottom, y + w + _lineSpace / 2 - 2, height - margin_bottom);
+                    gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, _marginTop, x + w + _lineSpace / 2 - 2, _marginTop);
+                    gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, height - margin_bottom, x + w + _lineSpace / 2 - 2, height - margin_bottom);
                 }
             }
 
             if (_drawRules && !_prtBorders)
-                gr.DrawLine(Pens.DarkGray, y + w + _lineSpace / 2, _marginTop, y + w + _lineSpace / 2, height - margin_bottom);
+                gr.DrawLine(Pens.DarkGray, x + w + _lineSpace / 2, _marginTop, x + w + _lineSpace / 2, height - margin_bottom);
 
             if (_currentPage < _lastPage)
             {
@@ -473,18 +473,18 @@ namespace DalveVex
                     pl._offset = offset;
                     pl._left = left;
 
-                    int x = _marginTop + _marginBottom + _minimumSignSpace;
+                    int y = _marginTop + _marginBottom + _minimumSignSpace;
                     int width = _signBoxWidth;
                     // As in the horizontal layout, the first sign of a chunk is always admitted, so a
                     // sign taller than the paper still gets a chunk of its own.
-                    while (offset < sc && (curr[offset].IsEmpty || x + curr[offset].Height + _minimumSignSpace < _paperHeight || offset == processed))
+                    while (offset < sc && (curr[offset].IsEmpty || y + curr[offset].Height + _minimumSignSpace < _paperHeight || offset == processed))
                     {
                         if (!curr[offset].IsEmpty)
                         {
-                            x += curr[offset].Height;
+                            y += curr[offset].Height;
                             if (offset > 0)
                             {
-                                x += _minimumSignSpace;                                                    
+                                y += _minimumSignSpace;                                                    
                             }
                         }
                         if (curr[offset].Width > width)
@@ -500,7 +500,7 @@ namespace DalveVex
                         pl._width = width;
                         if (offset < sc && pl._length > 1)
                         {
-                            int more_space = _paperHeight - x;
+                            int more_space = _paperHeight - y;
                             // Same stretch as the horizontal layout, but along the paper height:
                             // leftover height divided by the number of signs in the chunk, added
                             // to the minimum spacing.

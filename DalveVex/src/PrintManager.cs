@@ -189,7 +189,7 @@ namespace DalveVex
                 {
                     gr.DrawLine(Pens.DarkGray, _marginLeft, y - _lineSpace / 2, width - margin_right, y - _lineSpace / 2);
                     if (_prtBorders)
-                        gr.DrawLine(Pens.DarkGray, _marginLeft, y + h + _lineSpace / 2 - 2, width - margin_right, y + h + _lineSpace / 2 - 2);
+                        gr.DrawLine(Pens.DarkGray, _marginLeft, y + h + _lineSpace / 2 - RULE_SPACE, width - margin_right, y + h + _lineSpace / 2 - RULE_SPACE);
                 }
 
                 for (int j = 0; j < line.SignCount; j++)
@@ -216,14 +216,14 @@ namespace DalveVex
                             gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, ex - (j == 0 ? SignSpace / 2 : SignSpace / 2) + 1, y + h + _lineSpace / 2 - 16);
                     // 区切り線の印刷
                     if (_prtBorders && j > 0 && j < line.SignCount)
-                        gr.DrawLine(Pens.LightGray, ex - SignSpace / 2, y - _lineSpace / 2, ex - SignSpace / 2, y + h + _lineSpace / 2 - 2);
+                        gr.DrawLine(Pens.LightGray, ex - SignSpace / 2, y - _lineSpace / 2, ex - SignSpace / 2, y + h + _lineSpace / 2 - RULE_SPACE);
 
                     ex += w;
                 }
                 if (_prtBorders)
                 {
-                    gr.DrawLine(Pens.LightGray, _marginLeft, y - _lineSpace / 2, _marginLeft, y + h + _lineSpace / 2 - 2);
-                    gr.DrawLine(Pens.LightGray, width - margin_right, y - _lineSpace / 2, width - margin_right, y + h + _lineSpace / 2 - 2);
+                    gr.DrawLine(Pens.LightGray, _marginLeft, y - _lineSpace / 2, _marginLeft, y + h + _lineSpace / 2 - RULE_SPACE);
+                    gr.DrawLine(Pens.LightGray, width - margin_right, y - _lineSpace / 2, width - margin_right, y + h + _lineSpace / 2 - RULE_SPACE);
                 }
             }
 
@@ -393,7 +393,7 @@ namespace DalveVex
                 {
                     gr.DrawLine(Pens.DarkGray, x - _lineSpace / 2, _marginTop, x - _lineSpace / 2, height - margin_bottom);
                     if (_prtBorders)
-                        gr.DrawLine(Pens.DarkGray, x + w + _lineSpace / 2 - 2, _marginTop, x + w + _lineSpace / 2 - 2, height - margin_bottom);
+                        gr.DrawLine(Pens.DarkGray, x + w + _lineSpace / 2 - RULE_SPACE, _marginTop, x + w + _lineSpace / 2 - RULE_SPACE, height - margin_bottom);
                 }
 
                 for (int j = 0; j < line.SignCount; j++)
@@ -419,14 +419,14 @@ namespace DalveVex
                             gr.DrawString(sign.JJS.ToString(TagStyle.None), _glossFont, _glossBrush, x - _lineSpace / 2 + 2, ey + h + SignSpace / 2 - 16);
                     // 区切り線の印刷
                     if (_prtBorders && j > 0 && j < line.SignCount)
-                        gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, ey - SignSpace / 2, x + w + _lineSpace / 2 - 2, ey - SignSpace / 2);
+                        gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, ey - SignSpace / 2, x + w + _lineSpace / 2 - RULE_SPACE, ey - SignSpace / 2);
 
                     ey += h;
                 }
                 if(_prtBorders)
                 {
-                    gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, _marginTop, x + w + _lineSpace / 2 - 2, _marginTop);
-                    gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, height - margin_bottom, x + w + _lineSpace / 2 - 2, height - margin_bottom);
+                    gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, _marginTop, x + w + _lineSpace / 2 - RULE_SPACE, _marginTop);
+                    gr.DrawLine(Pens.LightGray, x - _lineSpace / 2, height - margin_bottom, x + w + _lineSpace / 2 - RULE_SPACE, height - margin_bottom);
                 }
             }
 

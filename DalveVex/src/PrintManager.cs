@@ -164,9 +164,7 @@ namespace DalveVex
             bool rslt = false;
 
             int width = _paperWidth;
-            int height = _paperHeight;
             int margin_right = _marginRight;
-            int margin_bottom = _marginBottom;
 
             int starting_line_number = _pages[_currentPage].startLine;
             int ending_line_number = _pages[_currentPage].endLine;
@@ -370,9 +368,7 @@ namespace DalveVex
         {
             bool rslt = false;
 
-            int width = _paperWidth;
             int height = _paperHeight;
-            int margin_right = _marginRight;
             int margin_bottom = _marginBottom;
 
             int starting_line_number = _pages[_currentPage].startLine;

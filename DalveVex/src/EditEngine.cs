@@ -244,14 +244,14 @@ namespace DalveVex
         //範囲削除・コピー
         public void RemoveOrCopySigns(Sign startSign, Sign endSign, bool remove)
         {
-            SignString prevSS = null;
+            SignString ss = null;
             int startLine = -1;
             int startCol = -1;
 
             for (int i = 0; i < editBuffer.Count; i++)
             {
-                prevSS = GetSignString(i);
-                startCol = prevSS.Find(startSign);
+                ss = GetSignString(i);
+                startCol = ss.Find(startSign);
                 if (startCol < 0)
                     continue;
 
@@ -266,8 +266,8 @@ namespace DalveVex
             int endCol = -1;
             for (int i = startLine; i < editBuffer.Count; i++)
             {
-                prevSS = GetSignString(i);
-                endCol = prevSS.Find(endSign);
+                ss = GetSignString(i);
+                endCol = ss.Find(endSign);
                 if (endCol < 0)
                     continue;
 
@@ -281,38 +281,38 @@ namespace DalveVex
             killBuffer.Clear();
             if (startLine == endLine)
             {
-                prevSS = GetSignString(startLine);
-                killBuffer.AddSignString(prevSS.GetSubSignString(startCol, endCol - startCol + 1));
+                ss = GetSignString(startLine);
+                killBuffer.AddSignString(ss.GetSubSignString(startCol, endCol - startCol + 1));
                 if (remove)
-                    prevSS.RemoveSignRange(startCol, endCol - startCol + 1);
+                    ss.RemoveSignRange(startCol, endCol - startCol + 1);
             }
             else
             {
-                prevSS = GetSignString(startLine);
-                killBuffer.AddSignString(prevSS.GetSubSignString(startCol, prevSS.SignCount - startCol));
+                ss = GetSignString(startLine);
+                killBuffer.AddSignString(ss.GetSubSignString(startCol, ss.SignCount - startCol));
                 if (remove)
-                    prevSS.RemoveSignRange(startCol, prevSS.SignCount - startCol);
+                    ss.RemoveSignRange(startCol, ss.SignCount - startCol);
 
                 // In the kill buffer, the start line's tail is followed by the middle lines in
                 // order, and then the end line's head. Removing a middle line brings the next
                 // one up to startLine + 1.
                 for (int i = startLine + 1; i < endLine; i++)
                 {
-                    prevSS = GetSignString(remove ? startLine + 1 : i);
-                    killBuffer.AddSignString(prevSS);
+                    ss = GetSignString(remove ? startLine + 1 : i);
+                    killBuffer.AddSignString(ss);
                     if (remove)
                     {
-                        editBuffer.Remove(prevSS);
+                        editBuffer.Remove(ss);
                         _cachedNode = null;
                     }
                 }
 
                 // After removing, the middle lines are gone and the end line directly follows the
                 // start line. The two lines are not merged.
-                prevSS = GetSignString(remove ? startLine + 1 : endLine);
-                killBuffer.AddSignString(prevSS.GetSubSignString(0, endCol + 1));
+                ss = GetSignString(remove ? startLine + 1 : endLine);
+                killBuffer.AddSignString(ss.GetSubSignString(0, endCol + 1));
                 if (remove)
-                    prevSS.RemoveSignRange(0, endCol + 1);
+                    ss.RemoveSignRange(0, endCol + 1);
             }
         }
 
@@ -323,14 +323,14 @@ namespace DalveVex
         {
             List<Sign> retVal = new List<Sign>();
 
-            SignString prevSS = null;
+            SignString ss = null;
             int startLine = -1;
             int startCol = -1;
 
             for (int i = 0; i < editBuffer.Count; i++)
             {
-                prevSS = GetSignString(i);
-                startCol = prevSS.Find(startSign);
+                ss = GetSignString(i);
+                startCol = ss.Find(startSign);
                 if (startCol < 0)
                     continue;
 
@@ -345,8 +345,8 @@ namespace DalveVex
             int endCol = -1;
             for (int i = startLine; i < editBuffer.Count; i++)
             {
-                prevSS = GetSignString(i);
-                endCol = prevSS.Find(endSign);
+                ss = GetSignString(i);
+                endCol = ss.Find(endSign);
                 if (endCol < 0)
                     continue;
 
@@ -359,21 +359,21 @@ namespace DalveVex
 
             if (startLine == endLine)
             {
-                prevSS = GetSignString(startLine);
-                retVal = prevSS.Text.GetRange(startCol, endCol - startCol + 1);
+                ss = GetSignString(startLine);
+                retVal = ss.Text.GetRange(startCol, endCol - startCol + 1);
             }
             else
             {
-                prevSS = GetSignString(startLine);
-                retVal = prevSS.Text.GetRange(startCol, prevSS.SignCount - startCol);
+                ss = GetSignString(startLine);
+                retVal = ss.Text.GetRange(startCol, ss.SignCount - startCol);
                 for (int i = startLine + 1; i < endLine; i++)
                 {
-                    prevSS = GetSignString(i);
-                    retVal.AddRange(prevSS.Text);
+                    ss = GetSignString(i);
+                    retVal.AddRange(ss.Text);
                 }
 
-                prevSS = GetSignString(endLine);
-                retVal.AddRange(prevSS.Text.GetRange(0, endCol + 1));
+                ss = GetSignString(endLine);
+                retVal.AddRange(ss.Text.GetRange(0, endCol + 1));
             }
 
             return retVal;

@@ -220,15 +220,15 @@ namespace DalveVex
         {
             SignString ss = GetSignString(logicalLine);
             ss.InsertSignString(killBuffer, offset);
-            // i2 is the sign just after the pasted run. For example, pasting 3 signs at offset 2
+            // afterPasted is the sign just after the pasted run. For example, pasting 3 signs at offset 2
             // gives index 5. If that falls past the end of the line, an empty sign is appended, so
             // the return value always exists.
-            int i2 = offset + killBuffer.SignCount;
-            if (i2 >= ss.SignCount)
+            int afterPasted = offset + killBuffer.SignCount;
+            if (afterPasted >= ss.SignCount)
             {
                 ss.AddSign(new Sign());
             }
-            return ss[i2];
+            return ss[afterPasted];
         }
 
         //lineNumber：行，column：何番目のサインか．

@@ -34,9 +34,9 @@ namespace DalveVex
             for (int i = 0; i < _bufferManager.LineCount; i++)
             {
                 SignString ss = _bufferManager.GetSignString(i);
-                for (int signId = 0; signId < ss.SignCount; signId++)
+                for (int j = 0; j < ss.SignCount; j++)
                 {
-                    foreach (ISWA s in ss[signId].Symbols)
+                    foreach (ISWA s in ss[j].Symbols)
                     {
                         s.ResetHandColor();
                     }

@@ -141,7 +141,7 @@ namespace DalveVex
                                 int y = int.Parse(xmlr.GetAttribute("y"));
                                 // The hand value is always 0 on load. InsertSWMLSigns is the
                                 // method that reads the hand attribute.
-                                ISWA sss = new ISWA(SSS.SssStr2Val(xmlr.ReadString()), 0);
+                                ISWA sss = new ISWA(SSS.SssStr2Val(xmlr.ReadString()), ISWA.HAND_NONE);
                                 sss.Left = x;
                                 sss.Top = y;
                                 ssign.Add(sss);
@@ -347,7 +347,7 @@ namespace DalveVex
                             {
                                 int x = int.Parse(xmlr.GetAttribute("x"));
                                 int y = int.Parse(xmlr.GetAttribute("y"));
-                                int hand =0;
+                                int hand = ISWA.HAND_NONE;
                                 // GetAttribute returns null when the attribute is missing, and
                                 // int.Parse throws on null. The empty catch therefore keeps hand
                                 // at 0, and it does the same for a value that is not a number.

@@ -355,16 +355,16 @@ namespace DalveVex
                     case 1: //NB 
                     case 9: //VB
                         if (vector[Ypos + offset] == 0)
-                            vector[Ypos + offset] = sym.Variation;     //Ypos
+                            vector[Ypos + offset] = sym.Variation;
                         else
-                            vector[RepY + offset] = sym.Variation;     //RepY
+                            vector[RepY + offset] = sym.Variation;
                         break;
                     case 5: //ZB
                     case 13://PB
                         if (vector[Yneg + offset] == 0)
-                            vector[Yneg + offset] = sym.Variation;     //Yneg
+                            vector[Yneg + offset] = sym.Variation;
                         else
-                            vector[RepY + offset] = sym.Variation;     //RepY
+                            vector[RepY + offset] = sym.Variation;
                         break;
                     case 2: //NU
                     case 16://PU
@@ -373,75 +373,75 @@ namespace DalveVex
                         // the movement is recorded as multi-directional.
                         if (vector[Xneg + offset] == 0 && vector[Ypos + offset] == 0)
                         {
-                            vector[Xneg + offset] = sym.Variation * 0.707; //Xneg
-                            vector[Ypos + offset] = sym.Variation * 0.707; //Ypos
+                            vector[Xneg + offset] = sym.Variation * 0.707;
+                            vector[Ypos + offset] = sym.Variation * 0.707;
                         }
                         else if (vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0)
                         {
-                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
-                            vector[RepY + offset] = sym.Variation * 0.707; //RepY
+                            vector[RepX + offset] = sym.Variation * 0.707;
+                            vector[RepY + offset] = sym.Variation * 0.707;
                         }
                         else
-                            vector[MultiDir + offset] = sym.Variation;         //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;
                         break;
                     case 6: //ZU
                     case 12://VU
                         if (vector[Xpos + offset] == 0 && vector[Yneg + offset] == 0)
                         {
-                            vector[Xpos + offset] = sym.Variation * 0.707; //Xpos
-                            vector[Yneg + offset] = sym.Variation * 0.707; //Yneg
+                            vector[Xpos + offset] = sym.Variation * 0.707;
+                            vector[Yneg + offset] = sym.Variation * 0.707;
                         }
                         else if (vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0)
                         {
-                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
-                            vector[RepY + offset] = sym.Variation * 0.707; //RepY
+                            vector[RepX + offset] = sym.Variation * 0.707;
+                            vector[RepY + offset] = sym.Variation * 0.707;
                         }
                         else
-                            vector[MultiDir + offset] = sym.Variation;         //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;
                         break;
                     case 3: //NH
                     case 15://PH
                         if (vector[Xneg + offset] == 0)
-                            vector[Xneg + offset] = sym.Variation;     //Xneg
+                            vector[Xneg + offset] = sym.Variation;
                         else
-                            vector[RepX + offset] = sym.Variation;     //RepX
+                            vector[RepX + offset] = sym.Variation;
                         break;
                     case 7: //ZH
                     case 11://VH
                         if (vector[Xpos + offset] == 0)
-                            vector[Xpos + offset] = sym.Variation;     //Xpos
+                            vector[Xpos + offset] = sym.Variation;
                         else
-                            vector[RepX + offset] = sym.Variation;     //RepX
+                            vector[RepX + offset] = sym.Variation;
                         break;
                     case 4: //NO
                     case 14://PO
                         if (vector[Xneg + offset] == 0 && vector[Yneg + offset] == 0)
                         {
-                            vector[Xneg + offset] = sym.Variation * 0.707; //Xneg
-                            vector[Yneg + offset] = sym.Variation * 0.707; //Yneg
+                            vector[Xneg + offset] = sym.Variation * 0.707;
+                            vector[Yneg + offset] = sym.Variation * 0.707;
                         }
                         else if (vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0)
                         {
-                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
-                            vector[RepY + offset] = sym.Variation * 0.707; //RepY
+                            vector[RepX + offset] = sym.Variation * 0.707;
+                            vector[RepY + offset] = sym.Variation * 0.707;
                         }
                         else
-                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;
                         break;
                     case 8:    //ZO
                     case 10:    //VO
                         if (vector[Xpos + offset] == 0 && vector[Ypos + offset] == 0)
                         {
-                            vector[Xpos + offset] = sym.Variation * 0.707; //Xpos
-                            vector[Ypos + offset] = sym.Variation * 0.707; //Ypos
+                            vector[Xpos + offset] = sym.Variation * 0.707;
+                            vector[Ypos + offset] = sym.Variation * 0.707;
                         }
                         else if (vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0)
                         {
-                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
-                            vector[RepY + offset] = sym.Variation * 0.707; //RepY
+                            vector[RepX + offset] = sym.Variation * 0.707;
+                            vector[RepY + offset] = sym.Variation * 0.707;
                         }
                         else
-                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;
                         break;
                 }
             }
@@ -470,56 +470,56 @@ namespace DalveVex
                         switch (sym.Rotation)
                         {
                             case 1:     //NB 
-                                vector[RepZ + offset] = sym.Variation * variationFactor;   //RepZ
-                                vector[Zpos + offset] = depthFactor;                       //Zpos
-                                vector[Zneg + offset] = depthFactor;                       //Zneg
+                                vector[RepZ + offset] = sym.Variation * variationFactor;
+                                vector[Zpos + offset] = depthFactor;
+                                vector[Zneg + offset] = depthFactor;
                                 break;
                             case 5: //ZB
-                                vector[RepZ + offset] = sym.Variation * variationFactor;   //RepZ
-                                vector[Zneg + offset] = depthFactor;   //Zneg
-                                vector[Zpos + offset] = depthFactor;   //Zpos
+                                vector[RepZ + offset] = sym.Variation * variationFactor;
+                                vector[Zneg + offset] = depthFactor;
+                                vector[Zpos + offset] = depthFactor;
                                 break;
                             case 3: //NH
-                                vector[RepX + offset] = sym.Variation * variationFactor;//RepX
-                                vector[Xneg + offset] = depthFactor;//Xneg
-                                vector[Xpos + offset] = depthFactor;//Xpos
+                                vector[RepX + offset] = sym.Variation * variationFactor;
+                                vector[Xneg + offset] = depthFactor;
+                                vector[Xpos + offset] = depthFactor;
                                 break;
                             case 7: //ZH
-                                vector[RepX + offset] = sym.Variation * variationFactor;//RepX
-                                vector[Xpos + offset] = depthFactor;//Xpos
-                                vector[Xneg + offset] = depthFactor;//Xneg
+                                vector[RepX + offset] = sym.Variation * variationFactor;
+                                vector[Xpos + offset] = depthFactor;
+                                vector[Xneg + offset] = depthFactor;
                                 break;
                             case 2: //NU
-                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
-                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;//RepX
-                                vector[Xneg + offset] = depthFactor * 0.707;//Xneg
-                                vector[Zpos + offset] = depthFactor * 0.707;//Zpos
-                                vector[Xpos + offset] = depthFactor * 0.707;//Xpos
-                                vector[Zneg + offset] = depthFactor * 0.707;//Zneg
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[Xneg + offset] = depthFactor * 0.707;
+                                vector[Zpos + offset] = depthFactor * 0.707;
+                                vector[Xpos + offset] = depthFactor * 0.707;
+                                vector[Zneg + offset] = depthFactor * 0.707;
                                 break;
                             case 6: //ZU
-                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
-                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;//RepX
-                                vector[Xpos + offset] = depthFactor * 0.707;//Xpos
-                                vector[Zneg + offset] = depthFactor * 0.707;//Zneg
-                                vector[Xneg + offset] = depthFactor * 0.707;//Xneg
-                                vector[Zpos + offset] = depthFactor * 0.707;//Zpos
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[Xpos + offset] = depthFactor * 0.707;
+                                vector[Zneg + offset] = depthFactor * 0.707;
+                                vector[Xneg + offset] = depthFactor * 0.707;
+                                vector[Zpos + offset] = depthFactor * 0.707;
                                 break;
                             case 4: //NO
-                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
-                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;//RepX
-                                vector[Xneg + offset] = depthFactor * 0.7;//Xneg
-                                vector[Zneg + offset] = depthFactor * 0.707;//Zneg
-                                vector[Xpos + offset] = depthFactor * 0.7;//Xpos
-                                vector[Zpos + offset] = depthFactor * 0.707;//Zpos
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[Xneg + offset] = depthFactor * 0.7;
+                                vector[Zneg + offset] = depthFactor * 0.707;
+                                vector[Xpos + offset] = depthFactor * 0.7;
+                                vector[Zpos + offset] = depthFactor * 0.707;
                                 break;
                             case 8: //ZO
-                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;//RepZ
-                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;//RepX
-                                vector[Xpos + offset] = depthFactor * 0.7;//Xpos
-                                vector[Zpos + offset] = depthFactor * 0.707;//Zpos
-                                vector[Xneg + offset] = depthFactor * 0.7;//Xneg
-                                vector[Zneg + offset] = depthFactor * 0.707;//Zneg
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[Xpos + offset] = depthFactor * 0.7;
+                                vector[Zpos + offset] = depthFactor * 0.707;
+                                vector[Xneg + offset] = depthFactor * 0.7;
+                                vector[Zneg + offset] = depthFactor * 0.707;
                                 break;
                         }
                     }
@@ -535,58 +535,58 @@ namespace DalveVex
                         {
                             case 1: //NB 
                             case 9: //VB
-                                vector[RepZ + offset] = sym.Variation * variationFactor;    //RepZ
+                                vector[RepZ + offset] = sym.Variation * variationFactor;
                                 // The opposite-direction slots are set only for variations up to
                                 // 2. Higher variations record only the repetition value.
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[Zpos + offset] = depthFactor;   //Zpos
-                                    vector[Zneg + offset] = depthFactor;   //Zneg
+                                    vector[Zpos + offset] = depthFactor;
+                                    vector[Zneg + offset] = depthFactor;
                                 }
                                 break;
                             case 5: //ZB
                             case 13: //PB
-                                vector[RepZ + offset] = sym.Variation * variationFactor;    //RepZ
+                                vector[RepZ + offset] = sym.Variation * variationFactor;
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[Zpos + offset] = depthFactor;   //Zpos
-                                    vector[Zneg + offset] = depthFactor;   //Zneg
+                                    vector[Zpos + offset] = depthFactor;
+                                    vector[Zneg + offset] = depthFactor;
                                 }
                                 break;
                             case 3: //NH
                             case 7: //ZH
                             case 11://VH
                             case 15://PH
-                                vector[RepX + offset] = sym.Variation * variationFactor;    //RepX
+                                vector[RepX + offset] = sym.Variation * variationFactor;
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[Xneg + offset] = depthFactor;   //Xneg
-                                    vector[Xpos + offset] = depthFactor;   //Xpos
+                                    vector[Xneg + offset] = depthFactor;
+                                    vector[Xpos + offset] = depthFactor;
                                 }
                                 break;
                             case 2:  //NU
                             case 6: //ZU
                             case 12://VU
                             case 16://PU
-                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor; //RepZ
-                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor; //RepX
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[Xneg + offset] = depthFactor * 0.707;   //Xneg
-                                    vector[Zpos + offset] = depthFactor * 0.707;   //Zpos
-                                    vector[Xpos + offset] = depthFactor * 0.707;   //Xpos
-                                    vector[Zneg + offset] = depthFactor * 0.707;   //Zneg
+                                    vector[Xneg + offset] = depthFactor * 0.707;
+                                    vector[Zpos + offset] = depthFactor * 0.707;
+                                    vector[Xpos + offset] = depthFactor * 0.707;
+                                    vector[Zneg + offset] = depthFactor * 0.707;
                                 }
                                 break;
                             default:
-                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor; //RepZ
-                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor; //RepX
+                                vector[RepZ + offset] = sym.Variation * 0.707 * variationFactor;
+                                vector[RepX + offset] = sym.Variation * 0.707 * variationFactor;
                                 if (sym.Variation <= 2)
                                 {
-                                    vector[Xneg + offset] = depthFactor * 0.7;     //Xneg
-                                    vector[Zneg + offset] = depthFactor * 0.707;   //Zneg
-                                    vector[Xpos + offset] = depthFactor * 0.7;     //Xpos
-                                    vector[Zpos + offset] = depthFactor * 0.707;   //Zpos
+                                    vector[Xneg + offset] = depthFactor * 0.7;
+                                    vector[Zneg + offset] = depthFactor * 0.707;
+                                    vector[Xpos + offset] = depthFactor * 0.7;
+                                    vector[Zpos + offset] = depthFactor * 0.707;
                                 }
                                 break;
                         }
@@ -639,27 +639,27 @@ namespace DalveVex
                 switch (sym.Rotation)
                 {
                     case 1: //NB
-                        if (vector[Zpos + offset] == 0)                  //Zpos
+                        if (vector[Zpos + offset] == 0)
                             vector[Zpos + offset] = sym.Variation;
                         else
-                            vector[RepZ + offset] = sym.Variation;     //RepZ
+                            vector[RepZ + offset] = sym.Variation;
                         break;
                     case 5: //ZB
-                        if (vector[Zneg + offset] == 0)          //Zneg
+                        if (vector[Zneg + offset] == 0)
                             vector[Zneg + offset] = sym.Variation;
                         else
-                            vector[RepZ + offset] = sym.Variation;     //RepZ
+                            vector[RepZ + offset] = sym.Variation;
                         break;
                     case 2: //NU
                         if (vector[Xneg + offset] == 0 && vector[Zpos + offset] == 0)
                         {
-                            vector[Xneg + offset] = sym.Variation * 0.707; //Xneg
-                            vector[Zpos + offset] = sym.Variation * 0.707; //Zpos
+                            vector[Xneg + offset] = sym.Variation * 0.707;
+                            vector[Zpos + offset] = sym.Variation * 0.707;
                         }
                         else if (vector[Xneg + offset] != 0 && vector[Zpos + offset] != 0)
                         {
-                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
-                            vector[RepZ + offset] = sym.Variation * 0.707; //RepZ
+                            vector[RepX + offset] = sym.Variation * 0.707;
+                            vector[RepZ + offset] = sym.Variation * 0.707;
                         }
                         else
                         {
@@ -668,67 +668,67 @@ namespace DalveVex
                             // arrow can then fill them again.
                             vector[Xneg + offset] = 0;
                             vector[Zpos + offset] = 0;
-                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;
                         }
                         break;
                     case 6: //ZU
                         if (vector[Xpos + offset] == 0 && vector[Zneg + offset] == 0)
                         {
-                            vector[Xpos + offset] = sym.Variation * 0.707; //Xpos
-                            vector[Zneg + offset] = sym.Variation * 0.707; //Zneg
+                            vector[Xpos + offset] = sym.Variation * 0.707;
+                            vector[Zneg + offset] = sym.Variation * 0.707;
                         }
                         else if (vector[Xpos + offset] != 0 && vector[Zneg + offset] != 0)
                         {
-                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
-                            vector[RepZ + offset] = sym.Variation * 0.707; //RepZ
+                            vector[RepX + offset] = sym.Variation * 0.707;
+                            vector[RepZ + offset] = sym.Variation * 0.707;
                         }
                         else
                         {
                             // As for NU, only the pair checked above is cleared.
                             vector[Xpos + offset] = 0;
                             vector[Zneg + offset] = 0;
-                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;
                         }
                         break;
                     case 3: //NH
                         if (vector[Xneg + offset] == 0)
-                            vector[Xneg + offset] = sym.Variation;     //Xneg
+                            vector[Xneg + offset] = sym.Variation;
                         else
-                            vector[RepX + offset] = sym.Variation;     //RepX
+                            vector[RepX + offset] = sym.Variation;
                         break;
                     case 7: //ZH
                         if (vector[Xpos + offset] == 0)
-                            vector[Xpos + offset] = sym.Variation;     //Xpos
+                            vector[Xpos + offset] = sym.Variation;
                         else
-                            vector[RepX + offset] = sym.Variation;     //RepX
+                            vector[RepX + offset] = sym.Variation;
                         break;
                     case 4: //NO
                         if (vector[Xneg + offset] == 0 && vector[Zneg + offset] == 0)
                         {
-                            vector[Xneg + offset] = sym.Variation * 0.707; //Xneg
-                            vector[Zneg + offset] = sym.Variation * 0.707; //Zneg
+                            vector[Xneg + offset] = sym.Variation * 0.707;
+                            vector[Zneg + offset] = sym.Variation * 0.707;
                         }
                         else if (vector[Xneg + offset] != 0 && vector[Zneg + offset] != 0)
                         {
-                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
-                            vector[RepZ + offset] = sym.Variation * 0.707; //RepZ
+                            vector[RepX + offset] = sym.Variation * 0.707;
+                            vector[RepZ + offset] = sym.Variation * 0.707;
                         }
                         else
-                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;
                         break;
                     case 8:   //ZO
                         if (vector[Xpos + offset] == 0 && vector[Zpos + offset] == 0)
                         {
-                            vector[Xpos + offset] = sym.Variation * 0.707; //Xpos
-                            vector[Zpos + offset] = sym.Variation * 0.707; //Zpos
+                            vector[Xpos + offset] = sym.Variation * 0.707;
+                            vector[Zpos + offset] = sym.Variation * 0.707;
                         }
                         else if (vector[Xpos + offset] != 0 && vector[Zpos + offset] != 0)
                         {
-                            vector[RepX + offset] = sym.Variation * 0.707; //RepX
-                            vector[RepZ + offset] = sym.Variation * 0.707; //RepZ
+                            vector[RepX + offset] = sym.Variation * 0.707;
+                            vector[RepZ + offset] = sym.Variation * 0.707;
                         }
                         else
-                            vector[MultiDir + offset] = sym.Variation;     //MultiDir
+                            vector[MultiDir + offset] = sym.Variation;
                         break;
                 }
             }
@@ -751,74 +751,74 @@ namespace DalveVex
                         switch (sym.Rotation)
                         {
                             case 1: //NB
-                                vector[Ypos + offset] = sym.Variation * 0.707;    //Ypos
-                                vector[Zpos + offset] = sym.Variation * 0.707;    //Zpos
+                                vector[Ypos + offset] = sym.Variation * 0.707;
+                                vector[Zpos + offset] = sym.Variation * 0.707;
                                 // The axes have just been written, so whenever Variation is
                                 // nonzero the first test holds and the repetition slots are set
                                 // too.
                                 if ((vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0) ||
                                     (vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[RepY + offset] = sym.Variation * 0.707; //RepY
-                                    vector[RepZ + offset] = sym.Variation * 0.707; //RepZ 
+                                    vector[RepY + offset] = sym.Variation * 0.707;
+                                    vector[RepZ + offset] = sym.Variation * 0.707;
                                 }
                                 break;
                             case 5: //ZB
-                                vector[Yneg + offset] = sym.Variation * 0.707;    //Yneg
-                                vector[Zpos + offset] = sym.Variation * 0.707;    //Zpos
+                                vector[Yneg + offset] = sym.Variation * 0.707;
+                                vector[Zpos + offset] = sym.Variation * 0.707;
                                 if ((vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0) ||
                                     (vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[RepY + offset] = sym.Variation * 0.707; //RepY
-                                    vector[RepZ + offset] = sym.Variation * 0.707; //RepZ 
+                                    vector[RepY + offset] = sym.Variation * 0.707;
+                                    vector[RepZ + offset] = sym.Variation * 0.707;
                                 }
                                 break;
                             case 2: //NU
-                                vector[Xneg + offset] = sym.Variation * 0.577;    //Xneg
-                                vector[Ypos + offset] = sym.Variation * 0.577;    //Ypos
-                                vector[Zpos + offset] = sym.Variation * 0.577;    //Zpos
+                                vector[Xneg + offset] = sym.Variation * 0.577;
+                                vector[Ypos + offset] = sym.Variation * 0.577;
+                                vector[Zpos + offset] = sym.Variation * 0.577;
                                 if ((vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0) ||
                                    (vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577;
+                                    vector[RepY + offset] = sym.Variation * 0.577;
+                                    vector[RepZ + offset] = sym.Variation * 0.577;
                                 }
                                 break;
                             case 4: //NO
-                                vector[Xneg + offset] = sym.Variation * 0.577;    //Xneg
-                                vector[Yneg + offset] = sym.Variation * 0.577;    //Yneg
-                                vector[Zpos + offset] = sym.Variation * 0.577;    //Zpos
+                                vector[Xneg + offset] = sym.Variation * 0.577;
+                                vector[Yneg + offset] = sym.Variation * 0.577;
+                                vector[Zpos + offset] = sym.Variation * 0.577;
                                 if ((vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0) ||
                                    (vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577;
+                                    vector[RepY + offset] = sym.Variation * 0.577;
+                                    vector[RepZ + offset] = sym.Variation * 0.577;
                                 }
                                 break;
                             case 6: //ZU
-                                vector[Xpos + offset] = sym.Variation * 0.577;    //Xpos
-                                vector[Yneg + offset] = sym.Variation * 0.577;    //Yneg
-                                vector[Zpos + offset] = sym.Variation * 0.577;    //Zpos
+                                vector[Xpos + offset] = sym.Variation * 0.577;
+                                vector[Yneg + offset] = sym.Variation * 0.577;
+                                vector[Zpos + offset] = sym.Variation * 0.577;
                                 if ((vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0) ||
                                    (vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577;
+                                    vector[RepY + offset] = sym.Variation * 0.577;
+                                    vector[RepZ + offset] = sym.Variation * 0.577;
                                 }
                                 break;
                             case 8: //ZO
-                                vector[Xpos + offset] = sym.Variation * 0.577;    //Xpos
-                                vector[Ypos + offset] = sym.Variation * 0.577;    //Ypos
-                                vector[Zpos + offset] = sym.Variation * 0.577;    //Zpos
+                                vector[Xpos + offset] = sym.Variation * 0.577;
+                                vector[Ypos + offset] = sym.Variation * 0.577;
+                                vector[Zpos + offset] = sym.Variation * 0.577;
                                 if ((vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0) ||
                                    (vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0))
                                 {
-                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577;
+                                    vector[RepY + offset] = sym.Variation * 0.577;
+                                    vector[RepZ + offset] = sym.Variation * 0.577;
                                 }
                                 break;
                         }
@@ -833,71 +833,71 @@ namespace DalveVex
                         switch (sym.Rotation)
                         {
                             case 1: //NB
-                                vector[Ypos + offset] = sym.Variation * 0.707;    //Ypos
-                                vector[Zneg + offset] = sym.Variation * 0.707;    //Zneg
+                                vector[Ypos + offset] = sym.Variation * 0.707;
+                                vector[Zneg + offset] = sym.Variation * 0.707;
                                 if ((vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0) ||
                                     (vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[RepY + offset] = sym.Variation * 0.707; //RepY
-                                    vector[RepZ + offset] = sym.Variation * 0.707; //RepZ 
+                                    vector[RepY + offset] = sym.Variation * 0.707;
+                                    vector[RepZ + offset] = sym.Variation * 0.707;
                                 }
                                 break;
                             case 5: //ZB
-                                vector[Yneg + offset] = sym.Variation * 0.707;    //Yneg
-                                vector[Zneg + offset] = sym.Variation * 0.707;    //Zneg
+                                vector[Yneg + offset] = sym.Variation * 0.707;
+                                vector[Zneg + offset] = sym.Variation * 0.707;
                                 if ((vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0) ||
                                     (vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[RepY + offset] = sym.Variation * 0.707; //RepY
-                                    vector[RepZ + offset] = sym.Variation * 0.707; //RepZ 
+                                    vector[RepY + offset] = sym.Variation * 0.707;
+                                    vector[RepZ + offset] = sym.Variation * 0.707;
                                 }
                                 break;
                             case 2: //NU
-                                vector[Xneg + offset] = sym.Variation * 0.577;    //Xneg
-                                vector[Ypos + offset] = sym.Variation * 0.577;    //Ypos
-                                vector[Zneg + offset] = sym.Variation * 0.577;    //Zneg
+                                vector[Xneg + offset] = sym.Variation * 0.577;
+                                vector[Ypos + offset] = sym.Variation * 0.577;
+                                vector[Zneg + offset] = sym.Variation * 0.577;
                                 if ((vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0) ||
                                    (vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577;
+                                    vector[RepY + offset] = sym.Variation * 0.577;
+                                    vector[RepZ + offset] = sym.Variation * 0.577;
                                 }
                                 break;
                             case 4: //NO
-                                vector[Xneg + offset] = sym.Variation * 0.577;    //Xneg
-                                vector[Yneg + offset] = sym.Variation * 0.577;    //Yneg
-                                vector[Zneg + offset] = sym.Variation * 0.577;    //Zneg
+                                vector[Xneg + offset] = sym.Variation * 0.577;
+                                vector[Yneg + offset] = sym.Variation * 0.577;
+                                vector[Zneg + offset] = sym.Variation * 0.577;
                                 if ((vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0) ||
                                    (vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577;
+                                    vector[RepY + offset] = sym.Variation * 0.577;
+                                    vector[RepZ + offset] = sym.Variation * 0.577;
                                 }
                                 break;
                             case 6: //ZU
-                                vector[Xpos + offset] = sym.Variation * 0.577;    //Xpos
-                                vector[Yneg + offset] = sym.Variation * 0.577;    //Yneg
-                                vector[Zneg + offset] = sym.Variation * 0.577;    //Zneg
+                                vector[Xpos + offset] = sym.Variation * 0.577;
+                                vector[Yneg + offset] = sym.Variation * 0.577;
+                                vector[Zneg + offset] = sym.Variation * 0.577;
                                 if ((vector[Xpos + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zneg + offset] != 0) ||
                                    (vector[Xneg + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577;
+                                    vector[RepY + offset] = sym.Variation * 0.577;
+                                    vector[RepZ + offset] = sym.Variation * 0.577;
                                 }
                                 break;
                             case 8: //ZO
-                                vector[Xpos + offset] = sym.Variation * 0.577;    //Xpos
-                                vector[Ypos + offset] = sym.Variation * 0.577;    //Ypos
-                                vector[Zneg + offset] = sym.Variation * 0.577;    //Zneg
+                                vector[Xpos + offset] = sym.Variation * 0.577;
+                                vector[Ypos + offset] = sym.Variation * 0.577;
+                                vector[Zneg + offset] = sym.Variation * 0.577;
                                 if ((vector[Xpos + offset] != 0 && vector[Ypos + offset] != 0 && vector[Zneg + offset] != 0) ||
                                    (vector[Xneg + offset] != 0 && vector[Yneg + offset] != 0 && vector[Zpos + offset] != 0))
                                 {
-                                    vector[RepX + offset] = sym.Variation * 0.577; //RepX 
-                                    vector[RepY + offset] = sym.Variation * 0.577; //RepY 
-                                    vector[RepZ + offset] = sym.Variation * 0.577; //RepZ 
+                                    vector[RepX + offset] = sym.Variation * 0.577;
+                                    vector[RepY + offset] = sym.Variation * 0.577;
+                                    vector[RepZ + offset] = sym.Variation * 0.577;
                                 }
                                 break;
                         }
@@ -940,7 +940,7 @@ namespace DalveVex
             foreach (int hi in HandList(sym.Fill))
             {
                 var offset = Arrows * hi;
-                vector[Curve + offset] = sym.Variation;       //Curve
+                vector[Curve + offset] = sym.Variation;
             }
         }
 

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DalveVex.Tests
 {
-    public class FormResources2Tests
+    public class ToolDialogResourcesTests
     {
         // Labels whose text only the code sets (at Load or while merging).
         private static readonly string[] CodeFilledLabels = { "labelPrompt", "labelProgress", "logPathLabel" };

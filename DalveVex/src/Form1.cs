@@ -31,6 +31,9 @@ namespace DalveVex
         // 見出し語の欄をクリックしてから Enter までは、キーをその欄に渡す
         bool _glossTyping;
 
+        // SWML を読んでいる間（エラー表示中も）はバッファと表示行が合わないので描かない
+        bool _readingSwml;
+
         // 開いている SignPuddle 文書の取り込みダイアログ
         internal FormPuddleDocImport _puddleImport;
 
@@ -99,7 +102,7 @@ namespace DalveVex
 
         private void PictureBoxCanvas_Paint(object sender, PaintEventArgs e)
         {
-            if (_vlm == null) return;
+            if (_vlm == null || _readingSwml) return;
             Graphics g = e.Graphics;
             Properties.Settings settings = Properties.Settings.Default;
             Brush glossBrush = new SolidBrush((Color)new ColorConverter().ConvertFromString(settings.GlossColorStr));
@@ -571,7 +574,9 @@ namespace DalveVex
             string swml = ReadSwml(path, out bool isSwml);
             if (swml == null)
                 return;
+            _readingSwml = true;
             _docMgr.ReadSwmlFromString(swml);
+            _readingSwml = false;
             _docMgr.DocumentName = isSwml ? path : Path.ChangeExtension(path, ".swml");
             _vlm.Logic2view();
             _vlm.SetCursor(0, 0);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -66,6 +67,30 @@ namespace DalveVex.Tests
                 Assert.Equal(new[] { 2, 2, 0, 0 }, form._vlm.GetSignString(0).SignList.ConvertAll(s => s.Symbols.Count));
                 Assert.Equal(new[] { "母" }, Glosses(form, 1));
                 Assert.Equal(2, Sign.SignFromSwmlString(File.ReadAllText(path)).Symbols.Count);
+            }
+        }
+
+        // A damaged SWML file shows the error and keeps the signs read before it; the canvas
+        // repaints behind the message box, and the main window stays.
+        [Fact]
+        public void DamagedSwmlKeepsTheSignsRead()
+        {
+            using (Form1 form = TestApp.Start())
+            {
+                string path = TestApp.TempFile(".swml");
+                File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<swml>\n" +
+                    "<sign lane=\"0\"><gloss>犬</gloss><symbol x=\"10\" y=\"20\">01-05-001-01-01-01</symbol></sign>\n" +
+                    "<sign lane=\"0\"><gloss>猫</gloss><symbol x=\"30\" y=\"40\">02-03-001-01-01-01</symbol></sign>\n" +
+                    "<sign lane=\"0\">\n<gloss>鳥</gloss>\n");
+                List<string> messages = TestApp.Run(() => form.OpenDocument(path));
+                Assert.Single(messages, m => m.Contains("XmlException"));
+                Assert.False(form.IsDisposed);
+                Assert.StartsWith(path + " - ", form.Text);
+                Assert.Equal(new[] { "犬", "猫" }, Glosses(form, 0));
+                string saved = TestApp.TempFile(".swml");
+                form.SaveDocument(saved);
+                Assert.Equal("犬 猫 NEWLINE", string.Join(" ", System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(saved), "<gloss>(.*)</gloss>")
+                    .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)));
             }
         }
 

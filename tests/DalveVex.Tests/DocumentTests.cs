@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -89,8 +88,7 @@ namespace DalveVex.Tests
                 Assert.Equal(new[] { "犬", "猫" }, Glosses(form, 0));
                 string saved = TestApp.TempFile(".swml");
                 form.SaveDocument(saved);
-                Assert.Equal("犬 猫 NEWLINE", string.Join(" ", System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(saved), "<gloss>(.*)</gloss>")
-                    .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)));
+                Assert.Equal(new[] { "犬", "猫", "NEWLINE" }, SWGenTests.Glosses(File.ReadAllText(saved)));
             }
         }
 

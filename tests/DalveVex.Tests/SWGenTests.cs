@@ -19,7 +19,7 @@ namespace DalveVex.Tests
             return rc;
         }
 
-        static string[] Glosses(string swml)
+        internal static string[] Glosses(string swml)
         {
             return Regex.Matches(swml, "<gloss[^>]*>([^<]*)</gloss>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
         }

@@ -208,15 +208,15 @@ namespace DalveVex.Tests
                     form.HandleKey(Keys.Right);
                     form.HandleKey(Keys.Enter);
                 }
-                var document = (System.Drawing.Printing.PrintDocument)typeof(Form1)
-                    .GetField("printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                var document = DrawingTests.Document(form);
                 document.PrintController = new System.Drawing.Printing.PreviewPrintController();
                 int printed = 0;
                 document.PrintPage += (s, e) => printed++;
                 document.Print();
-                var manager = (PrintManager)typeof(Form1).GetField("_printMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                Assert.True(manager.PageCount > 1);
-                Assert.Equal(manager.PageCount, printed);
+                // Each print run makes its own layout manager.
+                PrintManager Manager() => (PrintManager)typeof(Form1).GetField("_printMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Assert.True(Manager().PageCount > 1);
+                Assert.Equal(Manager().PageCount, printed);
 
                 // On a paper too small for a sign and its spacing, each sign still gets a column or
                 // row of its own, also the second sign of a line.
@@ -229,8 +229,7 @@ namespace DalveVex.Tests
                     Properties.Settings.Default.VerticalWriting = vertical;
                     printed = 0;
                     document.Print();
-                    manager = (PrintManager)typeof(Form1).GetField("_printMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                    Assert.Equal(14, manager.PageCount);
+                    Assert.Equal(14, Manager().PageCount);
                     Assert.Equal(14, printed);
                 }
             }

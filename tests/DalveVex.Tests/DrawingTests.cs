@@ -38,7 +38,7 @@ namespace DalveVex.Tests
             return bmp;
         }
 
-        static PrintDocument Document(Form1 form)
+        internal static PrintDocument Document(Form1 form)
         {
             return (PrintDocument)typeof(Form1).GetField("printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }

@@ -390,7 +390,7 @@ namespace DalveVex
 
         private static void ShowErrorMessage(int id, string spelling)
         {
-            MessageBox.Show(string.Format("entry {0}: 読み取れない記号表記があります\n{1}", id, spelling));
+            Spml2swdic.Symbol.ShowErrorMessage(id, spelling);
         }
 
 

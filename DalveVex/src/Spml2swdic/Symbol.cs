@@ -188,7 +188,7 @@ namespace DalveVex.Spml2swdic
             return spellingList;
         }
 
-        private static void ShowErrorMessage(int id, string spelling)
+        internal static void ShowErrorMessage(int id, string spelling)
         {
             System.Windows.Forms.MessageBox.Show(string.Format("entry {0}: 読み取れない記号表記があります\n{1}", id, spelling));
         }
